@@ -1,0 +1,10 @@
+using DarkTonic.MasterAudio;
+using UnityEngine;
+
+public class formMenu : MonoBehaviour
+{
+    void Update()
+    {
+        
+    }
+}
