@@ -628,7 +628,7 @@ public class Board : MonoBehaviour
             {
                 if (Tabs[i, j].Visible && !Tabs[i, j].TemAlgo() && !Tabs[i, j].Emptyatstart)
                 {
-                    Tabs[i, j].SpawnToken(false);
+                    Tabs[i, j].SpawnToken(false, TipoToken.Token);
                 }
             }
         }
@@ -1595,11 +1595,11 @@ public class Board : MonoBehaviour
     }
 
     /// <summary>
-    /// Always true in normal mode. Otherwise it is true while Movements is below MovementsLimit.
+    /// Always true in relaxed mode. Otherwise it is true while Movements is below MovementsLimit.
     /// </summary>
     public bool HaveMovementsAvailable()
     {
-        return Main.main.Player.SaveData.GameMode == GameMode.gmNormal || (board.Info.MovementsLimit - board.Statistics.Movements > 0);
+        return Main.main.Player.SaveData.GameMode == GameMode.gmRelaxed || (board.Info.MovementsLimit - board.Statistics.Movements > 0);
     }
 
     /// <summary>

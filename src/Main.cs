@@ -215,22 +215,22 @@ public class Main : MainBase
         // Each dialog replaces any reference set in the inspector and is parented to the base
         // Canvas. The options and extras dialogs start hidden, while the quit dialog keeps the
         // prefab's own active state.
-        main.formOptions = Instantiate(Resources.Load("Prefabs/formOptions")).GetComponent<Dialog>();
+        main.formOptions = Instantiate(Resources.Load<GameObject>("Prefabs/formOptions")).GetComponent<Dialog>();
         main.formOptions.transform.SetParent(Canvas.transform);
         main.formOptions.gameObject.SetActive(false);
         
         Debug.Log("Starting Form Quit Game...");
 
-        main.formQuitGame = Instantiate(Resources.Load("Prefabs/formQuitGame")).GetComponent<Dialog>();
+        main.formQuitGame = Instantiate(Resources.Load<GameObject>("Prefabs/formQuitGame")).GetComponent<Dialog>();
         main.formQuitGame.transform.SetParent(Canvas.transform);
 
         Debug.Log("Starting Form Extras");
-        main.formExtras = Instantiate(Resources.Load("Prefabs/formExtras")).GetComponent<Dialog>();
+        main.formExtras = Instantiate(Resources.Load<GameObject>("Prefabs/formExtras")).GetComponent<Dialog>();
         main.formExtras.transform.SetParent(Canvas.transform);
         main.formExtras.gameObject.SetActive(false);
 
         Debug.Log("Starting Game Cursor...");
-        main.GameCursor = Instantiate(Resources.Load("Prefabs/Cursor")).GetComponent<GameCursor>();
+        main.GameCursor = Instantiate(Resources.Load<GameObject>("Prefabs/Cursor")).GetComponent<GameCursor>();
         main.GameCursor.transform.SetParent(Canvas.transform);
         main.GameCursor.transform.position = Vector3.zero;
         // Applies the cursor flag currently held in SaveData.

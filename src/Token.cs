@@ -2315,7 +2315,7 @@ public class Token : MonoBehaviour
     /// the help overlay, places the panel at y 220 or -220 by this piece's height, and turns the
     /// mode off.
     /// </summary>
-    public bool CombinaCom(Token[] boardTokens)
+    public bool CombinaCom(params Token[] boardTokens)
     {
         foreach (Token t in boardTokens)
         {

@@ -1,0 +1,211 @@
+// Stand-in for Unity's GameObject, Component and Behaviour: components, active state (Awake and
+// OnEnable on first activation, OnDisable when deactivated), lookups through the hierarchy, messages.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal Transform m_transform;
+        internal bool m_active = true;
+        internal bool isAssetRoot;
+        internal bool dontDestroyOnLoad;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, null) { }
+
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            bool rect = components != null && components.Contains(typeof(RectTransform));
+            m_transform = rect ? new RectTransform() : new Transform();
+            m_transform.gameObject = this;
+            this.components.Add(m_transform);
+            Engine.Register(this);
+            if (components != null)
+                foreach (var t in components)
+                    if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
+        }
+
+        public Transform transform => m_transform;
+        public GameObject gameObject => this;
+        public int layer { get; set; }
+        public string tag { get; set; } = "Untagged";
+        public bool CompareTag(string t) => tag == t;
+        public bool activeSelf => m_active;
+        internal bool IsAsset => m_transform.root.gameObject.isAssetRoot;
+
+        /// <summary>Active itself and through all its parents; an asset (prefab) is never active in a scene.</summary>
+        public bool activeInHierarchy => !destroyed && ActiveIgnoringAsset && !IsAsset;
+
+        internal bool ActiveIgnoringAsset
+        {
+            get
+            {
+                for (var t = m_transform; t != null; t = t.parentInternal)
+                    if (!t.gameObject.m_active) return false;
+                return true;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (m_active == value || destroyed) return;
+            bool was = activeInHierarchy;
+            m_active = value;
+            bool now = activeInHierarchy;
+            if (!was && now) Engine.Activate(this);
+            else if (was && !now) Engine.Deactivate(this);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type type)
+        {
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                {
+                    if (r == null) continue;
+                    if (r == typeof(RectTransform)) Engine.UseRectTransform(this);
+                    else if (GetComponent(r) == null && !typeof(Transform).IsAssignableFrom(r)) AddComponent(r);
+                }
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.gameObject = this;
+            components.Add(c);
+            Engine.ComponentAdded(c);
+            return c;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+        public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
+        public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) => Walk(includeInactive).SelectMany(g => g.GetComponents(type)).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => Walk(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
+
+        public T GetComponentInParent<T>()
+        {
+            for (var t = m_transform; t != null; t = t.parentInternal)
+            {
+                if (!t.gameObject.ActiveIgnoringAsset) continue;
+                var c = t.gameObject.GetComponent<T>();
+                if (c != null) return c;
+            }
+            return default;
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (var t = m_transform; t != null; t = t.parentInternal)
+                if (includeInactive || t.gameObject.ActiveIgnoringAsset) list.AddRange(t.gameObject.GetComponents<T>());
+            return list.ToArray();
+        }
+
+        /// <summary>This object and its descendants, depth first; inactive ones are skipped unless asked for.</summary>
+        internal IEnumerable<GameObject> Walk(bool includeInactive)
+        {
+            if (!includeInactive && !ActiveIgnoringAsset) yield break;
+            yield return this;
+            foreach (var child in m_transform.children.ToArray())
+                foreach (var g in child.gameObject.Walk(includeInactive))
+                    yield return g;
+        }
+
+        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
+        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
+
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            bool any = false;
+            foreach (var g in Walk(false).ToList()) any |= Engine.Send(g, methodName, parameter);
+            if (!any && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name.Contains('/'))
+            {
+                var parts = name.Trim('/').Split(new[] { '/' }, 2);
+                var root = Engine.LiveObjects().FirstOrDefault(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy);
+                var t = root?.transform.Find(parts[1]);
+                return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+            }
+            return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+
+        public static GameObject FindWithTag(string tag) => Engine.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+    }
+
+    public class Component : Object
+    {
+        internal GameObject m_gameObject;
+
+        public GameObject gameObject { get => m_gameObject; internal set => m_gameObject = value; }
+        public Transform transform => m_gameObject?.m_transform;
+        public override string name { get => m_gameObject != null ? m_gameObject.name : base.name; set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; } }
+        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public bool CompareTag(string t) => gameObject.tag == t;
+
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => gameObject.GetComponent(type);
+        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
+        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
+        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
+        public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
+        public void BroadcastMessage(string methodName) => gameObject.BroadcastMessage(methodName);
+        public void BroadcastMessage(string methodName, object parameter) => gameObject.BroadcastMessage(methodName, parameter);
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => gameObject.BroadcastMessage(methodName, parameter, options);
+        public void BroadcastMessage(string methodName, SendMessageOptions options) => gameObject.BroadcastMessage(methodName, options);
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool m_enabled = true;
+
+        public bool enabled
+        {
+            get => m_enabled;
+            set
+            {
+                if (m_enabled == value) return;
+                m_enabled = value;
+                if (this is MonoBehaviour mb) Engine.EnabledChanged(mb);
+            }
+        }
+
+        public bool isActiveAndEnabled => m_enabled && gameObject != null && gameObject.activeInHierarchy;
+    }
+}

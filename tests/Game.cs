@@ -1,0 +1,43 @@
+// Shared by the tests: boots the game through the host as the start does, in a fresh folder of its
+// own, keeps the log, and plays script lines. The engine stand-in is static, so tests run one at a time.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Host;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public sealed class Game
+    {
+        public GameHost Host { get; private set; }
+        public readonly List<string> Log = new List<string>();
+        public readonly string Root;
+
+        public Game(string root = null)
+        {
+            Root = root ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        }
+
+        /// <summary>Boots (or boots again, on the same folders: a restart) at the given first scene, with a fresh log.</summary>
+        public Game Boot(string scene = "splash", Action<HostOptions> options = null)
+        {
+            Log.Clear();
+            var o = new HostOptions { Scene = scene, SaveRoot = Root, Log = Log.Add };
+            options?.Invoke(o);
+            Host = GameHost.Boot(o);
+            Host.Frames(1);
+            return this;
+        }
+
+        public static Game Start(string scene = "splash", Action<HostOptions> options = null) => new Game().Boot(scene, options);
+
+        public Game Run(params string[] lines) { foreach (var l in lines) Host.Run(l); return this; }
+        public Game Seconds(float s) { Host.Seconds(s); return this; }
+        public bool Logged(string text) => Log.Any(l => l.Contains(text));
+        public string SaveFolder => Main.main.SaveFolder;
+    }
+}
