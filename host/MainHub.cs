@@ -59,11 +59,10 @@ namespace Host
                 Ui.Button("btMoreGames", p.transform, formExtras.ShowMoreGames);
             });
             Ui.Prefab("Prefabs/Cursor", p => p.AddComponent<GameCursor>());
-            Ui.Prefab("formRemoveAds", RemoveAds);
         }
 
         /// <summary>An inactive prefab root carrying a Dialog (with a backdrop child) and the form's own component.</summary>
-        static T Dialog<T>(GameObject p) where T : Component
+        internal static T Dialog<T>(GameObject p) where T : Component
         {
             p.SetActive(false);
             var d = p.AddComponent<Dialog>();
@@ -107,19 +106,6 @@ namespace Host
                 if (f.LanguageToggles.Count < 5) f.LanguageToggles.Add(tg);
             }
             Ui.Button("btLanguageClose", f.LanguageGameObject, f.LanguageClose);
-        }
-
-        static void RemoveAds(GameObject p)
-        {
-            var f = Dialog<formRemoveAds>(p);
-            var d = p.GetComponent<Dialog>();
-            f.RemoveAdsCanvasGroup = Ui.Group("RemoveAds", p.transform);
-            f.PleaseWaitCanvasGroup = Ui.Group("PleaseWait", p.transform);
-            f.labelPleaseWait = Ui.Text("labelPleaseWait", f.PleaseWaitCanvasGroup.transform);
-            f.btRemoveAds = Ui.Button("btRemoveAds", f.RemoveAdsCanvasGroup.transform, f.Buy);
-            f.btAlreadyBought = Ui.Button("btAlreadyBought", f.RemoveAdsCanvasGroup.transform, f.AlreadyBought);
-            d.OkButton = f.btRemoveAds;
-            d.EscapeButton = Ui.Button("btMaybeLater", f.RemoveAdsCanvasGroup.transform, f.MaybeLater);
         }
     }
 }

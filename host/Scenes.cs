@@ -7,8 +7,11 @@ namespace Host
         public static void RegisterAll(GameHost host)
         {
             MainHub.RegisterPrefabs();
-            foreach (var name in new[] { "splash", "mainmenu", "intro", "loading", "map", "level", "editor", "crosspromotion", "credits", "paywall" })
-                UnityEngine.Engine.RegisterScene(name, () => { });
+            MenuScenes.Register(host);
+            LevelScene.Register(host);
+            EditorScene.Register(host);
+            MapScene.Register(host);
+            CrossPromotionScene.Register(host);
         }
     }
 }

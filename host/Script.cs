@@ -39,6 +39,8 @@ namespace Host
                 case "keydown": Engine.SetKey(ParseKey(args[0]), true); Frames(1); break;
                 case "keyup": Engine.SetKey(ParseKey(args[0]), false); Frames(1); break;
                 case "click": Click(args[0]); break;
+                case "tap": Mouse(0, true); Mouse(0, false); break;
+                case "mouse": Mouse(int.Parse(args[0]), args[1] == "down"); break;
                 case "type": Type(args[0], string.Join(" ", args.Skip(1))); break;
                 case "toggle": SetToggle(args[0], args.Length < 2 || args[1] == "on"); break;
                 case "slider": SetSlider(args[0], F(args[1])); break;
@@ -103,6 +105,9 @@ namespace Host
             EventSystem.PointerOverUI = false;
         }
 
+        /// <summary>Presses or releases a mouse button for a frame (OnMouse* go to Engine.MouseOver).</summary>
+        public void Mouse(int button, bool down) { Engine.SetMouseButton(button, down); Frames(1); }
+
         public void Type(string name, string text)
         {
             var field = Find(name).GetComponent<TMP_InputField>();
@@ -120,7 +125,10 @@ namespace Host
             var sb = new StringBuilder();
             sb.AppendLine("== scene " + Engine.ActiveScene + (Dialogs.Modals.Count > 0 ? "; dialogs: " + string.Join(", ", Dialogs.Modals.Where(d => d).Select(d => d.name)) : ""));
             foreach (var t in Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<TMP_Text>()))
-                if (t.enabled && !string.IsNullOrWhiteSpace(t.text)) sb.AppendLine("  " + t.name + ": " + t.text.Replace("\n", " / "));
+            {
+                var shown = t.text.Length > t.maxVisibleCharacters ? t.text.Substring(0, Math.Max(0, t.maxVisibleCharacters)) : t.text;
+                if (t.enabled && !string.IsNullOrWhiteSpace(shown)) sb.AppendLine("  " + t.name + ": " + shown.Replace("\n", " / "));
+            }
             if (Board.board && Board.board.Tabs != null) sb.Append(BoardGrid());
             return sb.ToString().TrimEnd();
         }
