@@ -82,13 +82,43 @@ namespace Host
             PlayerPrefs.FilePath = Path.Combine(Application.persistentDataPath, "playerprefs.json");
             Debug.isDebugBuild = o.DebugBuild;
             Scenes.RegisterAll(host);
-            using (Engine.BuildScope()) MainHub.Create(o);
+            using (Engine.BuildScope())
+            {
+                MainHub.Create(o);
+                if (o.Player != null || o.Level > 0) new GameObject("HostSetup").AddComponent<HostSetup>().Options = o;
+            }
             Engine.LoadScene(o.Scene);
             return host;
         }
 
         public void Frames(int n) { for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Frame(); }
         public void Seconds(float s) => Engine.RunSeconds(s);
+    }
+
+    /// <summary>
+    /// Runs right after Main.Start has loaded the save (its Start comes next): makes the player the
+    /// options ask for when the save has none, and sets its level, as a developer starting a scene would.
+    /// </summary>
+    sealed class HostSetup : MonoBehaviour
+    {
+        public HostOptions Options;
+
+        void Start()
+        {
+            var data = Main.main.SaveData;
+            if (data.playerList.Count == 0)
+            {
+                data.playerList.Add(new Player(Options.Player ?? "Player"));
+                data.ActivePlayerIndex = 0;
+            }
+            if (!data.ValidActivePlayerIndex) data.ActivePlayerIndex = 0;
+            if (Options.Level > 0)
+            {
+                Main.main.Player.SaveData.Level = Options.Level;
+                Main.main.Player.SaveData.UnlockedLevel = Mathf.Max(Main.main.Player.SaveData.UnlockedLevel, Options.Level);
+            }
+            Destroy(gameObject);
+        }
     }
 
     /// <summary>
