@@ -67,7 +67,6 @@ namespace Host
         public static GameHost Boot(HostOptions o)
         {
             Engine.Reset();
-            GameStatics.Restore();
             var host = Current = new GameHost { Options = o };
             Engine.Log = o.Log ?? Console.WriteLine;
             if (o.SaveRoot != null)
@@ -81,12 +80,15 @@ namespace Host
             Application.streamingAssetsPath = o.StreamingAssets ?? Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
             PlayerPrefs.FilePath = Path.Combine(Application.persistentDataPath, "playerprefs.json");
             Debug.isDebugBuild = o.DebugBuild;
+            GameStatics.Restore();
             Scenes.RegisterAll(host);
             using (Engine.BuildScope())
             {
                 MainHub.Create(o);
                 if (o.Player != null || o.Level > 0) new GameObject("HostSetup").AddComponent<HostSetup>().Options = o;
             }
+            // A scene other than the splash is opened by a running game: Main has loaded the save first.
+            if (o.Scene != "splash") host.Frames(1);
             Engine.LoadScene(o.Scene);
             return host;
         }
@@ -102,6 +104,8 @@ namespace Host
     sealed class HostSetup : MonoBehaviour
     {
         public HostOptions Options;
+
+        void Awake() => DontDestroyOnLoad(gameObject);
 
         void Start()
         {

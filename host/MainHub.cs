@@ -1,6 +1,6 @@
 // The Main hub as the first scene would hold it: the Main object with its GameConfig (the inspector
 // settings, taken from the host's options), an empty SaveData, the canvas with the black fader, the UI
-// blocker, the build label and the fog strip, and the event system; plus the prefabs Main loads
+// blocker, the build label, the fog strip and the rate dialog, and the event system; plus the prefabs Main loads
 // from Resources (formOptions, formQuitGame, formExtras, Cursor, formRemoveAds).
 using System;
 using System.Collections.Generic;
@@ -40,6 +40,11 @@ namespace Host
             main.BlockUI = Ui.Rect("BlockUI", canvas.transform, false);
             main.BlackFront = Ui.Group("BlackFront", canvas.transform);
             main.BlackFront.gameObject.AddComponent<Image>();
+            var rate = Ui.Dialog<formRate>("formRate", canvas.transform);
+            var rd = rate.GetComponent<Dialog>();
+            rd.OkButton = rate.btRateNow = Ui.Button("btRateNow", rate.transform, rate.RateNow);
+            rd.EscapeButton = Ui.Button("btRemindLater", rate.transform, rate.RemindLater);
+            Ui.Button("btNoThanks", rate.transform, rate.NoThanks);
             return main;
         }
 
@@ -57,6 +62,8 @@ namespace Host
             {
                 Dialog<formExtras>(p);
                 Ui.Button("btMoreGames", p.transform, formExtras.ShowMoreGames);
+                var d = p.GetComponent<Dialog>();
+                d.EscapeButton = Ui.Button("btClose", p.transform, d.Close);
             });
             Ui.Prefab("Prefabs/Cursor", p => p.AddComponent<GameCursor>());
         }

@@ -1,8 +1,9 @@
 /*
  * A player profile in the save. The constructor starts a new player at level 1 with the intro
  * and the hints to show. CheckIfQuestsAreCorrect, run when the map opens, hides the items of each
- * newly granted quest in the chest levels still ahead in its chapter and recounts every quest from
- * its items; LevelItemFound counts one more item found for its quest.
+ * newly granted quest in the chest levels still ahead in its chapter, recounts every quest from
+ * its items and marks done a quest finished after its chapter; LevelItemFound counts one more item
+ * found for its quest.
  */
 using System;
 using System.Collections.Generic;
@@ -60,8 +61,20 @@ public class Player
                 if (item.ItemName == quest.Ingred)
                     quest.QtdeFound += item.QtdeFound;
             }
+
+            // formQuests shows only the unlocked level's chapter, so a quest done after the map has
+            // moved past its chapter is marked here; else the map would reopen the form for it forever.
+            if (quest.QtdeFound >= quest.Qtde && Chapter(quest) < Chapter(SaveData.UnlockedLevel))
+                quest.Completed = true;
         }
     }
+
+    /// <summary>The last level of each chapter of formQuests and the last quest it lists.</summary>
+    static readonly int[] ChapterEnd = { 11, 23, 39, 57, 77, 100 }, ChapterLastQuest = { 4, 9, 14, 20, 26, 32 };
+
+    static int Chapter(int level) => Array.FindIndex(ChapterEnd, end => Math.Min(level, 100) <= end);
+
+    static int Chapter(Quest quest) => Array.FindIndex(ChapterLastQuest, last => int.Parse(quest.Name.Replace("quest", "")) <= last);
 
     /// <summary>
     /// Deals the quest's items one at a time, round-robin, over the levels from UnlockedLevel to
@@ -70,8 +83,7 @@ public class Player
     /// </summary>
     void PlaceItems(Quest quest)
     {
-        int number = int.Parse(quest.Name.Replace("quest", ""));
-        int chapterEnd = number <= 4 ? 11 : number <= 9 ? 23 : number <= 14 ? 39 : number <= 20 ? 57 : number <= 26 ? 77 : 100;
+        int chapterEnd = ChapterEnd[Chapter(quest)];
 
         List<int> levels = new List<int>();
         for (int level = SaveData.UnlockedLevel; level <= chapterEnd; level++)

@@ -13,7 +13,10 @@ public class RateControl
     const int LevelStartsBeforeAsking = 10;
     const string RateUrl = "http://store.example/rate";
 
-    public static RateControl instance = JsonUtility.FromJson<RateControl>(PlayerPrefs.GetString(PrefsKey, "{}"));
+    static RateControl loaded;
+
+    /// <summary>Read from PlayerPrefs on first use.</summary>
+    public static RateControl instance => loaded ?? (loaded = JsonUtility.FromJson<RateControl>(PlayerPrefs.GetString(PrefsKey, "{}")));
 
     public bool DontAsk;
     public string LastVersionRated = "";

@@ -105,7 +105,7 @@ public class formRemoveAds : MonoBehaviour
 	{
 		DOTween.Kill(PleaseWaitCanvasGroup.transform,true);
 		DOTween.Kill(RemoveAdsCanvasGroup.transform,true);
-		labelPleaseWait.maxVisibleCharacters = -1;
+		labelPleaseWait.maxVisibleCharacters = 99999;
 		StopPleaseWaitLabel();
 
 		PleaseWaitCanvasGroup.alpha = 1;
