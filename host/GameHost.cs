@@ -22,7 +22,7 @@ namespace Host
         /// <summary>Cross-promotion server; null keeps the game's own address.</summary>
         public string UpdateUrl;
         public Publisher Publisher = Publisher.WindowsStore;
-        public bool FullGame = true, Demo, LevelEditor, Cheats, DebugBuild;
+        public bool FullGame = true, Demo, LevelEditor, Cheats, DebugBuild, ExternalTranslation;
         public string Player;
         public int Level;
         public Action<string> Log;
@@ -47,6 +47,7 @@ namespace Host
                     case "--demo": o.Demo = true; break;
                     case "--editor": o.LevelEditor = true; break;
                     case "--cheats": o.Cheats = true; break;
+                    case "--external-translation": o.ExternalTranslation = true; break;
                     case "--debug-build": o.DebugBuild = true; break;
                     case "--player": o.Player = Next(); break;
                     case "--level": o.Level = int.Parse(Next()); break;
@@ -89,7 +90,8 @@ namespace Host
             }
             // A scene other than the splash is opened by a running game: Main has loaded the save first.
             if (o.Scene != "splash") host.Frames(1);
-            Engine.LoadScene(o.Scene);
+            // A demo build plays its levels from the map only, where the game checks the demo's limit.
+            Engine.LoadScene(o.Demo && o.Scene == "level" ? "map" : o.Scene);
             return host;
         }
 

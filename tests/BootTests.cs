@@ -76,5 +76,26 @@ namespace Tests
             Assert.Equal("English", Main.main.SaveData.GameLanguage);
             Assert.Equal("English", LocalizationManager.CurrentLanguage);
         }
+
+        [Fact]
+        public void AnExternalTranslationFileSetsTheLanguageFromStreamingAssets()
+        {
+            var streaming = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(streaming);
+            File.WriteAllText(Path.Combine(streaming, "lang.txt"), "Key\tType\tDesc\tEnglish\tFrench\nwelcome\tText\t\tHello {0}\tBonjour {0}\n");
+
+            Game.Start(options: o => { o.ExternalTranslation = true; o.StreamingAssets = streaming; });
+            Assert.Equal("French", LocalizationManager.CurrentLanguage);
+            Assert.Equal("Bonjour {0}", LocalizationManager.GetTermTranslation("welcome"));
+        }
+
+        [Fact]
+        public void ADemoBuildStartsItsLevelsAtTheMapWhereTheLimitHolds()
+        {
+            var g = Game.Start("level", o => { o.Demo = true; o.Player = "Ana"; o.Level = 17; });
+            g.Seconds(4);
+            Assert.Equal("map", Engine.ActiveScene);
+            Assert.Contains(Dialogs.Modals, d => d.name == "formDemoEnded");
+        }
     }
 }
