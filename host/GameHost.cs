@@ -88,6 +88,7 @@ namespace Host
                 MainHub.Create(o);
                 if (o.Player != null || o.Level > 0) new GameObject("HostSetup").AddComponent<HostSetup>().Options = o;
             }
+            Directory.CreateDirectory(Path.Combine(Main.main.SaveFolder, "levels"));   // the level editor's folder: the game saves there without making it
             // A scene other than the splash is opened by a running game: Main has loaded the save first.
             if (o.Scene != "splash") host.Frames(1);
             // A demo build plays its levels from the map only, where the game checks the demo's limit.
