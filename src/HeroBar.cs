@@ -424,6 +424,8 @@ public class HeroBar : MonoBehaviour
             default:
                 break;
         }
+        // Every skill empties the gauge, so the button stays hidden while a timed skill runs.
+        ActiveHero.LastTokensUnlocked = Board.board.Statistics.Tokens;
              
         // The Knight fires at once. Rebasing both counters to the current totals makes the next
         // refresh compute (tokens + 0 - tokens) / MovesToFill = 0, and the hero then spawns its

@@ -353,7 +353,8 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler , IEn
             return;
         }
 
-        if (fillValue < 1f)
+        // A locked slot reads as full, so the lock is checked as OnPointerDown does.
+        if (fillValue < 1f || !PowerUpSave.Unlocked)
             return;
 
         UsingPowerUp = true;

@@ -1,13 +1,15 @@
 // The level scene: the board with its cameras, focus marker and crossbow arrows; the level script; the
 // HUD (level interface, objectives, score, power-up bar, hero bar) and the dialogs a level opens; the
 // objective, hero and background prefabs; and the script commands that point at, click and drag
-// board cells.
+// board cells, send UI pointer and drag events (a power-up dropped on a cell), raise the two-finger
+// gestures and report the board camera.
 using System.Linq;
 using DarkTonic.MasterAudio;
 using DigitalRuby.ThunderAndLightning;
 using Spine.Unity;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -34,6 +36,59 @@ namespace Host
             host.Commands["point"] = a => { Point(a, 0); host.Frames(1); };
             host.Commands["select"] = a => { Point(a, 0); host.Frames(1); host.Mouse(0, true); host.Mouse(0, false); };
             host.Commands["drag"] = a => { Point(a, 0); host.Frames(1); host.Mouse(0, true); Point(a, 2); host.Frames(1); host.Mouse(0, false); };
+            host.Commands["ui"] = a => { Pointer(host.Find(a[0]), a[1]); host.Frames(1); };
+            // Press on the named UI object, drag it over the token at a cell, release there.
+            host.Commands["drop"] = a =>
+            {
+                var go = host.Find(a[0]);
+                Engine.MouseOver = null;
+                Engine.SetMouseButton(0, true);
+                Pointer(go, "down");
+                Pointer(go, "begindrag");
+                host.Frames(1);
+                Point(a, 1);
+                host.Frames(1);
+                Pointer(go, "drag");
+                Pointer(go, "enddrag");
+                host.Mouse(0, false);
+            };
+            host.Commands["pinch"] = a => Touch(host, () => { if (a[0] == "in") EasyTouch.RaisePinchIn(GameHost.F(a[1])); else EasyTouch.RaisePinchOut(GameHost.F(a[1])); });
+            host.Commands["swipe2"] = a => Touch(host, () => EasyTouch.RaiseSwipe2Fingers(new Vector2(GameHost.F(a[0]), GameHost.F(a[1]))));
+            host.Commands["doubletap"] = a => { EasyTouch.RaiseDoubleTap(); host.Frames(1); };
+            host.Commands["camera"] = a =>
+            {
+                var c = BoardCamera.instance.selectedCamera;
+                Engine.Log($"board camera: size {c.orthographicSize:0.#}, position ({c.transform.position.x:0.#}, {c.transform.position.y:0.#})");
+            };
+        }
+
+        /// <summary>A UI pointer event on the object: down, up, enter, exit, begindrag, drag or enddrag.</summary>
+        static void Pointer(GameObject go, string e)
+        {
+            var d = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+            EventSystem.PointerOverUI = true;
+            switch (e)
+            {
+                case "down": ExecuteEvents.Execute(go, d, ExecuteEvents.pointerDownHandler); break;
+                case "up": ExecuteEvents.Execute(go, d, ExecuteEvents.pointerUpHandler); break;
+                case "enter": ExecuteEvents.Execute(go, d, ExecuteEvents.pointerEnterHandler); break;
+                case "exit": ExecuteEvents.Execute(go, d, ExecuteEvents.pointerExitHandler); break;
+                case "begindrag": ExecuteEvents.Execute(go, d, ExecuteEvents.beginDragHandler); break;
+                case "drag": ExecuteEvents.Execute(go, d, ExecuteEvents.dragHandler); break;
+                case "enddrag": ExecuteEvents.Execute(go, d, ExecuteEvents.endDragHandler); break;
+                default: throw new System.ArgumentException("unknown pointer event " + e);
+            }
+            EventSystem.PointerOverUI = false;
+        }
+
+        /// <summary>A two-finger gesture: two touches down for its frame.</summary>
+        static void Touch(GameHost host, System.Action raise)
+        {
+            Engine.TouchCount = 2;
+            raise();
+            host.Frames(1);
+            Engine.TouchCount = 0;
+            host.Frames(1);
         }
 
         /// <summary>Puts the pointer over the token at column a[i], row a[i+1]; off the board without them.</summary>
@@ -41,6 +96,8 @@ namespace Host
         {
             var tab = a.Length > i + 1 ? Board.board.Tabs[int.Parse(a[i]), int.Parse(a[i + 1])] : null;
             Engine.MouseOver = tab && tab.Token ? tab.Token.gameObject : null;
+            // An open dialog's backdrop covers the board: the pointer is over the UI.
+            EventSystem.PointerOverUI = global::Dialogs.Modals.Any(d => d && d.gameObject.activeInHierarchy);
         }
 
         static void Build()
@@ -228,6 +285,7 @@ namespace Host
             up.labelLevel = Ui.Text("labelLevel", ut);
             up.Coin = Ui.Rect("Coin", ut);
             up.NeedMoreCoins = Ui.Rect("NeedMoreCoins", ut, false);
+            Ui.Text("label", up.NeedMoreCoins, "Need more coins");
             up.Raio = Ui.AddObj<LightningBoltShapeSphereScript>("Raio", ut);
             up.Image = Ui.Image("Image", ut);
             up.ImageFill = Ui.Image("ImageFill", ut);
@@ -238,6 +296,7 @@ namespace Host
             om.btBuy = Ui.Button("btBuy", om.transform, om.Buy).gameObject;
             om.Coin = Ui.Node("Coin", om.transform);
             om.NeedMoreCoins = Ui.Node("NeedMoreCoins", om.transform, false);
+            Ui.Text("label", om.NeedMoreCoins.transform, "Need more coins");
             li.formNoMovesLeft = om.GetComponent<Dialog>();
 
             var bonus = li.formHelpBonusPowerUp = Ui.Dialog<Dialog>("formHelpBonusPowerUp", t);

@@ -20,8 +20,6 @@ namespace UnityEngine
         Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-
     public static class Application
     {
         public static bool isEditor => false;
@@ -30,15 +28,11 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "";
         public static string version { get; set; } = "1.0";
-        public static string identifier { get; set; } = "";
-        public static string dataPath => AppContext.BaseDirectory;
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "persistent");
         public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void OpenURL(string url)
         {

@@ -28,7 +28,6 @@ namespace UnityEngine
         /// <summary>The GameObject under the pointer, for OnMouse* messages (the host decides what it is).</summary>
         public static GameObject MouseOver;
         public static int TouchCount;
-        public static Vector3 MousePosition { get => Input.m_mousePosition; set => Input.m_mousePosition = value; }
         public static string ActiveScene { get; private set; } = "";
 
         static readonly List<GameObject> objects = new List<GameObject>();
@@ -73,7 +72,6 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
         public static void RegisterResource(string path, Object asset) => resources[path] = asset;
-        public static bool HasScene(string name) => scenes.ContainsKey(name);
 
         /// <summary>A prefab: an asset GameObject that never gets messages; Instantiate gives live copies.</summary>
         public static GameObject NewPrefab(string name) => new GameObject(name) { isAssetRoot = true };

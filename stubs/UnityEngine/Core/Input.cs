@@ -29,17 +29,9 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
         public static Vector3 mousePosition => m_mousePosition;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
         public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
         public static int touchCount => Engine.TouchCount;
         public static bool touchSupported => false;
-        public static bool mousePresent => true;
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static float GetAxis(string axisName) => 0f;
-        public static float GetAxisRaw(string axisName) => 0f;
-        public static bool GetButton(string buttonName) => false;
-        public static bool GetButtonDown(string buttonName) => false;
 
         /// <summary>Unity's key names: "a", "1", "space", "return", "escape", "left shift", "up" ...</summary>
         public static KeyCode Parse(string name)

@@ -9,6 +9,5 @@ namespace UnityEngine
         public static Object Load(string path) => Engine.LoadResource(path, typeof(Object));
         public static Object Load(string path, Type systemTypeInstance) => Engine.LoadResource(path, systemTypeInstance);
         public static T Load<T>(string path) where T : Object => Engine.LoadResource(path, typeof(T)) as T;
-        public static void UnloadUnusedAssets() { }
     }
 }
