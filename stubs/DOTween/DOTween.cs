@@ -46,8 +46,7 @@ namespace DG.Tweening
             return Alpha(null, getter, setter, endValue, duration);
         }
 
-        // Kill, Complete and IsTweening match a tween by its target (the object a shortcut was called on)
-        // or its id.
+        // Kill and IsTweening match a tween by its target (the object a shortcut was called on).
         public static int Kill(object targetOrId, bool complete = false)
         {
             int n = 0;
@@ -73,13 +72,6 @@ namespace DG.Tweening
             return n;
         }
 
-        public static int Complete(object targetOrId)
-        {
-            List<Tween> found = Matching(targetOrId);
-            foreach (Tween t in found) t.DoComplete();
-            return found.Count;
-        }
-
         public static bool IsTweening(object targetOrId)
         {
             return Matching(targetOrId).Count > 0;
@@ -87,8 +79,7 @@ namespace DG.Tweening
 
         static List<Tween> Matching(object targetOrId)
         {
-            return tweens.FindAll(t => t.active && targetOrId != null
-                && (ReferenceEquals(t.target, targetOrId) || (t.id != null && t.id.Equals(targetOrId))));
+            return tweens.FindAll(t => t.active && targetOrId != null && ReferenceEquals(t.target, targetOrId));
         }
 
         internal static T Add<T>(T t) where T : Tween

@@ -21,10 +21,7 @@ namespace DG.Tweening
                 case Ease.InQuad: return (float)(t * t);
                 case Ease.OutQuad: return (float)(1 - (1 - t) * (1 - t));
                 case Ease.InOutQuad: return (float)(t < 0.5 ? 2 * t * t : 1 - Math.Pow(-2 * t + 2, 2) / 2);
-                case Ease.InCirc: return (float)(1 - Math.Sqrt(1 - t * t));
                 case Ease.OutCirc: return (float)Math.Sqrt(1 - (t - 1) * (t - 1));
-                case Ease.InOutCirc:
-                    return (float)(t < 0.5 ? (1 - Math.Sqrt(1 - 4 * t * t)) / 2 : (Math.Sqrt(1 - Math.Pow(-2 * t + 2, 2)) + 1) / 2);
                 case Ease.InBack: return (float)((Back + 1) * t * t * t - Back * t * t);
                 case Ease.OutBack: return (float)(1 + (Back + 1) * Math.Pow(t - 1, 3) + Back * Math.Pow(t - 1, 2));
                 case Ease.InOutBack:

@@ -21,7 +21,7 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCirc, OutCirc, InOutCirc,
+        Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, OutCirc,
         InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce
     }
 
@@ -32,17 +32,17 @@ namespace DG.Tweening
 
     // A tween's clock. Nothing happens before the first DOTween.ManualUpdate after creation; the delay is
     // waited once; then start values are captured (Startup), OnStart fires, and the position (time since
-    // the delay ended) runs through the loops. Each update: value applied, OnUpdate; at the end of the last
-    // loop OnComplete, then the tween is killed (OnKill).
+    // the delay ended) runs through the loops. Each update applies the value; at the end of the last
+    // loop OnComplete fires, then the tween is killed.
     public class Tween
     {
-        internal object target, id;
+        internal object target;
         internal float duration, delay, elapsedDelay, position;
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad; // DOTween's default ease
         internal bool relative, independent, started, active = true;
-        internal TweenCallback onStart, onUpdate, onComplete, onKill;
+        internal TweenCallback onStart, onComplete;
 
         internal Tween() { }
         internal virtual void Startup() { }
@@ -97,7 +97,6 @@ namespace DG.Tweening
             if (loopType == LoopType.Yoyo && k % 2 == 1) f = 1f - f;
             float v = EaseCurves.Evaluate(ease, f) + (loopType == LoopType.Incremental ? k : 0);
             if (!Safe(() => Apply(v))) return;
-            Call(onUpdate);
             if (done && active)
             {
                 Call(onComplete);
@@ -114,9 +113,7 @@ namespace DG.Tweening
 
         internal void DoKill()
         {
-            if (!active) return;
             active = false;
-            Call(onKill);
         }
 
         static void Call(TweenCallback cb)

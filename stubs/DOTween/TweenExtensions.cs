@@ -7,8 +7,6 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t != null) t.ease = ease; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null) t.delay = delay; return t; }
         public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { if (t != null) t.relative = isRelative; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { if (t != null) t.target = target; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { if (t != null) t.id = id; return t; }
 
         // loops: -1 = endless; Yoyo plays every other loop backwards; Incremental adds (end - start) per loop.
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
@@ -20,9 +18,7 @@ namespace DG.Tweening
         }
 
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onKill = action; return t; }
     }
 
     public static class TweenExtensions
@@ -34,8 +30,5 @@ namespace DG.Tweening
             if (complete) t.DoComplete();
             t.DoKill();
         }
-
-        public static void Complete(this Tween t) { if (t != null) t.DoComplete(); }
-        public static bool IsActive(this Tween t) { return t != null && t.active; }
     }
 }

@@ -11,25 +11,16 @@ namespace TMPro
     [System.Flags]
     public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4, Strikethrough = 64 }
 
-    public enum TextAlignmentOptions
-    {
-        TopLeft = 257, Top = 258, TopRight = 260, Left = 513, Center = 514, Right = 516, BottomLeft = 1025, Bottom = 1026, BottomRight = 1028,
-    }
-
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] protected string m_text = "";
         [SerializeField] FontStyles m_fontStyle;
         [SerializeField] int m_maxVisibleCharacters = 99999;
-        [SerializeField] float m_fontSize = 36f;
-        [SerializeField] TextAlignmentOptions m_textAlignment = TextAlignmentOptions.TopLeft;
 
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
         public FontStyles fontStyle { get => m_fontStyle; set => m_fontStyle = value; }
         /// <summary>Only the characters before this index show (so 0 or less shows none); TMP's default is 99999.</summary>
         public int maxVisibleCharacters { get => m_maxVisibleCharacters; set => m_maxVisibleCharacters = value; }
-        public float fontSize { get => m_fontSize; set => m_fontSize = value; }
-        public TextAlignmentOptions alignment { get => m_textAlignment; set => m_textAlignment = value; }
 
         public void SetText(string sourceText, float arg0) => SetText(sourceText, arg0, 0f, 0f);
         public void SetText(string sourceText, float arg0, float arg1) => SetText(sourceText, arg0, arg1, 0f);

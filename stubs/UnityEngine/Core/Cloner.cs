@@ -55,7 +55,7 @@ namespace UnityEngine
             src.transform.CopyLocal(go.transform);
             if (src.transform is RectTransform sr && go.transform is RectTransform dr)
             {
-                dr.sizeDelta = sr.sizeDelta; dr.anchorMin = sr.anchorMin; dr.anchorMax = sr.anchorMax; dr.pivot = sr.pivot;
+                dr.sizeDelta = sr.sizeDelta; dr.pivot = sr.pivot;
             }
             foreach (var c in src.components)
             {

@@ -52,13 +52,6 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type) => Engine.FindLive(type).ToArray();
     }
 
-    /// <summary>Plain asset object (settings holders and the like).</summary>
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type t) => (ScriptableObject)Activator.CreateInstance(t, true);
-    }
-
     /// <summary>A text or binary file under Resources.</summary>
     public class TextAsset : Object
     {

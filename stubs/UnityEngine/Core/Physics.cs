@@ -23,16 +23,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public override Bounds bounds
-        {
-            get { var s = transform.lossyScale; float d = 2 * radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)); return new Bounds(transform.TransformPoint(center), new Vector3(d, d, d)); }
-        }
-    }
-
     public class Rigidbody : Component
     {
         public bool useGravity { get; set; } = true;

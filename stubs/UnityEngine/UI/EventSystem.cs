@@ -34,7 +34,6 @@ namespace UnityEngine.EventSystems
         public GameObject currentSelectedGameObject { get; private set; }
         public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
         public bool IsPointerOverGameObject() => PointerOverUI;
-        public bool IsPointerOverGameObject(int pointerId) => PointerOverUI;
 
         protected override void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
         protected override void OnDisable() => systems.Remove(this);
@@ -54,18 +53,12 @@ namespace UnityEngine.EventSystems
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-        public int pointerId { get; set; } = -1;
         public InputButton button { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         /// <summary>Set by the host (Unity derives it from the press raycast).</summary>
         public Camera pressEventCamera { get; set; }
-        public Camera enterEventCamera { get; set; }
         public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public int clickCount { get; set; }
         public bool dragging { get; set; }
     }
 
