@@ -36,7 +36,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) => tag == t;
         public bool activeSelf => m_active;
         internal bool IsAsset => m_transform.root.gameObject.isAssetRoot;
 
