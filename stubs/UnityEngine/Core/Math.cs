@@ -1,4 +1,4 @@
-// Stand-in for Unity's value types and math helpers: Vector2/3/4, Quaternion, Color, Color32, Rect,
+// Stand-in for Unity's value types and math helpers: Vector2/3, Quaternion, Color, Rect,
 // Bounds, Mathf and Random, with Unity's conventions (Euler order Z, X, Y; approximate == on vectors).
 using System;
 using System.Globalization;
