@@ -11,6 +11,10 @@ namespace Tests
 {
     public class BootTests
     {
+        /// <summary>The game's own save folder under the home the host gives it (Main.GetSaveFolder).</summary>
+        static string SaveFolderBeforeTheFirstStart(Game g) =>
+            Directory.CreateDirectory(Path.Combine(g.Root, "Documents", "Sample Studio\\Age of Heroes - The Beginning\\")).FullName;
+
         [Fact]
         public void StartTheGame()
         {
@@ -51,8 +55,7 @@ namespace Tests
             var g = new Game();
             var data = new SaveData { ActivePlayerIndex = 0, GameLanguage = "French" };
             foreach (var n in new[] { "Ana", "Ana", "Bo" }) data.playerList.Add(new Player(n));
-            var folder = Path.Combine(g.Root, "Documents", "Sample Studio\\Age of Heroes - The Beginning\\");
-            Directory.CreateDirectory(folder);
+            var folder = SaveFolderBeforeTheFirstStart(g);
             using (var fs = File.Create(Path.Combine(folder, "save.dat")))
             using (var w = new BsonWriter(fs)) new JsonSerializer().Serialize(w, data);
 
@@ -65,8 +68,7 @@ namespace Tests
         public void BrokenSaveFallsBackToNoSaveAndTheLanguageIsSettled()
         {
             var g = new Game();
-            var folder = Path.Combine(g.Root, "Documents", "Sample Studio\\Age of Heroes - The Beginning\\");
-            Directory.CreateDirectory(folder);
+            var folder = SaveFolderBeforeTheFirstStart(g);
             File.WriteAllText(Path.Combine(folder, "save.sav"), "{ not json");
 
             g.Boot(options: o => o.FullGame = false);
