@@ -41,7 +41,6 @@ namespace UnityEngine
         }
 
         public static void Quit() => Engine.Quit();
-        public static void Quit(int exitCode) => Engine.Quit();
 
         [Obsolete("Use SceneManager.LoadScene")]
         public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);

@@ -52,7 +52,7 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public string method;
-            public float at, repeat;
+            public float at;
         }
 
         // ---------------------------------------------------------------- host API
@@ -230,7 +230,7 @@ namespace UnityEngine
             {
                 if (i.owner.destroyed) { invokes.Remove(i); continue; }
                 if (Time.time < i.at) continue;
-                if (i.repeat >= 0) i.at += Math.Max(i.repeat, 1e-4f); else invokes.Remove(i);
+                invokes.Remove(i);
                 CallByName(i.owner, i.method, null);
             }
             foreach (var s in scheduled.Where(s => s.at <= Time.unscaledTime).ToList())
@@ -240,8 +240,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
-            invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time) =>
+            invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time });
 
         static void MouseEvents()
         {
