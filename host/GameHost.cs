@@ -22,7 +22,7 @@ namespace Host
         /// <summary>Cross-promotion server; null keeps the game's own address.</summary>
         public string UpdateUrl;
         public Publisher Publisher = Publisher.WindowsStore;
-        public bool FullGame = true, Demo, LevelEditor, Cheats, DebugBuild, ExternalTranslation;
+        public bool Demo, LevelEditor, Cheats, DebugBuild, ExternalTranslation;
         public string Player;
         public int Level;
         public Action<string> Log;
@@ -43,7 +43,6 @@ namespace Host
                     case "--streaming": o.StreamingAssets = Next(); break;
                     case "--update-url": o.UpdateUrl = Next(); break;
                     case "--publisher": o.Publisher = (Publisher)Enum.Parse(typeof(Publisher), Next()); break;
-                    case "--free": o.FullGame = false; break;
                     case "--demo": o.Demo = true; break;
                     case "--editor": o.LevelEditor = true; break;
                     case "--cheats": o.Cheats = true; break;

@@ -26,7 +26,7 @@ namespace Host
             atlas.SetSprites(AtlasSprites.Select(Sprite.Blank).ToArray());
             main.Config = new GameConfig
             {
-                Publisher = o.Publisher, FullGame = o.FullGame, Demo = o.Demo, LevelEditor = o.LevelEditor, CheatMode = o.Cheats, ExternalTranslation = o.ExternalTranslation,
+                Publisher = o.Publisher, Demo = o.Demo, LevelEditor = o.LevelEditor, CheatMode = o.Cheats, ExternalTranslation = o.ExternalTranslation,
                 GameVersion = new GameVersion { Major = 1, Minor = 0 }, VersionDate = new GameDate(BuildDate.Date()), DefaultSpriteAtlas = atlas,
             };
             main.SaveData = new SaveData();

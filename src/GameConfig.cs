@@ -13,7 +13,7 @@ public class GameConfig
     public GameDate VersionDate;
     public GameLanguage GameLanguage;
     public bool ExternalTranslation;
-    public bool FullGame = true;
+    public bool FullGame;
     public bool Demo;
     public bool CheatMode;
     public bool LevelEditor;

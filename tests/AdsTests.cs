@@ -18,7 +18,7 @@ namespace Tests
         static Game Menu(Action<Host.HostOptions> options = null) =>
             Game.Start("mainmenu", o => { o.Player = "Ana"; options?.Invoke(o); }).Run("wait 3");
 
-        static Game Locked(Publisher p = Publisher.WindowsStore) => Menu(o => { o.FullGame = false; o.Publisher = p; });
+        static Game Locked(Publisher p = Publisher.WindowsStore) => Menu(o => o.Publisher = p);
 
         static bool Open(string dialog) => Dialogs.Modals.Any(d => d && d.name.StartsWith(dialog));
 
@@ -89,7 +89,7 @@ namespace Tests
             g.Run("wait 5");
             Assert.True(Main.main.formRemoveAds.btRemoveAds.gameObject.activeInHierarchy);
 
-            g.Boot("mainmenu", o => o.FullGame = false);
+            g.Boot("mainmenu");
             Assert.False(Main.main.SaveData.UnlockedGame);
             Assert.NotNull(Main.main.formRemoveAds);
         }
@@ -110,6 +110,7 @@ namespace Tests
             Assert.Null(Main.main.MyIAPManager);
             g.Run("wait 1");
             Assert.Empty(Main.main.GetComponentsInChildren<formRemoveAds>(true));
+            Assert.False(UnityEngine.Object.FindObjectOfType<MainMenu>().btRemoveAds.gameObject.activeSelf);
             Assert.True(g.Host.Find("btMoreGames").activeSelf);
         }
 
@@ -134,7 +135,7 @@ namespace Tests
                     try { using var c = new TcpClient("127.0.0.1", port); break; }
                     catch (SocketException) { System.Threading.Thread.Sleep(100); }
                 }
-                var g = Menu(o => o.UpdateUrl = Url(port)).Run("click btMoreGames", "wait 5");
+                var g = Menu(o => o.UpdateUrl = Url(port)).Run("click btExtras", "click btMoreGames", "wait 5");
                 Assert.Equal("crosspromotion", Engine.ActiveScene);
                 Assert.True(g.Logged("CrossPromotion - Update Completed"));
                 var folder = Path.Combine(Application.persistentDataPath, "crosspromotion");
@@ -144,7 +145,7 @@ namespace Tests
 
                 g.Run("click btClose", "wait 7");
                 Assert.Equal("mainmenu", Engine.ActiveScene);
-                g.Run("click btMoreGames", "wait 5");
+                g.Run("click btExtras", "click btMoreGames", "wait 5");
                 Assert.Equal(folder, crosspromotion_games.instance.Folder);
                 Assert.Equal(new[] { "Lantern Harbor", "Orchard Builders", "Pebble Quest", "Star Mine Express" }, Titles());
                 Assert.All(crosspromotion_games.instance.Avatars, a => Assert.Equal((2, 4), (a.GameImage.sprite.texture.width, a.BannerSprite.texture.width)));

@@ -71,7 +71,7 @@ namespace Tests
             var folder = SaveFolderBeforeTheFirstStart(g);
             File.WriteAllText(Path.Combine(folder, "save.sav"), "{ not json");
 
-            g.Boot(options: o => o.FullGame = false);
+            g.Boot();
             Assert.True(g.Logged("Error Loading Game"));
             Assert.True(g.Logged("No Previous Game Found"));
             Assert.False(Main.main.SaveData.UnlockedGame);

@@ -204,9 +204,7 @@ namespace Tests
                 .Where(n => Engine.LiveObjects().Any(x => x.name == n && x.activeInHierarchy)));
             Menu(o => o.Publisher = Publisher.BigFish);
             Assert.Equal("btQuit", Shown());
-            Menu(o => o.Publisher = Publisher.WindowsStore);
-            Assert.Equal("btMoreGames", Shown());
-            var g = Menu(o => { o.Publisher = Publisher.GoogleAndroidFree; o.FullGame = false; });
+            var g = Menu(o => o.Publisher = Publisher.GoogleAndroidFree);
             Assert.Equal("btRemoveAds", Shown());
             g.Run("click btRemoveAds");
             Assert.Same(Main.main.formRemoveAds.gameObject, Dialogs.Modals.Last().gameObject);
