@@ -9,7 +9,13 @@ using UnityEngine;
 
 public static class Dialogs
 {
-    public static List<Dialog> Modals = new List<Dialog>();
+    static readonly List<Dialog> modals = new List<Dialog>();
+
+    // A dialog destroyed with its scene (a scene loaded without CloseModals) is off the stack.
+    public static List<Dialog> Modals
+    {
+        get { modals.RemoveAll(d => !d); return modals; }
+    }
 
     public static void ShowDialog(Dialog dialog, float delay = 0f, ShowDialogEffect ShowDialogEffect = ShowDialogEffect.Move)
     {

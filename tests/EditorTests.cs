@@ -189,6 +189,17 @@ namespace Tests
             Assert.Equal("5", E.labelLevelName.text);
             Assert.Equal(TipoToken.Chest, At(3, 3));
             Assert.Equal("90 Tiles", E.labelSize.text);
+
+            // With no moves and no goals a play-test completes; its dialog goes with the level scene,
+            // so the next play-test completes too.
+            g.Run("keydown LeftAlt", "click btLessMoves", "keyup LeftAlt", "click btLessChests");
+            for (int i = 0; i < 2; i++)
+            {
+                g.Run("click btPlay", "wait 8");
+                Assert.Equal("formLevelCompleted", Top);
+                g.Run("click btContinue", "frames 3");
+                Assert.Equal("editor", Engine.ActiveScene);
+            }
         }
     }
 }
