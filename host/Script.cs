@@ -38,7 +38,7 @@ namespace Host
                 case "key": Key(args[0]); break;
                 case "keydown": Engine.SetKey(ParseKey(args[0]), true); Frames(1); break;
                 case "keyup": Engine.SetKey(ParseKey(args[0]), false); Frames(1); break;
-                case "click": Click(args[0]); break;
+                case "click": Click(string.Join(" ", args)); break;
                 case "tap": Mouse(0, true); Mouse(0, false); break;
                 case "mouse": Mouse(int.Parse(args[0]), args[1] == "down"); break;
                 case "type": Type(args[0], string.Join(" ", args.Skip(1))); break;

@@ -75,6 +75,7 @@ public class Map : MonoBehaviour
 
         if (!Main.main.SaveData.UnlockedGame)
         {
+            frameRemoveAds.Show();
             // Counts down once per map visit while the game is not unlocked. This method never
             // resets it, so once it reaches zero the offer is requested on every visit.
             Main.main.SaveData.ShowRemoveAdsCount--;

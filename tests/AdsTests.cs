@@ -51,6 +51,17 @@ namespace Tests
             Assert.True(g.Logged("Ad Event : hide"));
             Assert.Equal(1f, Time.timeScale);
             Assert.False(MasterAudio.IsPaused);
+
+            // The second "Maybe later" shows a video ad, which pauses through the network callback.
+            g.Log.Clear();
+            g.Run("click btRemoveAds", "wait 1", "click btMaybeLater");
+            Assert.True(g.Logged("The network: heyzap showed an ad"));
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(MasterAudio.IsPaused);
+            g.Run("wait 1.1");
+            Assert.True(g.Logged("The network: heyzap hided an ad"));
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(MasterAudio.IsPaused);
         }
 
         [Fact]
@@ -63,6 +74,7 @@ namespace Tests
             Assert.Equal("map", Engine.ActiveScene);
             Assert.Equal(1, Main.main.SaveData.ShowRemoveAdsCount);
             Assert.False(Open("formRemoveAds"));
+            Assert.True(UnityEngine.Object.FindObjectOfType<Map>().frameRemoveAds.gameObject.activeSelf);
             g.Run("click frameRemoveAds");
             Assert.True(Open("formRemoveAds"));
             g.Run("click btMaybeLater", "wait 1.1");

@@ -63,7 +63,7 @@ namespace Host
             map.btPlay = (RectTransform)Ui.Button("btPlay", t, map.Play).transform;
             Ui.Button("btMenu", t, map.Menu);
             Ui.Button("btQuests", t, map.Quests);
-            map.frameRemoveAds = Ui.Add<frameRemoveAds>("frameRemoveAds", t);
+            map.frameRemoveAds = Ui.Add<frameRemoveAds>("frameRemoveAds", t, false);
             Clickable(map.frameRemoveAds.gameObject, map.frameRemoveAds.RemoveAds);
 
             var menu = Ui.Dialog<formMenu>("formMenu", t);

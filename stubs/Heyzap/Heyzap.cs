@@ -1,8 +1,8 @@
 // Stand-in for the Heyzap ads SDK (Heyzap.HeyzapAds, HZVideoAd, HZIncentivizedAd, HZInterstitialAd).
 // Ads are a device here: after HeyzapAds.Start, Fetch() makes that kind of ad available. Show() on an
-// available ad tells its display listener "show" at once and "hide" HeyzapAds.AdSeconds of unscaled time
-// later (Engine.Schedule, so it also ends while Time.timeScale is 0); the ad is then used up until fetched
-// again. Show() with no ad available tells the listener "failed" at once. The ad tag is "default".
+// available ad tells its display listener and the network callback listener (as network "heyzap", the only
+// one here) "show" at once and "hide" HeyzapAds.AdSeconds of unscaled time later (Engine.Schedule, so it
+// also ends while Time.timeScale is 0); the ad is then used up until fetched again. Show() with no ad available tells the listener "failed" at once. The ad tag is "default".
 // Engine.Reset forgets the start, the ads and the listeners (and drops a pending "hide" with its schedule).
 using System;
 using UnityEngine;
@@ -17,7 +17,7 @@ namespace Heyzap
         public delegate void NetworkCallbackListener(string network, string callback);
 
         internal static readonly AdUnit Video = new AdUnit(), Incentivized = new AdUnit(), Interstitial = new AdUnit();
-        static NetworkCallbackListener networkListener;
+        internal static NetworkCallbackListener networkListener;
 
         static HeyzapAds()
         {
@@ -33,7 +33,7 @@ namespace Heyzap
 
         public static void Start(string publisherId, int options) => IsStarted = true;
 
-        /// <summary>Kept; no third-party ad network reports here.</summary>
+        /// <summary>Told "show" and "hide" by the network that serves an ad.</summary>
         public static void SetNetworkCallbackListener(NetworkCallbackListener listener) => networkListener = listener;
     }
 
@@ -52,8 +52,14 @@ namespace Heyzap
         {
             if (!available) { Listener?.Invoke("failed", "default"); return; }
             available = false;
-            Listener?.Invoke("show", "default");
-            Engine.Schedule(HeyzapAds.AdSeconds, () => Listener?.Invoke("hide", "default"));
+            Report("show");
+            Engine.Schedule(HeyzapAds.AdSeconds, () => Report("hide"));
+        }
+
+        void Report(string state)
+        {
+            Listener?.Invoke(state, "default");
+            HeyzapAds.networkListener?.Invoke("heyzap", state);
         }
     }
 
