@@ -42,26 +42,23 @@ namespace Tests
         {
             var g = Locked().Run("click btRemoveAds", "wait 1");
             Assert.True(Heyzap.HeyzapAds.IsStarted);
-            g.Run("click btMaybeLater");
-            Assert.False(Open("formRemoveAds"));
-            Assert.True(g.Logged("Ad Event : show"));
-            Assert.Equal(0f, Time.timeScale);
-            Assert.True(MasterAudio.IsPaused);
-            g.Run("wait 1.1");
-            Assert.True(g.Logged("Ad Event : hide"));
-            Assert.Equal(1f, Time.timeScale);
-            Assert.False(MasterAudio.IsPaused);
-
+            void MaybeLaterPausesUntilTheAdEnds(string show, string hide)
+            {
+                g.Log.Clear();
+                g.Run("click btMaybeLater");
+                Assert.False(Open("formRemoveAds"));
+                Assert.True(g.Logged(show));
+                Assert.Equal(0f, Time.timeScale);
+                Assert.True(MasterAudio.IsPaused);
+                g.Run("wait 1.1");
+                Assert.True(g.Logged(hide));
+                Assert.Equal(1f, Time.timeScale);
+                Assert.False(MasterAudio.IsPaused);
+            }
+            MaybeLaterPausesUntilTheAdEnds("Ad Event : show", "Ad Event : hide");
             // The second "Maybe later" shows a video ad, which pauses through the network callback.
-            g.Log.Clear();
-            g.Run("click btRemoveAds", "wait 1", "click btMaybeLater");
-            Assert.True(g.Logged("The network: heyzap showed an ad"));
-            Assert.Equal(0f, Time.timeScale);
-            Assert.True(MasterAudio.IsPaused);
-            g.Run("wait 1.1");
-            Assert.True(g.Logged("The network: heyzap hided an ad"));
-            Assert.Equal(1f, Time.timeScale);
-            Assert.False(MasterAudio.IsPaused);
+            g.Run("click btRemoveAds", "wait 1");
+            MaybeLaterPausesUntilTheAdEnds("The network: heyzap showed an ad", "The network: heyzap hided an ad");
         }
 
         [Fact]
