@@ -19,8 +19,8 @@ namespace Host
         public string SaveRoot;
         public string PersistentData;
         public string StreamingAssets;
-        /// <summary>Cross-promotion server; null keeps the game's own address.</summary>
-        public string UpdateUrl;
+        /// <summary>Cross-promotion server: this machine's, the default address of stubs/crosspromotion-server/serve.sh.</summary>
+        public string UpdateUrl = "http://127.0.0.1:8765/crosspromotion/";
         public Publisher Publisher = Publisher.WindowsStore;
         public bool Demo, LevelEditor, Cheats, DebugBuild, ExternalTranslation;
         public string Player;

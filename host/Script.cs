@@ -45,6 +45,7 @@ namespace Host
                 case "toggle": SetToggle(args[0], args.Length < 2 || args[1] == "on"); break;
                 case "slider": SetSlider(args[0], F(args[1])); break;
                 case "print": Engine.Log(Screen()); break;
+                case "focus": Focus(args[0] == "on"); break;
                 case "quit": Application.Quit(); break;
                 default:
                     if (!Commands.TryGetValue(words[0], out var command)) throw new ArgumentException("unknown script command: " + line);
@@ -99,11 +100,18 @@ namespace Host
         {
             var go = Find(name);
             if (UiBlocked) { Engine.Log("(click on " + name + " blocked by the UI blocker)"); Frames(1); return; }
+            // An open dialog's backdrop takes the clicks on what lies behind it, but for the hero and
+            // power-up tutorials, whose arrow points at the skill button or slot that closes them.
+            var top = Dialogs.Modals.LastOrDefault(d => d.gameObject.activeInHierarchy);
+            if (top && !go.transform.IsChildOf(top.transform) && !top.GetComponent<HeroUnlocked>() && !top.GetComponent<PowerUpUnlocked>()) { Engine.Log("(click on " + name + " refused: behind the dialog " + top.name + ")"); Frames(1); return; }
             EventSystem.PointerOverUI = true;
             ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             Frames(1);
             EventSystem.PointerOverUI = false;
         }
+
+        /// <summary>The player's window losing or getting focus: OnApplicationFocus to the active objects.</summary>
+        public void Focus(bool on) { Engine.Broadcast("OnApplicationFocus", on); Frames(1); }
 
         /// <summary>Presses or releases a mouse button for a frame (OnMouse* go to Engine.MouseOver).</summary>
         public void Mouse(int button, bool down) { Engine.SetMouseButton(button, down); Frames(1); }
@@ -130,6 +138,7 @@ namespace Host
                 if (t.enabled && !string.IsNullOrWhiteSpace(shown)) sb.AppendLine("  " + t.name + ": " + shown.Replace("\n", " / "));
             }
             if (Board.board && Board.board.Tabs != null) sb.Append(BoardGrid());
+            if (HintArrow.instance && HintArrow.instance.gameObject.activeInHierarchy) sb.AppendLine(Hint(HintArrow.instance.transform));
             return sb.ToString().TrimEnd();
         }
 
@@ -159,6 +168,17 @@ namespace Host
                 if (any) sb.AppendLine("  |" + row.ToString().TrimEnd());
             }
             return sb.ToString();
+        }
+
+        /// <summary>The hint arrow: the cell of the token it stands on (the nearest) and the way it points.</summary>
+        static string Hint(Transform arrow)
+        {
+            var b = Board.board;
+            var cells = from c in Enumerable.Range(0, b.Tabs.GetLength(0)) from r in Enumerable.Range(0, b.Tabs.GetLength(1))
+                        where b.Tabs[c, r] && b.Tabs[c, r].Token select (c, r, d: Vector3.Distance(b.Tabs[c, r].Token.transform.position, arrow.position));
+            var (col, row, _) = cells.OrderBy(x => x.d).First();
+            var way = new[] { "right", "up", "left", "down" }[(int)Math.Round(arrow.eulerAngles.z / 90f) % 4];
+            return "  hint arrow: " + col + " " + row + " " + way;
         }
 
         static string Code(Token t)

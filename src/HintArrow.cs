@@ -1,7 +1,7 @@
 /*
  * Arrow over a token that shows the player a possible swap. Show places it on the token, turns it
  * toward the neighbour to swap with and makes it bob that way; Hide removes it (any token leaving
- * the board hides it).
+ * the board hides it). It starts hidden.
  */
 using DG.Tweening;
 using UnityEngine;
@@ -13,11 +13,11 @@ public class HintArrow : MonoBehaviour
     void Awake()
     {
         instance = this;
+        Hide();
     }
 
     public void Show(HintArrowDirection direction, Vector3 position)
     {
-        instance = this;
         transform.DOKill();
 
         Vector3 step = Vector3.right;

@@ -72,7 +72,7 @@ namespace Tests
             Assert.Equal(1, Main.main.SaveData.ShowRemoveAdsCount);
             Assert.False(Open("formRemoveAds"));
             Assert.True(UnityEngine.Object.FindObjectOfType<Map>().frameRemoveAds.gameObject.activeSelf);
-            g.Run("click frameRemoveAds");
+            g.Run("click formDialog", "wait 4", "click btClose", "wait 2", "click frameRemoveAds");
             Assert.True(Open("formRemoveAds"));
             g.Run("click btMaybeLater", "wait 1.1");
             Assert.Equal(5, Main.main.SaveData.ShowRemoveAdsCount);

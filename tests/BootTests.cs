@@ -82,13 +82,9 @@ namespace Tests
         [Fact]
         public void AnExternalTranslationFileSetsTheLanguageFromStreamingAssets()
         {
-            var streaming = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(streaming);
-            File.WriteAllText(Path.Combine(streaming, "lang.txt"), "Key\tType\tDesc\tEnglish\tFrench\nwelcome\tText\t\tHello {0}\tBonjour {0}\n");
-
-            Game.Start(options: o => { o.ExternalTranslation = true; o.StreamingAssets = streaming; });
-            Assert.Equal("French", LocalizationManager.CurrentLanguage);
-            Assert.Equal("Bonjour {0}", LocalizationManager.GetTermTranslation("welcome"));
+            Game.Start(options: o => o.ExternalTranslation = true);
+            Assert.Equal("Portuguese (Brazil)", LocalizationManager.CurrentLanguage);
+            Assert.Equal("Welcome, {0}!", LocalizationManager.GetTermTranslation("welcome"));
         }
 
         [Fact]

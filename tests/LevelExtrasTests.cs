@@ -76,6 +76,13 @@ namespace Tests
             Assert.Equal(45, Board.board.Info.MovementsLimit);
             Assert.Equal("+10", LevelInterface.instance.MovementsLeftLabelExtraMoves.text);
             Assert.True(LevelInterface.instance.Playing);
+
+            // Out of moves again with no coins: the player closes the dialog and leaves through the pause menu.
+            Board.board.Statistics.Movements = Board.board.Info.MovementsLimit;
+            g.Run("wait 2");
+            Assert.True(Open(form));
+            g.Run("click btClose", "click btMenu", "click btMap", "wait 6");
+            Assert.Equal("map", Engine.ActiveScene);
         }
 
         [Fact]

@@ -23,7 +23,7 @@ namespace Host
             var t = g.transform;
             var cp = g.gameObject.AddComponent<crosspromotion>();
             cp.CrossGroup = g;
-            if (updateUrl != null) cp.UpdateUrl = updateUrl;
+            cp.UpdateUrl = updateUrl;
             cp.Email = "contact@studio.example";
             cp.FacebookURL = "http://www.studio.example/facebook";
             cp.TwitterURL = "http://www.studio.example/twitter";

@@ -131,7 +131,7 @@ namespace Host
             li.LevelStartText = Hidden(Ui.Text("LevelStartText", t));
             li.LevelStartImage = Ui.Sprite2D("LevelStartImage", t, "levelstart", false);
             li.labelNoValidMoves = Hidden(Ui.Text("labelNoValidMoves", t, "No valid moves"));
-            li.HintArrow = Ui.AddObj<HintArrow>("HintArrow", board.transform, false);
+            li.HintArrow = Ui.AddObj<HintArrow>("HintArrow", board.transform);
             li.HammerBig = Ui.Sprite2D("HammerBig", t, "hammer", false);
 
             // Left bar: moves, coins and the goals.
@@ -183,7 +183,7 @@ namespace Host
         static void PowerUpBar(LevelInterface li, Transform parent, RectTransform canvas)
         {
             var bar = Ui.Add<LevelPowerUpBar>("PowerUpBar", parent);
-            bar.Help = Ui.Group("Help", bar.transform);
+            bar.Help = Ui.Group("Help", bar.transform, false);
             bar.HelpDescription = Ui.Text("HelpDescription", bar.Help.transform);
             foreach (var kind in new[] { LevelPowerUps.Sword, LevelPowerUps.Mace, LevelPowerUps.Hammer, LevelPowerUps.Staff })
             {
@@ -298,6 +298,7 @@ namespace Host
             om.NeedMoreCoins = Ui.Node("NeedMoreCoins", om.transform, false);
             Ui.Text("label", om.NeedMoreCoins.transform, "Need more coins");
             li.formNoMovesLeft = om.GetComponent<Dialog>();
+            li.formNoMovesLeft.EscapeButton = Ui.Button("btClose", om.transform, li.formNoMovesLeft.Close);
 
             var bonus = li.formHelpBonusPowerUp = Ui.Dialog<Dialog>("formHelpBonusPowerUp", t);
             bonus.OkButton = Ui.Button("btOk", bonus.transform, bonus.Close);

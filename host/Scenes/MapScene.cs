@@ -138,7 +138,8 @@ namespace Host
             e.label = Ui.Text("label", e.Dialog);
             var heroes = Enumerable.Range(1, 5).Select(i => Ui.Add<SkeletonAnimation>("Hero" + i, e.Dialog, false)).ToArray();
             (e.Hero1, e.Hero2, e.Hero3, e.Hero4, e.Hero5) = (heroes[0], heroes[1], heroes[2], heroes[3], heroes[4]);
-            var endings = Enumerable.Range(1, 3).Select(i => Ui.Text("Ending" + i, e.transform)).ToArray();
+            // The closing texts are the game's localized lines; their names stand in for them here.
+            var endings = Enumerable.Range(1, 3).Select(i => Ui.Text("Ending" + i, e.transform, "Ending" + i)).ToArray();
             foreach (var end in endings) end.gameObject.SetActive(false);
             (e.Ending1, e.Ending2, e.Ending3) = (endings[0], endings[1], endings[2]);
         }
