@@ -119,7 +119,6 @@ namespace Host
         public void Type(string name, string text)
         {
             var field = Find(name).GetComponent<TMP_InputField>();
-            field.Select();
             field.text = text;
             Frames(1);
         }

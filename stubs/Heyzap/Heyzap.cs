@@ -83,7 +83,6 @@ namespace Heyzap
     {
         public delegate void AdDisplayListener(string adState, string adTag);
         public static void Fetch() => HeyzapAds.Interstitial.Fetch();
-        public static bool IsAvailable() => HeyzapAds.Interstitial.IsAvailable();
         public static void Show() => HeyzapAds.Interstitial.Show();
         public static void SetDisplayListener(AdDisplayListener listener) => HeyzapAds.Interstitial.Listener = listener == null ? null : (s, t) => listener(s, t);
     }

@@ -31,8 +31,6 @@ namespace PathologicalGames
             }
         }
 
-        public bool ContainsKey(string poolName) => pools.TryGetValue(poolName, out SpawnPool pool) && pool != null;
-
         /// <summary>Creates a GameObject "<poolName>Pool" holding a new SpawnPool registered as poolName.</summary>
         public SpawnPool Create(string poolName)
         {

@@ -1,6 +1,5 @@
 // Stand-in for TextMesh Pro's TMP_InputField: holds its text (setting it fires onValueChanged on a
-// change and updates the text component); Select makes it the selected object. The host types by
-// setting text.
+// change and updates the text component). The host types by setting text.
 using System;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.EventSystems: UIBehaviour, EventSystem (current, selection, and a
-// pointer-over-UI flag the host sets in place of raycasting), event data, the pointer and drag handler
+// Stand-in for Unity's UnityEngine.EventSystems: UIBehaviour, EventSystem (current, and a pointer-over-UI
+// flag the host sets in place of raycasting), event data, the pointer and drag handler
 // interfaces, ExecuteEvents (how the host delivers pointer events to an object) and EventTrigger.
 using System;
 using System.Collections.Generic;
@@ -31,8 +31,6 @@ namespace UnityEngine.EventSystems
             set { systems.Remove(value); if (value != null) systems.Insert(0, value); }
         }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
         public bool IsPointerOverGameObject() => PointerOverUI;
 
         protected override void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
@@ -108,24 +106,6 @@ namespace UnityEngine.EventSystems
                 catch (Exception e) { Debug.LogException(e); }
             }
             return handlers.Count > 0;
-        }
-
-        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler => Handlers<T>(go).Count > 0;
-
-        /// <summary>The object itself or its nearest parent that can handle T (null if none).</summary>
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            for (var t = root != null ? root.transform : null; t != null; t = t.parent)
-                if (CanHandleEvent<T>(t.gameObject)) return t.gameObject;
-            return null;
-        }
-
-        /// <summary>Executes on the first object, from root up through its parents, that handles T; returns it.</summary>
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-        {
-            var go = GetEventHandler<T>(root);
-            if (go != null) Execute(go, eventData, callbackFunction);
-            return go;
         }
     }
 
