@@ -53,14 +53,14 @@ namespace Host
             Ui.Prefab("Prefabs/formOptions", Options);
             Ui.Prefab("Prefabs/formQuitGame", p =>
             {
-                var q = Dialog<formQuitGame>(p);
+                var q = Ui.Dialog<formQuitGame>(p);
                 var d = p.GetComponent<Dialog>();
                 d.OkButton = Ui.Button("btQuit", p.transform, q.QuitGame);
                 d.EscapeButton = Ui.Button("btCancel", p.transform, q.CloseQuitGame);
             });
             Ui.Prefab("Prefabs/formExtras", p =>
             {
-                Dialog<formExtras>(p);
+                Ui.Dialog<formExtras>(p);
                 Ui.Button("btMoreGames", p.transform, formExtras.ShowMoreGames);
                 var d = p.GetComponent<Dialog>();
                 d.EscapeButton = Ui.Button("btClose", p.transform, d.Close);
@@ -68,18 +68,9 @@ namespace Host
             Ui.Prefab("Prefabs/Cursor", p => p.AddComponent<GameCursor>());
         }
 
-        /// <summary>An inactive prefab root carrying a Dialog (with a backdrop child) and the form's own component.</summary>
-        internal static T Dialog<T>(GameObject p) where T : Component
-        {
-            p.SetActive(false);
-            var d = p.AddComponent<Dialog>();
-            d.BlackCanvasGroup = Ui.Group("Black", p.transform, false);
-            return p.AddComponent<T>();
-        }
-
         static void Options(GameObject p)
         {
-            var f = Dialog<interfaceOptions>(p);
+            var f = Ui.Dialog<interfaceOptions>(p);
             var d = p.GetComponent<Dialog>();
             var t = p.transform;
             f.SFXVolume = Ui.Slider("SFXVolume", t, f.SetSFXVolume);

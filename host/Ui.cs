@@ -104,9 +104,15 @@ namespace Host
         {
             var black = Group(name + "Black", parent, false);
             black.gameObject.AddComponent<Image>();
-            var go = Node(name, parent, false);
+            return Dialog<T>(Node(name, parent, false), black);
+        }
+
+        /// <summary>Makes go (a prefab's root) an inactive dialog with the given component; its backdrop is a child unless given.</summary>
+        public static T Dialog<T>(GameObject go, CanvasGroup black = null) where T : Component
+        {
+            go.SetActive(false);
             var d = go.AddComponent<global::Dialog>();
-            d.BlackCanvasGroup = black;
+            d.BlackCanvasGroup = black ?? Group("Black", go.transform, false);
             return typeof(T) == typeof(global::Dialog) ? (T)(object)d : go.AddComponent<T>();
         }
 

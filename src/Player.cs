@@ -22,8 +22,6 @@ public class Player
         SaveData.ShowHelp = true;
         SaveData.Level = 1;
         SaveData.UnlockedLevel = 1;
-        for (int id = 1; id <= 5; id++)
-            SaveData.getHero(id);
     }
 
     public Quest getQuest(string questName)

@@ -55,7 +55,7 @@ namespace Host
 
         static void RemoveAds(GameObject p)
         {
-            var f = MainHub.Dialog<formRemoveAds>(p);
+            var f = Ui.Dialog<formRemoveAds>(p);
             var d = p.GetComponent<Dialog>();
             f.RemoveAdsCanvasGroup = Ui.Group("RemoveAds", p.transform);
             f.PleaseWaitCanvasGroup = Ui.Group("PleaseWait", p.transform, false);

@@ -224,6 +224,19 @@ namespace Host
             return hb;
         }
 
+        /// <summary>The hero-unlocked and power-up-unlocked dialogs hold the same parts: a text, the five heroes, an arrow and OK.</summary>
+        static T Unlocked<T>(string name, Transform parent) where T : Component
+        {
+            var form = Ui.Dialog<T>(name, parent);
+            dynamic f = form;
+            f.labelText = Ui.Text("labelText", form.transform);
+            var h = Heroes(form.transform);
+            f.Hero_01 = h[0]; f.Hero_02 = h[1]; f.Hero_03 = h[2]; f.Hero_04 = h[3]; f.Hero_05 = h[4];
+            f.Arrow = Ui.Image("Arrow", form.transform, "arrow");
+            form.GetComponent<Dialog>().OkButton = Ui.Button("btOk", form.transform, () => f.Close());
+            return form;
+        }
+
         static GameObject[] Heroes(Transform parent) => Enumerable.Range(1, 5).Select(i => Ui.Image("Hero_0" + i, parent, "hero_0" + i).gameObject).ToArray();
 
         static void Dialogs(LevelInterface li, Level level, Transform t)
@@ -261,19 +274,8 @@ namespace Host
             li.PanelHelpCoin = Ui.Rect("PanelHelpCoin", t, false);
             li.labelCoinHelp = Ui.Text("labelCoinHelp", li.PanelHelpCoin);
 
-            var hu = li.FormHeroUnlocked = Ui.Dialog<HeroUnlocked>("formHeroUnlocked", t);
-            hu.labelText = Ui.Text("labelText", hu.transform);
-            var hh = Heroes(hu.transform);
-            hu.Hero_01 = hh[0]; hu.Hero_02 = hh[1]; hu.Hero_03 = hh[2]; hu.Hero_04 = hh[3]; hu.Hero_05 = hh[4];
-            hu.Arrow = Ui.Image("Arrow", hu.transform, "arrow");
-            hu.GetComponent<Dialog>().OkButton = Ui.Button("btOk", hu.transform, hu.Close);
-
-            var pu = li.formPowerUpUnlocked = Ui.Dialog<PowerUpUnlocked>("formPowerUpUnlocked", t);
-            pu.labelText = Ui.Text("labelText", pu.transform);
-            var ph = Heroes(pu.transform);
-            pu.Hero_01 = ph[0]; pu.Hero_02 = ph[1]; pu.Hero_03 = ph[2]; pu.Hero_04 = ph[3]; pu.Hero_05 = ph[4];
-            pu.Arrow = Ui.Image("Arrow", pu.transform, "arrow");
-            pu.GetComponent<Dialog>().OkButton = Ui.Button("btOk", pu.transform, pu.Close);
+            li.FormHeroUnlocked = Unlocked<HeroUnlocked>("formHeroUnlocked", t);
+            li.formPowerUpUnlocked = Unlocked<PowerUpUnlocked>("formPowerUpUnlocked", t);
 
             var up = li.formUpgradePowerUp = Ui.Dialog<PowerUpUpgrade>("formUpgradePowerUp", t);
             var ut = up.transform;
