@@ -10,14 +10,12 @@ using DarkTonic.MasterAudio;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static Tests.Game;
 
 namespace Tests
 {
     public class AdsTests
     {
-        static Game Menu(Action<Host.HostOptions> options = null) =>
-            Game.Start("mainmenu", o => { o.Player = "Ana"; options?.Invoke(o); }).Run("wait 3");
-
         static Game Locked(Publisher p = Publisher.WindowsStore) => Menu(o => o.Publisher = p);
 
         static bool Open(string dialog) => Dialogs.Modals.Any(d => d && d.name.StartsWith(dialog));
@@ -157,6 +155,7 @@ namespace Tests
                 g.Run("click btExtras", "click btMoreGames", "wait 5");
                 Assert.Equal(folder, crosspromotion_games.instance.Folder);
                 Assert.Equal(new[] { "Lantern Harbor", "Orchard Builders", "Pebble Quest", "Star Mine Express" }, Titles());
+                Assert.NotNull(Shown("OffPorcentage: 50% OFF"));
                 Assert.All(crosspromotion_games.instance.Avatars, a => Assert.Equal((2, 4), (a.GameImage.sprite.texture.width, a.BannerSprite.texture.width)));
                 Assert.Same(crosspromotion_games.instance.CurrentAvatar.BannerSprite, crosspromotion_games.instance.Banner.sprite);
             }
@@ -169,34 +168,25 @@ namespace Tests
             var g = new Game();
             var folder = Path.Combine(g.Root, "persistent", "crosspromotion");
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "games.txt"), "{\"Games\":[{\"Name\":\"Half Download\",\"Platforms\":[{\"GamePlatform\":6}]}]}");
-            g.Boot("crosspromotion", o => { o.UpdateUrl = Url(FreePort()); o.Player = "Ana"; }).Run("wait 2");
+            File.WriteAllText(Path.Combine(folder, "games.txt"), "{\"Games\":[{\"Name\":\"Half Download\",\"Platforms\":[{\"GamePlatform\":2}]}]}");
+            g.Boot("crosspromotion", o => { o.UpdateUrl = Url(FreePort()); o.Player = "Ana"; o.Publisher = Publisher.GoogleAndroidFree; }).Run("wait 2");
             Assert.True(g.Logged("CrossPromotion - Update Failed"));
             Assert.Equal(0, PlayerPrefs.GetInt("CrossUpdated"));
             Assert.Equal(Path.Combine(Application.streamingAssetsPath, "crosspromotion"), crosspromotion_games.instance.Folder);
-            Assert.Equal(new[] { "Lantern Harbor", "Orchard Builders", "Pebble Quest" }, Titles());
-            Assert.NotNull(Shown("OffPorcentage: 30% OFF"));
+            Assert.Equal(new[] { "Orchard Builders", "Pebble Quest" }, Titles());   // only this store's games
+            Assert.Null(Shown("OffPorcentage"));   // neither has a discount
             Assert.Equal(2, crosspromotion_games.instance.Avatars[0].GameImage.sprite.texture.width);
 
             var games = crosspromotion_games.instance;
             g.Run("click btRight");
             var first = games.CurrentAvatar;
-            g.Run("click btRight", "click btRight", "click btRight");
+            g.Run("click btRight", "click btRight");
             Assert.Same(first, games.CurrentAvatar);
             g.Run("click btLeft");
-            Assert.Equal((games.Avatars.IndexOf(first) + 2) % 3, games.CurrentAvatarPos);
+            Assert.Equal((games.Avatars.IndexOf(first) + 1) % 2, games.CurrentAvatarPos);
             Assert.Same(games.CurrentAvatar.BannerSprite, games.Banner.sprite);
             g.Run("click btPlayFree", "click btFacebook", "click btTwitter");
-            Assert.Equal(new[] { games.CurrentAvatar.Game.DefaultLink + "/windows", "http://www.studio.example/facebook", "http://www.studio.example/twitter" }, Engine.OpenedUrls);
-        }
-
-        [Fact]
-        public void TheListHoldsOnlyTheGamesOfThisStore()
-        {
-            var g = Game.Start("crosspromotion", o => { o.UpdateUrl = Url(FreePort()); o.Publisher = Publisher.GoogleAndroidFree; }).Run("wait 1.5");
-            Assert.Equal(new[] { "Orchard Builders", "Pebble Quest" }, Titles());
-            g.Run("click btPlayFree");
-            Assert.EndsWith("/android", Engine.OpenedUrls.Single());
+            Assert.Equal(new[] { games.CurrentAvatar.Game.DefaultLink + "/android", "http://www.studio.example/facebook", "http://www.studio.example/twitter" }, Engine.OpenedUrls);
         }
 
         [Fact]

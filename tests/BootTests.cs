@@ -23,7 +23,7 @@ namespace Tests
             Assert.Contains("Build 1.0", Main.main.BuildVersion.text);
             Assert.Same(Main.main.Canvas.transform, Main.main.formOptions.transform.parent);
             Assert.False(Main.main.formOptions.gameObject.activeSelf);
-            Assert.NotNull(Main.main.formQuitGame);
+            Assert.Same(Main.main.Canvas.transform, Main.main.formQuitGame.transform.parent);
             Assert.True(Main.main.GameCursor.gameObject.activeSelf);
             Assert.Equal("splash", Engine.ActiveScene);
             Assert.True(g.Logged("No Previous Game Found"));

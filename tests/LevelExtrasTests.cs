@@ -4,6 +4,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Tests.Game;
 
 namespace Tests
 {
@@ -29,18 +30,8 @@ namespace Tests
             return g.Run("wait 4");
         }
 
-        static Token At(int c, int r) => Board.board.Tabs[c, r].Token;
         static LevelPowerUp Slot(LevelPowerUps kind) => LevelPowerUpBar.instance.GetPowerUp(kind);
         static bool Open(Component dialog) => dialog.gameObject.activeSelf;
-
-        /// <summary>Gives the plain tokens of rows 1.. the ids written per column ('.' leaves one as it is).</summary>
-        static void Paint(params string[] rows)
-        {
-            for (int r = 1; r <= rows.Length; r++)
-                for (int c = 1; c <= rows[r - 1].Length; c++)
-                    if (rows[r - 1][c - 1] != '.' && At(c, r) && At(c, r).Info.TipoToken == TipoToken.Token)
-                        At(c, r).TrocaTipo("", rows[r - 1][c - 1] - '0');
-        }
 
         static PowerUpSave Charge(LevelPowerUps kind, int level = 1)
         {
@@ -114,8 +105,6 @@ namespace Tests
             Assert.NotSame(target, At(3, 3));
         }
 
-        /// <summary>Level 2 (columns and rows 1..5, crystals at 2,4 4,4 2,5 4,5) painted with no line and no move: seven token 2.</summary>
-        static readonly string[] Base = { "41234", "23412", "41234", "23412", "41234" };
 
         [Fact]
         public void ChargedPowerUpsShuffleOrClearWhatTheyReach()
@@ -192,22 +181,14 @@ namespace Tests
             Assert.Equal(2, sword.Level);
             Assert.Equal(0, Data.Coin);
             Assert.Equal(1000, sword.Tokens);
-            Assert.Equal("II", Slot(LevelPowerUps.Sword).labelLevel.text);
-        }
-
-        [Fact]
-        public void TheUpgradePriceFollowsTheLevelUpToThree()
-        {
-            var g = Play(2);
-            var sword = Charge(LevelPowerUps.Sword);
             var slot = Slot(LevelPowerUps.Sword);
-            slot.PriceToUpgrade1 = 300;
+            Assert.Equal("II", slot.labelLevel.text);
+
+            // The next level costs the second price, and level III is the last.
             slot.PriceToUpgrade2 = 700;
-            Data.Coin = 1000;
-            g.Run("wait 0.5", "click PowerUp_Sword/btUpgrade", "click btBuy", "wait 0.5");
-            Assert.Equal((2, 700), (sword.Level, Data.Coin));
+            Data.Coin = 700;
             g.Run("click PowerUp_Sword/btUpgrade");
-            Assert.Equal(("700", "III"), (LevelInterface.instance.formUpgradePowerUp.labelPrice.text, LevelInterface.instance.formUpgradePowerUp.labelLevel.text));
+            Assert.Equal(("700", "III"), (form.labelPrice.text, form.labelLevel.text));
             g.Run("click btBuy", "wait 0.5");
             Assert.Equal((3, 0), (sword.Level, Data.Coin));
             Assert.False(slot.btUpgrade.activeSelf);

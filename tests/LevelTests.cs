@@ -5,13 +5,12 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Tests.Game;
 
 namespace Tests
 {
     public class LevelTests
     {
-        static readonly string[] Base = { "41234", "23412", "41234", "23412", "41234" };
-
         /// <summary>Level 1 from the host start, with help switched off, played until the intro is over.</summary>
         static Game Play()
         {
@@ -19,17 +18,6 @@ namespace Tests
             var g = Game.Start("level", o => { o.Player = "P"; o.Level = 1; });
             Main.main.Player.SaveData.ShowHelp = false;
             return g.Run("wait 4");
-        }
-
-        static Token At(int c, int r) => Board.board.Tabs[c, r].Token;
-
-        /// <summary>Gives the plain tokens of rows 1.. the ids written per column 1..5 ('.' leaves one as it is).</summary>
-        static void Paint(params string[] rows)
-        {
-            for (int r = 1; r <= rows.Length; r++)
-                for (int c = 1; c <= rows[r - 1].Length; c++)
-                    if (rows[r - 1][c - 1] != '.' && At(c, r) && At(c, r).Info.TipoToken == TipoToken.Token)
-                        At(c, r).TrocaTipo("", rows[r - 1][c - 1] - '0');
         }
 
         /// <summary>Runs until no token has moved for half a second.</summary>

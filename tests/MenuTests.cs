@@ -7,15 +7,13 @@ using DarkTonic.MasterAudio;
 using I2.Loc;
 using UnityEngine;
 using Xunit;
+using static Tests.Game;
 
 namespace Tests
 {
     public class MenuTests
     {
         /// <summary>The main menu with a player, once its 3 s UI block is over.</summary>
-        static Game Menu(System.Action<Host.HostOptions> options = null) =>
-            Game.Start("mainmenu", o => { o.Player = "Ana"; options?.Invoke(o); }).Seconds(3.1f);
-
         static string[] Modals() => Dialogs.Modals.Select(d => d.name).ToArray();
 
         [Fact]
@@ -241,7 +239,8 @@ namespace Tests
             Assert.False(panel.activeSelf);
             g.Run("keydown LeftControl", "keydown LeftAlt", "key V");
             Assert.True(panel.activeSelf);
-            Assert.Contains("fps", Main.main.BuildFPS.text);
+            g.Run("frames 120");
+            Assert.Equal(" 1.7 ms (600 fps)", Main.main.BuildFPS.text);   // the game's frame time at 0.1x
             g.Run("key B");
             Assert.False(panel.activeSelf);
 
@@ -249,13 +248,13 @@ namespace Tests
             Assert.Equal(1f, Time.timeScale);
         }
 
-        /// <summary>RateControl.LogEvent is what each level start calls.</summary>
+        /// <summary>Each level start (Level.Start) counts one towards the rate prompt.</summary>
         [Fact]
         public void RateAsksEveryTenLevelStartsUntilRatedOrDeclined()
         {
             var g = Menu();
             formRate Rate() => Main.main.Canvas.GetComponentInChildren<formRate>(true);
-            void Starts(int n) { for (int i = 0; i < n; i++) RateControl.LogEvent(); g.Seconds(0.1f); }
+            void Starts(int n) { for (int i = 0; i < n; i++) { Engine.LoadScene("level"); g.Run("frames 2"); } }
             Starts(9);
             Assert.False(Rate().gameObject.activeSelf);
             Starts(1);
