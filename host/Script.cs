@@ -100,10 +100,10 @@ namespace Host
         {
             var go = Find(name);
             if (UiBlocked) { Engine.Log("(click on " + name + " blocked by the UI blocker)"); Frames(1); return; }
-            // An open dialog's backdrop takes the clicks on what lies behind it, but for the hero and
-            // power-up tutorials, whose arrow points at the skill button or slot that closes them.
+            // An open dialog's backdrop takes the clicks on what lies behind it, unless it lets them through.
             var top = Dialogs.Modals.LastOrDefault(d => d.gameObject.activeInHierarchy);
-            if (top && !go.transform.IsChildOf(top.transform) && !top.GetComponent<HeroUnlocked>() && !top.GetComponent<PowerUpUnlocked>()) { Engine.Log("(click on " + name + " refused: behind the dialog " + top.name + ")"); Frames(1); return; }
+            bool through = top && top.BlackCanvasGroup && !top.BlackCanvasGroup.blocksRaycasts;
+            if (top && !through && !go.transform.IsChildOf(top.transform)) { Engine.Log("(click on " + name + " refused: behind the dialog " + top.name + ")"); Frames(1); return; }
             EventSystem.PointerOverUI = true;
             ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             Frames(1);

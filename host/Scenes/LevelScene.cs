@@ -224,10 +224,15 @@ namespace Host
             return hb;
         }
 
-        /// <summary>The hero-unlocked and power-up-unlocked dialogs hold the same parts: a text, the five heroes, an arrow and OK.</summary>
+        /// <summary>
+        /// The hero-unlocked and power-up-unlocked dialogs hold the same parts: a text, the five heroes, an
+        /// arrow and OK. Their backdrop lets clicks through to the skill button or slot the arrow points at,
+        /// which closes them.
+        /// </summary>
         static T Unlocked<T>(string name, Transform parent) where T : Component
         {
             var form = Ui.Dialog<T>(name, parent);
+            form.GetComponent<Dialog>().BlackCanvasGroup.blocksRaycasts = false;
             dynamic f = form;
             f.labelText = Ui.Text("labelText", form.transform);
             var h = Heroes(form.transform);
