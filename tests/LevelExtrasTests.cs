@@ -1,6 +1,7 @@
 // In the level: out of moves, power-ups and their upgrades, hero skills, tutorial help, the pause
 // menu, the board camera and the cheat keys; and the rules these rest on (upgrade price by level,
-// targets by power-up level, the coin check).
+// targets by power-up level, the coin check). Level 2 is columns and rows 1..5 with crystals at 2,4 4,4
+// 2,5 4,5; painted with Base it has no line and no move.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -104,7 +105,6 @@ namespace Tests
             Assert.True(Board.board.Statistics.Score >= score + 30);
             Assert.NotSame(target, At(3, 3));
         }
-
 
         [Fact]
         public void ChargedPowerUpsShuffleOrClearWhatTheyReach()

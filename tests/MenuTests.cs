@@ -13,7 +13,6 @@ namespace Tests
 {
     public class MenuTests
     {
-        /// <summary>The main menu with a player, once its 3 s UI block is over.</summary>
         static string[] Modals() => Dialogs.Modals.Select(d => d.name).ToArray();
 
         [Fact]

@@ -2,7 +2,8 @@
 // Ads are a device here: after HeyzapAds.Start, Fetch() makes that kind of ad available. Show() on an
 // available ad tells its display listener and the network callback listener (as network "heyzap", the only
 // one here) "show" at once and "hide" HeyzapAds.AdSeconds of unscaled time later (Engine.Schedule, so it
-// also ends while Time.timeScale is 0); the ad is then used up until fetched again. Show() with no ad available tells the listener "failed" at once. The ad tag is "default".
+// also ends while Time.timeScale is 0); the ad is then used up until fetched again. Show() with no ad
+// available tells the listener "failed" at once. The ad tag is "default".
 // Engine.Reset forgets the start, the ads and the listeners (and drops a pending "hide" with its schedule).
 using System;
 using UnityEngine;
