@@ -463,8 +463,8 @@ public class Board : MonoBehaviour
             while (GrowThingsList.Count > 0)
             {
                 // Random picks remove null and non-Thing entries from the list until a Thing is
-                // drawn.
-                while (token == null || token.Info.TipoToken != TipoToken.Thing)
+                // drawn; with none left, nothing grows.
+                while (GrowThingsList.Count > 0 && (token == null || token.Info.TipoToken != TipoToken.Thing))
                 {
                     var index = UnityEngine.Random.Range(0, GrowThingsList.Count);
                     token = GrowThingsList[index];
@@ -472,6 +472,10 @@ public class Board : MonoBehaviour
                     {
                         GrowThingsList.RemoveAt(index);
                     }
+                }
+                if (token == null || token.Info.TipoToken != TipoToken.Thing)
+                {
+                    return;
                 }
 
                 // The first successful GrowBlackThing ends the method, so at most one Thing grows
