@@ -27,9 +27,10 @@ public class BottleOpen : MonoBehaviour {
     }
     public void OnSpawned()
     {
-        // Every visual is reset because a pooled instance keeps the colours, positions and
-        // rotations left by its last run.
+        // Every visual is reset because a pooled instance keeps the colours, positions,
+        // rotations and the zero scale left by its last run.
         MasterAudio.PlaySound("sfx-openbottle");
+        transform.localScale = Vector3.one;
         Bottle.color = Color.white;
         Empty.gameObject.SetActive(true);
         Empty.color = new Color(1, 1, 1, 0);

@@ -42,6 +42,8 @@ public class ExplodePowerUp01Trail : MonoBehaviour {
 
     public void KillToken()
     {
+        // Kept for the delayed call: the trail goes back to the pool below, and a reuse overwrites the field.
+        Token TokenDestino = this.TokenDestino;
         PoolManager.Pools["BoardItems"].Spawn("ExplodePowerUp1", TokenDestino.transform.position, Quaternion.identity);
 
         DOVirtual.DelayedCall(0.6f, () => {

@@ -183,5 +183,25 @@ namespace Tests
             Assert.False(tab.Token && tab.Token.Info.TipoToken == TipoToken.OnboardPowerUp01);
             Assert.True(Board.board.Statistics.Score >= score + 2 * 30);
         }
+
+        [Fact]
+        public void BottlePowerUpsDetonatedOneAfterAnotherEachShowTheirBottleAndClearTheirOwnTargets()
+        {
+            var g = Play();
+            Paint("23423", "11113", "34233", "22223", "43414");   // three lines of 4: power-up 01 at 2,2 2,4 5,4
+            g.Run("wait 1.5");
+            Settle(g);
+            g.Run("select 5 4", "select 5 4", "wait 1.2");   // its bottle and trails are back in the pool
+
+            g.Run("select 2 2", "select 2 2");
+            var targets = new[] { (1, 1), (3, 1), (1, 3), (3, 3), (4, 4) }.Select(c => At(c.Item1, c.Item2)).Where(t => t && t.Blocked).ToList();
+            Assert.Equal(4, targets.Count);   // the chest at 3,3 is not a target
+            g.Run("wait 0.3");
+            Assert.Equal(Vector3.one, Object.FindObjectOfType<BottleOpen>().transform.localScale);
+
+            g.Run("wait 0.2", "select 2 4", "select 2 4");   // its trails reuse those of 2,2 before they clear
+            for (int i = 0; i < 60 && !targets.Any(t => t.Morrendo); i++) g.Run("frames 1");
+            Assert.All(targets, t => Assert.True(t.Morrendo));
+        }
     }
 }
