@@ -1,7 +1,7 @@
 /*
  * Moves an orthographic camera in response to EasyTouch gestures. Two-finger swipes pan it inside
  * a rectangle, pinches change its orthographic size, and a double tap tweens it back to the origin
- * with DOTween. Start subscribes the handlers and OnDisable removes them. Pinches may push the
+ * with DOTween. OnEnable subscribes the handlers and OnDisable removes them. Pinches may push the
  * size up to 0.2 past the zoom limits, and Update clamps it back once no finger touches the
  * screen. Update also recentres the camera when the size is 1.1 or less.
  */
@@ -31,7 +31,7 @@ public class BoardCamera : MonoBehaviour
         instance = this;
         selectedCamera = gameObject.GetComponent<Camera>();
     }
-    private void Start()
+    private void OnEnable()
     {
         if (UseEasyTouch)
         {
@@ -101,10 +101,10 @@ public class BoardCamera : MonoBehaviour
     }
     public void AcabaZoom()
     {
-        // Both tweens run for one second. The size target of 384 lies above the default ZoomMax,
-        // and Update clamps the size to ZoomMax on frames with no touches.
-        selectedCamera.transform.DOMove(Vector3.zero, 1).SetEase(Ease.InOutBack);
-        DOTween.To(() => selectedCamera.orthographicSize, x => selectedCamera.orthographicSize = x, 384, 1);
+        // Both tweens run for one second: back to the origin at the z of -10 kept elsewhere, and
+        // out to the widest zoom, ZoomMax.
+        selectedCamera.transform.DOMove(new Vector3(0, 0, -10), 1).SetEase(Ease.InOutBack);
+        DOTween.To(() => selectedCamera.orthographicSize, x => selectedCamera.orthographicSize = x, ZoomMax, 1);
     }
     private void Update()
     {

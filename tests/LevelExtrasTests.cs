@@ -376,8 +376,13 @@ namespace Tests
             Assert.Equal(new Vector3(-60, 10, -10), cam.transform.position);   // LeftBound
 
             g.Run("pinch out 50", "doubletap", "wait 1.2");
-            Assert.Equal(Vector3.zero, cam.transform.position);
+            Assert.Equal(new Vector3(0, 0, -10), cam.transform.position);
             Assert.Equal(384f, cam.orthographicSize, 3);
+
+            cam.gameObject.SetActive(false);   // the camera switched off and on again: the gestures still work
+            cam.gameObject.SetActive(true);
+            g.Run("pinch out 100");
+            Assert.Equal(364f, cam.orthographicSize, 3);
         }
 
         /// <summary>
