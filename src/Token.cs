@@ -507,6 +507,7 @@ public class Token : MonoBehaviour
         this.NasceuViaLoading = false;
         BlockedTickCount = 0f;
         ChestSprite.gameObject.SetActive(false);
+        ChestSprite.transform.DOKill();   // a chest's endless sway and pulse from an earlier life
         GetComponent<SpriteRenderer>().enabled = true;
         GetComponent<Animator>().enabled = false;
         AnimandoTween = false;
@@ -667,7 +668,8 @@ public class Token : MonoBehaviour
     }
     /// <summary>
     /// Picks a random non-plain piece that has finished appearing and is not dying, blocked or
-    /// tweening. The second list is tried only when the first is empty; null when both are empty.
+    /// tweening. The second list, plain pieces that are locked or stand on a special cell, is tried
+    /// only when the first is empty; null when both are empty.
     /// </summary>
     public static Token RandomTokenPreso()
     {
@@ -683,13 +685,13 @@ public class Token : MonoBehaviour
                     {
                         TokensPossiveisAEditar.Add(T);
                     }
-                    else if (T && T.Info.TipoToken == TipoToken.Token)
+                }
+                else if (T && T.Info.TipoToken == TipoToken.Token)
+                {
+                    if (T.PresoPattern != "" || T.Anexasdoem.TokenSpecial > 0)
                     {
-                        if (T.PresoPattern != "" || T.Anexasdoem.TokenSpecial > 0)
-                        {
-                            TokensPossiveisAEditarFallback.Add(T);
+                        TokensPossiveisAEditarFallback.Add(T);
 
-                        }
                     }
                 }
             }
@@ -2169,6 +2171,11 @@ public class Token : MonoBehaviour
             return false;
         }
 
+        if (Aparecendo == true || (EmMovimento > 0 && AnimandoTween == true))
+        {
+            return false;
+        }
+
         if (PlaySound == true && Morrendo == false)
         {
             if (Info.TipoToken == TipoToken.Token)
@@ -2179,11 +2186,6 @@ public class Token : MonoBehaviour
 
 
 
-
-        if (Aparecendo == true || (EmMovimento > 0 && AnimandoTween == true))
-        {
-            return false;
-        }
 
         if ((int)Info.TipoToken >= 9)
         {
