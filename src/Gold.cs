@@ -29,7 +29,7 @@ public class Gold : MonoBehaviour {
     public void Animate(int Value)
     {
         Score.text = "+" + Value;
-        Score.transform.localScale = Vector3.zero;
+        transform.localScale = Vector3.zero;
         transform.DOMoveY(100, 3f).SetRelative();
         transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack).SetDelay(0.1f);
         transform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).SetDelay(2.5f);
