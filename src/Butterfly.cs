@@ -30,7 +30,7 @@ public class Butterfly : MonoBehaviour {
         transform.DOLocalMove(new Vector3(OffsetX, -50, 0), 1.5f).SetEase(Ease.OutBack).SetRelative();
         // Delayed 1.5 s so the climb begins when the hop ends; kill runs only once the climb
         // completes.
-        transform.DOLocalMove(new Vector3(transform.localPosition.x - OffsetX * 2, transform.position.y + 1000, 0), 2.5f).SetEase(Ease.InSine).SetDelay(1.5f).OnComplete(kill);
+        transform.DOLocalMove(new Vector3(transform.localPosition.x - OffsetX * 2, transform.localPosition.y + 1000, 0), 2.5f).SetEase(Ease.InSine).SetDelay(1.5f).OnComplete(kill);
     }
 
     void kill()

@@ -2,7 +2,7 @@
  * Shows a chest that drops, opens, reveals the next unfound item of the current level and fades
  * out, while awarding a 5000 score pop-up and counting the chest goal. Board.board.ChestsAnimating
  * holds the chest currently animating: it is set when an animation starts and cleared just before
- * despawn.
+ * despawn, unless a later chest has taken it.
  */
 using DarkTonic.MasterAudio;
 using DG.Tweening;
@@ -121,7 +121,8 @@ public class ChestCompleted : MonoBehaviour {
         ChestOpen.DOFade(0, 1f).SetDelay(4f);
         Chest.DOFade(0, 1f).SetDelay(6f);
         item.DOFade(0, 1f).SetDelay(6).OnComplete(() => {
-            Board.board.ChestsAnimating = null;
+            if (Board.board.ChestsAnimating == this)
+                Board.board.ChestsAnimating = null;
             PoolManager.Pools["BoardItems"].Despawn(this.transform);
         });
         MasterAudio.PlaySound("sfx_hide", 1f, null, 6f);

@@ -30,6 +30,7 @@ public class ExplodePowerUp2 : MonoBehaviour {
 
     public void Play(ExplodePowerUp2Direction Direction, Ease Easing = Ease.InSine)
     {
+        LastToken = null;
         switch (Direction)
         {
             case ExplodePowerUp2Direction.Up:

@@ -1,7 +1,7 @@
 /*
  * Drives one power-up slot. Every frame, Update reads the player's PowerUpSave to work out a fill
  * ratio and tweens the fill images toward it. It also switches the lock, level label and upgrade
- * button, and starts or stops the looping glow once Tokens pass TokensToUnlock. Input picks the
+ * button, and starts or stops the looping glow once Tokens reach TokensToUnlock. Input picks the
  * path by kind: a Hammer press arms a shuffle that FixedUpdate launches once the board is still,
  * while Sword, Staff and Mace are dragged on GameCanvas and released onto
  * LevelPowerUpBar.instance.TokensAfetados, each running its own coroutine. Every use zeroes
@@ -186,9 +186,9 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler , IEn
         ItemSprite.gameObject.SetActive(PowerUpSave.Unlocked && (PowerToFill.fillAmount >= 1f || UsingPowerUp));
         PowerToFillBase.gameObject.SetActive(PowerUpSave.Unlocked && PowerToFill.fillAmount < 1f && !UsingPowerUp);
 
-        // Readiness needs Tokens strictly above TokensToUnlock. The glow and pulse tweens are
-        // created once, on the frame ReadyForUse turns true.
-        if (PowerUpSave.Tokens > TokensToUnlock)
+        // Readiness needs Tokens to reach TokensToUnlock, as the full bar does. The glow and pulse
+        // tweens are created once, on the frame ReadyForUse turns true.
+        if (PowerUpSave.Tokens >= TokensToUnlock)
         {
             if (!ReadyForUse)
             {                
