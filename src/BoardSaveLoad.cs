@@ -62,8 +62,8 @@ public class BoardSaveLoad
 	}
 
     /// <summary>
-    /// Parses the whole stored level but returns only its goals, or null when the editor file is
-    /// missing.
+    /// Parses the whole stored level but returns only its goals, or null when the editor file or
+    /// the bundled level is missing.
     /// </summary>
     public static BoardObjectives LoadObjectives(int _level)
     {
@@ -81,7 +81,7 @@ public class BoardSaveLoad
         else
         {
             path = "Levels/" + (_level < 10 ? "00" : (_level < 100 ? "0" : "")) + _level;
-            serializedData = (Resources.Load(path, typeof(TextAsset)) as TextAsset).bytes;
+            serializedData = (Resources.Load(path, typeof(TextAsset)) as TextAsset)?.bytes;
         }
 
         if (serializedData != null)
@@ -115,7 +115,7 @@ public class BoardSaveLoad
         else
         {
             path = "Levels/" + (_level < 10 ? "00" : (_level < 100 ? "0" : "")) + _level;
-            serializedData = (Resources.Load(path, typeof(TextAsset)) as TextAsset).bytes;
+            serializedData = (Resources.Load(path, typeof(TextAsset)) as TextAsset)?.bytes;
         }
 
         if (serializedData != null)

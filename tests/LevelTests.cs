@@ -46,6 +46,10 @@ namespace Tests
             Assert.Equal("35", LevelInterface.instance.MovementsLeftLabel.text);
             Assert.Equal(0, Board.board.Statistics.Score);
             Assert.True(g.Logged("|   01 02 01 01"));
+
+            // The level after the last has no bundled file: loading it fails instead of throwing.
+            Assert.Null(BoardSaveLoad.LoadObjectives(101));
+            Assert.False(BoardSaveLoad.Load(101));
         }
 
         [Fact]
