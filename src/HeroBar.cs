@@ -342,13 +342,11 @@ public class HeroBar : MonoBehaviour
 
     public void OnDisable()
     {
-        Board.board = null;
-
         // No save is attempted while a loading screen is active.
-        if (LoadingScreen.LoadingNow)
-            return;
+        if (!LoadingScreen.LoadingNow)
+            SaveHeroBarProgress();
 
-        SaveHeroBarProgress();
+        Board.board = null;
     }
 
     /// <summary>
