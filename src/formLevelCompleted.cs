@@ -58,7 +58,7 @@ public class formLevelCompleted : MonoBehaviour
         if (Board.board.Statistics.Score >= Board.board.Info.Star3Score)
             Board.board.Statistics.Stars = 3;
 
-        Main.main.Player.SaveData.LevelInfo(Main.main.Player.SaveData.Level).Stars = Board.board.Statistics.Stars;
+        Main.main.Player.SaveData.LevelInfo(Main.main.Player.SaveData.Level).Stars = Mathf.Max(Main.main.Player.SaveData.LevelInfo(Main.main.Player.SaveData.Level).Stars, Board.board.Statistics.Stars);
         Board.board.SaveLogIfNecessary();
 
         Star1.gameObject.SetActive(false);

@@ -144,6 +144,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ReplayingALevelForFewerStarsKeepsTheBest()
+        {
+            var g = Play();
+            Main.main.Player.SaveData.LevelInfo(1).Stars = 3;   // completed before with three stars
+            Board.board.Statistics.Movements = Board.board.Info.MovementsLimit;   // now on the last move: no bonus
+            Board.board.Objectives.Token1.QtdeCompleted = 12;
+            Board.board.Objectives.Chest.QtdeCompleted = 2;
+            for (int i = 0; i < 60 && !LevelInterface.instance.formLevelCompleted.gameObject.activeSelf; i++) g.Run("wait 0.5");
+            g.Run("wait 1");
+            Assert.Equal(1, Board.board.Statistics.Stars);
+            Assert.Equal(3, Main.main.Player.SaveData.LevelInfo(1).Stars);
+        }
+
+        [Fact]
         public void LinesOfThreeAcrossOrDownClearAndPairsStay()
         {
             var g = Play();
