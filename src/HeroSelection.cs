@@ -311,8 +311,8 @@ public class HeroSelection : MonoBehaviour
         ProximoSave = Main.main.Player.SaveData.getHero(ProximoId);
 
 		Atual.GetComponent<RectTransform>().DOAnchorPos(new Vector3(0, 340, 0), 0.5f, false).SetEase(Ease.InOutQuad);
-		Anterior.GetComponent<RectTransform>().DOAnchorPos(new Vector3(180, 390, 0), 0.5f, false).SetEase(Ease.InOutQuad);
-		Proximo.GetComponent<RectTransform>().DOAnchorPos(new Vector3(-180, 390, 0), 0.5f, false).SetEase(Ease.InOutQuad);
+		Anterior.GetComponent<RectTransform>().DOAnchorPos(new Vector3(-140, 335, 0), 0.5f, false).SetEase(Ease.InOutQuad);
+		Proximo.GetComponent<RectTransform>().DOAnchorPos(new Vector3(140, 335, 0), 0.5f, false).SetEase(Ease.InOutQuad);
 
 		Atual.transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.InOutBack);
 		Anterior.transform.DOScale(Vector3.one * 0.7f, 0.5f);

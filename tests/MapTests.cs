@@ -148,6 +148,9 @@ namespace Tests
                 o.Find("Goal").GetComponent<UnityEngine.UI.Image>().sprite.name + " " + o.GetChild(2).GetComponent<TextMeshProUGUI>().text)));
             Assert.NotNull(GameObject.Find("Canvas/formHero/Star2"));
             Assert.Null(GameObject.Find("Canvas/formHero/Star3"));
+            g.Run("wait 0.6");   // the opening tween keeps OnEnable's sides: the previous hero left, the next right
+            Assert.Equal(new Vector2(-140, 335), Get<RectTransform>("Hero05").anchoredPosition);
+            Assert.Equal(new Vector2(140, 335), Get<RectTransform>("Hero02").anchoredPosition);
             g.Run("click btNext");
             Assert.Equal("hero_02_name", Text("labelHeroName"));
             Assert.False(Get<UnityEngine.UI.Button>("formHero/btPlay").interactable);
