@@ -94,60 +94,60 @@ public class EditorBoardObjective : MonoBehaviour
                 // Obstacle goals cap the held count at the number of such pieces in the board
                 // statistics: a count of 12 with 8 ice pieces drops to 8. The counter shows only
                 // when the board has at least one.
+                Objective = Board.board.Objectives.Ice;
                 if (Objective.Qtde > Board.board.Statistics.Ice)
                     Objective.Qtde = Board.board.Statistics.Ice;
 
-                Objective = Board.board.Objectives.Ice;
                 label.text = "x " + Objective.Qtde;
                 transform.localScale = Board.board.Statistics.Ice  > 0 ? Vector3.one : Vector3.zero;
                 break;
             case BoardObjectiveType.Crystal:
                 // Crystal goals are bounded by the Box statistic.
+                Objective = Board.board.Objectives.Crystal;
                 if (Objective.Qtde > Board.board.Statistics.Box)
                     Objective.Qtde = Board.board.Statistics.Box;
 
-                Objective = Board.board.Objectives.Crystal;
                 label.text = "x " + Objective.Qtde;
                 transform.localScale = Board.board.Statistics.Box > 0 ? Vector3.one : Vector3.zero;
                 break;
             case BoardObjectiveType.Stone:
+                Objective = Board.board.Objectives.Stone;
                 if (Objective.Qtde > Board.board.Statistics.Stone)
                     Objective.Qtde = Board.board.Statistics.Stone;
 
-                Objective = Board.board.Objectives.Stone;
                 label.text = "x " + Objective.Qtde;
                 transform.localScale = Board.board.Statistics.Stone > 0 ? Vector3.one : Vector3.zero;
                 break;
             case BoardObjectiveType.Metal:
+                Objective = Board.board.Objectives.Metal;
                 if (Objective.Qtde > Board.board.Statistics.Metal)
                     Objective.Qtde = Board.board.Statistics.Metal;
 
-                Objective = Board.board.Objectives.Metal;
                 label.text = "x " + Objective.Qtde;
                 transform.localScale = Board.board.Statistics.Metal > 0 ? Vector3.one : Vector3.zero;
                 break;
             case BoardObjectiveType.Lava:
+                Objective = Board.board.Objectives.Lava;
                 if (Objective.Qtde > Board.board.Statistics.Lava)
                     Objective.Qtde = Board.board.Statistics.Lava;
 
-                Objective = Board.board.Objectives.Lava;
                 label.text = "x " + Objective.Qtde;
                 transform.localScale = Board.board.Statistics.Lava > 0 ? Vector3.one : Vector3.zero;
                 break;
             case BoardObjectiveType.Thing:
                 // Thing goals are bounded by the Virus statistic.
+                Objective = Board.board.Objectives.Thing;
                 if (Objective.Qtde > Board.board.Statistics.Virus)
                     Objective.Qtde = Board.board.Statistics.Virus;
 
-                Objective = Board.board.Objectives.Thing;
                 label.text = "x " + Objective.Qtde;
                 transform.localScale = Board.board.Statistics.Virus > 0 ? Vector3.one : Vector3.zero;
                 break;
             case BoardObjectiveType.Chain:
+                Objective = Board.board.Objectives.Chain;
                 if (Objective.Qtde > Board.board.Statistics.Chain)
                     Objective.Qtde = Board.board.Statistics.Chain;
 
-                Objective = Board.board.Objectives.Chain;
                 label.text = "x " + Objective.Qtde;
                 transform.localScale = Board.board.Statistics.Chain > 0 ? Vector3.one : Vector3.zero;
                 break;
