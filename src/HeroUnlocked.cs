@@ -105,7 +105,7 @@ public class HeroUnlocked : MonoBehaviour
 
         Dialogs.Modals.Remove(GetComponent<Dialog>());
         // Completing this 0.1 s arrow tween is what deactivates the whole dialog object.
-        DOTween.ToAlpha(() => Arrow.color, x => Arrow.color = x, 1f, 0.1f).OnComplete(()=> { gameObject.SetActive(false); });
+        DOTween.ToAlpha(() => Arrow.color, x => Arrow.color = x, 0f, 0.1f).OnComplete(()=> { gameObject.SetActive(false); });
         GetComponent<Dialog>().BlackCanvasGroup.DOFade(0f, 0.3f).OnComplete(() => { GetComponent<Dialog>().BlackCanvasGroup.gameObject.SetActive(false); });
     }
 
