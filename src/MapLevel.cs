@@ -102,6 +102,8 @@ public class MapLevel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
             ActiveMapLevelButton.LevelSprite.sprite = SpriteFinished;
             ActiveMapLevelButton.Glow.gameObject.SetActive(false);
             DOTween.Kill(ActiveMapLevelButton.transform);
+            ActiveMapLevelButton.transform.localScale = Vector3.one;
+            ActiveMapLevelButton.Glow.DOKill();
         }
 
         ActiveMapLevelButton = this;
