@@ -63,8 +63,9 @@ public class Ysellian : MonoBehaviour
             Spine2.gameObject.SetActive(value: true);
             Spine2.state.SetAnimation(0, "Intro1_Anime2", loop: true);
             Dialogs.ShowDialog(Dialog, 0f, ShowDialogEffect.Move);
-            // Tweens the visible character count up to the full text length over 1 second, so the
-            // line appears as if typed.
+            // Tweens the visible character count from zero up to the full text length over 1
+            // second, so the line appears as if typed.
+            label.maxVisibleCharacters = 0;
             label.DOMaxVisibleCharacters(label.text.Length, 1f).SetEase(Ease.Linear);
             MasterAudio.PlaySound("sfx_evil");
         });
