@@ -202,11 +202,11 @@ public class HeroBar : MonoBehaviour
         // skill is ready at once.
         FillAmount = (float)(Board.board.Statistics.Tokens + SavedUnLockPowerUp() - ActiveHero.LastTokensUnlocked) / ActiveHero.MovesToFill;
 
-        DOTween.Kill(btSkillFill.fillAmount);
+        DOTween.Kill(btSkillFill);
         // The displayed fill eases toward the target over 0.5 s; the button and the glow read this
         // displayed value, not FillAmount.
         DOTween.To(() => btSkillFill.fillAmount, x => btSkillFill.fillAmount = x, FillAmount, 0.5f)
-            .SetEase(Ease.OutSine);      
+            .SetEase(Ease.OutSine).SetTarget(btSkillFill);      
     }
 
     /// <summary>
