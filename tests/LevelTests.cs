@@ -46,6 +46,10 @@ namespace Tests
             Assert.Equal("35", LevelInterface.instance.MovementsLeftLabel.text);
             Assert.Equal(0, Board.board.Statistics.Score);
             Assert.True(g.Logged("|   01 02 01 01"));
+
+            // The level after the last has no bundled file: loading it fails instead of throwing.
+            Assert.Null(BoardSaveLoad.LoadObjectives(101));
+            Assert.False(BoardSaveLoad.Load(101));
         }
 
         [Fact]
@@ -137,6 +141,20 @@ namespace Tests
             Assert.Equal(2, data.UnlockedLevel);
             Assert.True(data.LevelInfo(1).Completed);
             Assert.Equal(stars, data.LevelInfo(1).Stars);
+        }
+
+        [Fact]
+        public void ReplayingALevelForFewerStarsKeepsTheBest()
+        {
+            var g = Play();
+            Main.main.Player.SaveData.LevelInfo(1).Stars = 3;   // completed before with three stars
+            Board.board.Statistics.Movements = Board.board.Info.MovementsLimit;   // now on the last move: no bonus
+            Board.board.Objectives.Token1.QtdeCompleted = 12;
+            Board.board.Objectives.Chest.QtdeCompleted = 2;
+            for (int i = 0; i < 60 && !LevelInterface.instance.formLevelCompleted.gameObject.activeSelf; i++) g.Run("wait 0.5");
+            g.Run("wait 1");
+            Assert.Equal(1, Board.board.Statistics.Stars);
+            Assert.Equal(3, Main.main.Player.SaveData.LevelInfo(1).Stars);
         }
 
         [Fact]
