@@ -74,7 +74,9 @@ public class Main : MainBase
 
     public override void Awake()
     {
-        if (_main == null)
+        // An earlier lookup through main may already hold this instance when another object's
+        // Awake ran first.
+        if (_main == null || _main == this)
         {
             _main = this;
 
