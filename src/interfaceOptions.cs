@@ -59,17 +59,17 @@ public class interfaceOptions : MonoBehaviour
             cbFullScreen.isOn = Main.main.SaveData.FullScreen;
         }
 
-        // ShowHelp lives in the player's save data, not in Main.main.SaveData, so it is read only
-        // when a player exists.
+        // ShowHelp and the game mode live in the player's save data, not in Main.main.SaveData, so
+        // they are read only when a player exists.
         if (Main.main.Player != null)
         {
             cbShowHelp.isOn = Main.main.Player.SaveData.ShowHelp;
+            CbRelaxed.isOn = Main.main.Player.SaveData.GameMode == GameMode.gmRelaxed;
+            CbChallenge.isOn = Main.main.Player.SaveData.GameMode == GameMode.gmChallenge;
         }
 
         SFXVolume.value = Main.main.SaveData.SfxVolume;
         MusicVolume.value = Main.main.SaveData.MusicVolume;
-        CbRelaxed.isOn = Main.main.Player.SaveData.GameMode == GameMode.gmRelaxed;
-        CbChallenge.isOn = Main.main.Player.SaveData.GameMode == GameMode.gmChallenge;
         UpdateFlagSprite();
         // The backup comes after the controls are filled and captures the state that Cancel
         // restores to.
@@ -78,7 +78,8 @@ public class interfaceOptions : MonoBehaviour
 
     public void ShowHelp(bool _value)
     {
-        Main.main.Player.SaveData.ShowHelp = _value;
+        if (Main.main.Player != null)
+            Main.main.Player.SaveData.ShowHelp = _value;
     }
 
     public void CustomCursor(bool _value)
@@ -106,12 +107,13 @@ public class interfaceOptions : MonoBehaviour
     }
 
     /// <summary>
-    /// The game mode is stored only here and depends on CbRelaxed alone. If CbRelaxed is off, the
-    /// mode becomes gmChallenge whatever CbChallenge shows.
+    /// The game mode is stored only here, for a player that exists, and depends on CbRelaxed alone.
+    /// If CbRelaxed is off, the mode becomes gmChallenge whatever CbChallenge shows.
     /// </summary>
     public void Ok()
     {
-        Main.main.Player.SaveData.GameMode = CbRelaxed.isOn ? GameMode.gmRelaxed : GameMode.gmChallenge;
+        if (Main.main.Player != null)
+            Main.main.Player.SaveData.GameMode = CbRelaxed.isOn ? GameMode.gmRelaxed : GameMode.gmChallenge;
         Main.main.Save();
         Dialogs.CloseDialog(GetComponent<Dialog>());
     }

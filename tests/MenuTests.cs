@@ -141,6 +141,19 @@ namespace Tests
         }
 
         [Fact]
+        public void OptionsOpenedBeforeThereIsAPlayerStillCancelAndClose()
+        {
+            var g = Game.Start("mainmenu").Seconds(5.1f);
+            MainMenu.instance.Options();   // no script line reaches it: the create-player form covers the menu
+            g.Run("slider MusicVolume 0.1", "click btCancel");
+            Assert.Equal(0.7f, Main.main.SaveData.MusicVolume);
+            Assert.Equal(new[] { "formCreatePlayer" }, Modals());
+            MainMenu.instance.Options();
+            g.Run("click btOk");
+            Assert.Equal(new[] { "formCreatePlayer" }, Modals());
+        }
+
+        [Fact]
         public void APickedLanguageIsRecordedAndSettledOnTheNextStart()
         {
             var g = Menu().Run("click btOptions", "click btFlag", "wait 0.6");
