@@ -2,8 +2,9 @@
  * Runs the cross-promotion screen and refreshes its data from the server. One second after start,
  * a coroutine downloads games.txt, saves it under persistent data and fetches any missing icon and
  * banner images it names. The CrossUpdated PlayerPrefs flag is cleared before the writes and set
- * only after every image is handled; crosspromotion_games reads it to decide whether the
- * downloaded copy is complete. Close fades CrossGroup out in Update while the main menu loads. The
+ * only when every missing image was fetched; an image whose request fails is not saved, so a later
+ * run fetches it again. crosspromotion_games reads the flag to decide whether the downloaded copy
+ * is complete. Close fades CrossGroup out in Update while the main menu loads. The
  * other buttons open mail or social links with a click sound.
  */
 using UnityEngine;
@@ -107,6 +108,7 @@ public class crosspromotion : MonoBehaviour
 			File.WriteAllBytes (Path.Combine (Application.persistentDataPath, "crosspromotion/games.txt"), wwwLocalFile.bytes);
 
 			string iconsFolder = Path.Combine (Application.persistentDataPath, "crosspromotion/iconsbanners");
+			bool ImagesFetched = true;
 
 			foreach (cross_game c in GamesUpdate.Games)
 			{
@@ -121,7 +123,10 @@ public class crosspromotion : MonoBehaviour
 					
 					yield return imageDownload;
 					
-					File.WriteAllBytes (imageName, imageDownload.bytes);
+					if (string.IsNullOrEmpty (imageDownload.error))
+						File.WriteAllBytes (imageName, imageDownload.bytes);
+					else
+						ImagesFetched = false;
 					imageDownload.Dispose ();
 				}
 
@@ -134,12 +139,15 @@ public class crosspromotion : MonoBehaviour
 					
 					yield return imageDownload;
 					
-					File.WriteAllBytes (imageName, imageDownload.bytes);
+					if (string.IsNullOrEmpty (imageDownload.error))
+						File.WriteAllBytes (imageName, imageDownload.bytes);
+					else
+						ImagesFetched = false;
 					imageDownload.Dispose ();
 				}
 			}
-			PlayerPrefs.SetInt("CrossUpdated", 1);
-			Debug.Log("CrossPromotion - Update Completed");
+			PlayerPrefs.SetInt("CrossUpdated", ImagesFetched ? 1 : 0);
+			Debug.Log(ImagesFetched ? "CrossPromotion - Update Completed" : "CrossPromotion - Update Failed");
 		}
 		else
 		{

@@ -133,8 +133,16 @@ namespace Tests
         public void MoreGamesDownloadsTheListAndImagesFromTheServer()
         {
             int port = FreePort();
-            var serve = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/crosspromotion-server/serve.sh"));
-            using var server = Process.Start(new ProcessStartInfo("bash", serve + " " + port) { RedirectStandardError = true, RedirectStandardOutput = true });
+            // A copy of the server's folder, so that one image can go missing on the server.
+            var source = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/crosspromotion-server"));
+            var copy = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            foreach (var f in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                var to = Path.Combine(copy, Path.GetRelativePath(source, f));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(f, to);
+            }
+            using var server = Process.Start(new ProcessStartInfo("bash", Path.Combine(copy, "serve.sh") + " " + port) { RedirectStandardError = true, RedirectStandardOutput = true });
             try
             {
                 for (int i = 0; i < 50; i++)
@@ -158,6 +166,19 @@ namespace Tests
                 Assert.NotNull(Shown("OffPorcentage: 50% OFF"));
                 Assert.All(crosspromotion_games.instance.Avatars, a => Assert.Equal((2, 4), (a.GameImage.sprite.texture.width, a.BannerSprite.texture.width)));
                 Assert.Same(crosspromotion_games.instance.CurrentAvatar.BannerSprite, crosspromotion_games.instance.Banner.sprite);
+
+                // An image the server lacks is not saved, the update is not marked complete, and a later visit fetches it.
+                var image = Path.Combine(folder, "iconsbanners", "pebblequest_banner.png");
+                var served = Path.Combine(copy, "crosspromotion", "iconsbanners", "pebblequest_banner.png");
+                File.Delete(image);
+                File.Move(served, served + ".away");
+                g.Run("click btClose", "wait 7", "click btExtras", "click btMoreGames", "wait 5");
+                Assert.False(File.Exists(image));
+                Assert.Equal(0, PlayerPrefs.GetInt("CrossUpdated"));
+                File.Move(served + ".away", served);
+                g.Run("click btClose", "wait 7", "click btExtras", "click btMoreGames", "wait 5");
+                Assert.Equal(File.ReadAllBytes(served), File.ReadAllBytes(image));
+                Assert.Equal(1, PlayerPrefs.GetInt("CrossUpdated"));
             }
             finally { server.Kill(); }
         }
