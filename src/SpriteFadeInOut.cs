@@ -2,8 +2,8 @@
  * Drives a per-frame alpha fade on the object's SpriteRenderer between zero and the alpha it had
  * at Awake, optionally running a one-shot callback when the fade ends. While a fade runs it asks
  * Main to block interface input each frame, and the end of either fade sets that count back to
- * zero. A finished fade-out also deactivates the object, which removes it from the static list of
- * enabled instances that FadeOutAll walks.
+ * zero. A finished fade-out also deactivates the object (unless its callback started a new fade),
+ * which removes it from the static list of enabled instances that FadeOutAll walks.
  */
 using System;
 using System.Collections.Generic;
@@ -92,10 +92,11 @@ public class SpriteFadeInOut : MonoBehaviour
 
                     if (OnFadeIn != null)
                     {
-                        OnFadeIn();
-                        // Cleared after running so a later FadeIn without a callback does not call
-                        // it again.
+                        // Cleared before running so a later FadeIn without a callback does not call
+                        // it again, while a callback that the running one sets stays.
+                        Action FadeInEnded = OnFadeIn;
                         OnFadeIn = null;
+                        FadeInEnded();
                     }
                 }
             }
@@ -118,13 +119,15 @@ public class SpriteFadeInOut : MonoBehaviour
 
                     if (OnFadeOut != null)
                     {
-                        OnFadeOut();
+                        Action FadeOutEnded = OnFadeOut;
                         OnFadeOut = null;
+                        FadeOutEnded();
                     }
 
                     // Deactivating triggers OnDisable, which drops this instance from
-                    // SpriteListFadeInOut.
-                    gameObject.SetActive(false); // disable this object
+                    // SpriteListFadeInOut. A callback that started a new fade keeps it active.
+                    if (status == 0)
+                        gameObject.SetActive(false); // disable this object
                 }
             }
 

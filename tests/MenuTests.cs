@@ -154,6 +154,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ASpriteFadeCallbackCanStartTheNextFadeOfTheSameSprite()
+        {
+            var g = Menu();
+            var sprite = new GameObject("Sprite").AddComponent<SpriteRenderer>();
+            var fade = sprite.gameObject.AddComponent<SpriteFadeInOut>();
+            int ends = 0;
+            fade.FadeIn(() => fade.FadeIn(() => ends++));
+            g.Seconds(2.2f);
+            Assert.Equal(1, ends);
+            fade.FadeOut(() => fade.FadeIn());
+            g.Seconds(2.2f);
+            Assert.True(sprite.gameObject.activeSelf);
+            Assert.Equal(1f, sprite.color.a);
+        }
+
+        [Fact]
         public void APickedLanguageIsRecordedAndSettledOnTheNextStart()
         {
             var g = Menu().Run("click btOptions", "click btFlag", "wait 0.6");
