@@ -1,6 +1,6 @@
 /*
- * Spins the object each frame by RotateDir degrees per second on each axis; (0, 90, 0) gives a
- * quarter turn per second about Y.
+ * Spins the object each frame by RotateDir degrees per second about each world axis; (0, 90, 0)
+ * gives a quarter turn per second about Y.
  */
 using UnityEngine;
 using DarkTonic.MasterAudio;
@@ -15,10 +15,9 @@ public class Rotate : MonoBehaviour
 
 	void Update()
 	{
-		gameObject.transform.eulerAngles = 
-			new Vector3 (
-				gameObject.transform.eulerAngles.x + RotateDir.x * Time.deltaTime, 
-				gameObject.transform.eulerAngles.y + RotateDir.y * Time.deltaTime,
-				gameObject.transform.eulerAngles.z + RotateDir.z * Time.deltaTime);
+		// Turns the rotation itself: Euler angles read back keep x within 90 degrees of 0, so adding
+		// to them would stick at the pole once x passes 90.
+		gameObject.transform.rotation = 
+			Quaternion.Euler (RotateDir * Time.deltaTime) * gameObject.transform.rotation;
 	}
 }

@@ -170,6 +170,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ARotateSpinsPastTheUprightOnItsXAxis()
+        {
+            var g = Menu();
+            var spin = new GameObject("Spin").AddComponent<Rotate>();
+            spin.RotateDir = new Vector3(90, 0, 0);
+            g.Seconds(2);
+            Assert.Equal(-1f, spin.transform.up.y, 2);
+        }
+
+        [Fact]
         public void APickedLanguageIsRecordedAndSettledOnTheNextStart()
         {
             var g = Menu().Run("click btOptions", "click btFlag", "wait 0.6");

@@ -16,7 +16,6 @@ namespace UnityEngine
         Vector3 m_localPosition;
         Quaternion m_localRotation = Quaternion.identity;
         Vector3 m_localScale = Vector3.one;
-        Vector3? eulerHint = Vector3.zero;
 
         public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
         public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
@@ -24,18 +23,14 @@ namespace UnityEngine
         public Quaternion localRotation
         {
             get => m_localRotation;
-            set { m_localRotation = value; eulerHint = null; }
+            set => m_localRotation = value;
         }
 
-        /// <summary>Reads back the angles last set (normalised to 0..360), as Unity's inspector hint does.</summary>
+        /// <summary>Converted to and from localRotation, as Unity does: read back, x lies within 90 degrees of 0 and y, z take the rest (not the angles last set).</summary>
         public Vector3 localEulerAngles
         {
-            get => eulerHint ?? m_localRotation.eulerAngles;
-            set
-            {
-                m_localRotation = Quaternion.Euler(value);
-                eulerHint = new Vector3(Quaternion.Norm(value.x), Quaternion.Norm(value.y), Quaternion.Norm(value.z));
-            }
+            get => m_localRotation.eulerAngles;
+            set => m_localRotation = Quaternion.Euler(value);
         }
 
         public Transform parent { get => parentInternal; set => SetParent(value, true); }
@@ -143,7 +138,6 @@ namespace UnityEngine
             to.m_localPosition = m_localPosition;
             to.m_localRotation = m_localRotation;
             to.m_localScale = m_localScale;
-            to.eulerHint = eulerHint;
         }
     }
 
