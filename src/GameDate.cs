@@ -77,11 +77,11 @@ public class GameDate
             case (7):
                 return "Jul";
             case (8):
-                return "Ago";
+                return "Aug";
             case (9):
                 return "Sep";
             case (10):
-                return "Out";
+                return "Oct";
             case (11):
                 return "Nov";
             case (12):

@@ -50,7 +50,8 @@ public class crosspromotion : MonoBehaviour
 			CrossGroup.alpha -= Time.deltaTime * 2.0f;
 		}
 
-		if (CrossGroup.alpha < 0)
+		// The alpha stops at zero, so reaching it ends the fade.
+		if (CrossGroup.alpha <= 0)
 		{
 			CrossGroup.gameObject.SetActive (false);
 		}
@@ -153,6 +154,7 @@ public class crosspromotion : MonoBehaviour
 		{
 			Debug.Log("CrossPromotion - Update Failed");
 		}
+		wwwLocalFile.Dispose ();
 	}
 
 	private static bool IsInsideFolder (string path, string folder)

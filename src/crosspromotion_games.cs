@@ -174,12 +174,12 @@ public class crosspromotion_games : MonoBehaviour
 		{
 			CurrentAvatar = Avatars[CurrentAvatarPos];
 			Banner.sprite = CurrentAvatar.BannerSprite;
-		}
 
-		// Play Free shows for other games; Play Now shows when the current avatar is this app
-		// itself.
-		btPlayFree.gameObject.SetActive (CurrentAvatar.Game.Name != Application.productName);
-		btPlayNow.gameObject.SetActive (CurrentAvatar.Game.Name == Application.productName);
+			// Play Free shows for other games; Play Now shows when the current avatar is this app
+			// itself.
+			btPlayFree.gameObject.SetActive (CurrentAvatar.Game.Name != Application.productName);
+			btPlayNow.gameObject.SetActive (CurrentAvatar.Game.Name == Application.productName);
+		}
 	}
 
 	public void PlayItFree()

@@ -80,6 +80,7 @@ public class formRemoveAds : MonoBehaviour
 	void OnPurchaseFailedRestoredEvent()
 	{
 		labelPleaseWait.text = I2.Loc.LocalizationManager.GetTermTranslation("nopurchase");
+		labelPleaseWait.maxVisibleCharacters = 99999;
 		StopPleaseWaitLabel();
 		AnimatingPleaseWait = false;
 		Invoke("StopPleaseWait", 3);
