@@ -33,7 +33,7 @@ public class formLevelCompleted : MonoBehaviour
 
     private void OnEnable()
     {
-        StartCoroutine("DoTheMagic", 0.5f);
+        StartCoroutine("DoTheMagic");
         instance = this;
 
         lbRemainingMoves.text = "0";

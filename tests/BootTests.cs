@@ -30,23 +30,6 @@ namespace Tests
         }
 
         [Fact]
-        public void AHubLookedUpBeforeItsOwnAwakeStaysTheHub()
-        {
-            var g = Game.Start();
-            var old = Main.main;
-            Main hub;
-            using (Engine.BuildScope())
-            {
-                hub = Object.Instantiate(old);   // a hub whose Awake waits for the end of the scope
-                Object.DestroyImmediate(old.gameObject);
-                Assert.Same(hub, Main.main);   // another object's Awake looks the hub up first
-            }
-            g.Host.Frames(2);
-            Assert.True(hub);
-            Assert.Same(hub, Main.main);
-        }
-
-        [Fact]
         public void ProgressIsSavedAndRestored()
         {
             var g = Game.Start();

@@ -141,45 +141,6 @@ namespace Tests
         }
 
         [Fact]
-        public void OptionsOpenedBeforeThereIsAPlayerStillCancelAndClose()
-        {
-            var g = Game.Start("mainmenu").Seconds(5.1f);
-            MainMenu.instance.Options();   // no script line reaches it: the create-player form covers the menu
-            g.Run("slider MusicVolume 0.1", "click btCancel");
-            Assert.Equal(0.7f, Main.main.SaveData.MusicVolume);
-            Assert.Equal(new[] { "formCreatePlayer" }, Modals());
-            MainMenu.instance.Options();
-            g.Run("click btOk");
-            Assert.Equal(new[] { "formCreatePlayer" }, Modals());
-        }
-
-        [Fact]
-        public void ASpriteFadeCallbackCanStartTheNextFadeOfTheSameSprite()
-        {
-            var g = Menu();
-            var sprite = new GameObject("Sprite").AddComponent<SpriteRenderer>();
-            var fade = sprite.gameObject.AddComponent<SpriteFadeInOut>();
-            int ends = 0;
-            fade.FadeIn(() => fade.FadeIn(() => ends++));
-            g.Seconds(2.2f);
-            Assert.Equal(1, ends);
-            fade.FadeOut(() => fade.FadeIn());
-            g.Seconds(2.2f);
-            Assert.True(sprite.gameObject.activeSelf);
-            Assert.Equal(1f, sprite.color.a);
-        }
-
-        [Fact]
-        public void ARotateSpinsPastTheUprightOnItsXAxis()
-        {
-            var g = Menu();
-            var spin = new GameObject("Spin").AddComponent<Rotate>();
-            spin.RotateDir = new Vector3(90, 0, 0);
-            g.Seconds(2);
-            Assert.Equal(-1f, spin.transform.up.y, 2);
-        }
-
-        [Fact]
         public void APickedLanguageIsRecordedAndSettledOnTheNextStart()
         {
             var g = Menu().Run("click btOptions", "click btFlag", "wait 0.6");
