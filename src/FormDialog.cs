@@ -60,18 +60,18 @@ public class formDialog : MonoBehaviour
             {
                 foreach (Quest quest in QuestList)
                 {
-                    bool flag = true;
+                    bool isNewQuest = true;
                     // A quest is added only if no player quest has the same Name. Because earlier
                     // additions are already in the player list, a name repeated inside QuestList
                     // is also added just once.
-                    foreach (Quest quest2 in Main.main.Player.SaveData.PlayerQuests.Quests)
+                    foreach (Quest playerQuest in Main.main.Player.SaveData.PlayerQuests.Quests)
                     {
-                        if (quest2.Name == quest.Name)
+                        if (playerQuest.Name == quest.Name)
                         {
-                            flag = false;
+                            isNewQuest = false;
                         }
                     }
-                    if (flag)
+                    if (isNewQuest)
                     {
                         Main.main.Player.SaveData.PlayerQuests.Quests.Add(quest);
                     }
