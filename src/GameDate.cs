@@ -29,9 +29,9 @@ public class GameDate
             return -1;
         }
         // A Month or Day that is out of range makes the DateTime constructor throw.
-        DateTime xdMSpecifiedMonth = new DateTime(dayMonthTo.Year, dayMonthTo.Month, dayMonthTo.Day);
-        DateTime xdMToday = new DateTime(dayMonthFrom.Year, dayMonthFrom.Month, dayMonthFrom.Day);
-        return (xdMSpecifiedMonth - xdMToday).Days;
+        DateTime dateTo = new DateTime(dayMonthTo.Year, dayMonthTo.Month, dayMonthTo.Day);
+        DateTime dateFrom = new DateTime(dayMonthFrom.Year, dayMonthFrom.Month, dayMonthFrom.Day);
+        return (dateTo - dateFrom).Days;
     }
 
     public GameDate(DateTime date)
