@@ -17,10 +17,7 @@ public class BuildDate : MonoBehaviour
 
 	public static Version Version()
 	{
-		Assembly Assembl = Assembly.GetExecutingAssembly();
-		AssemblyName nameAssembly = Assembl.GetName();
-
-		return nameAssembly.Version;
+		return Assembly.GetExecutingAssembly().GetName().Version;
 	}
 	 
 	public static DateTime Date()
