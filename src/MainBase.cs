@@ -96,7 +96,7 @@ public class MainBase : MonoBehaviour
         BuildVersionText = "Save Folder : " + SaveFolder.Replace("\\", "/") + "\n";
         BuildVersionText += string.Format("Build {0} {1} - Publisher: {2}", Version, VersionDate, Config.Publisher);
         BuildVersion.text = BuildVersionText;
-        ((TMP_Text) BuildVersion).transform.parent.gameObject.SetActive(ShowBuildVersion);
+        BuildVersion.transform.parent.gameObject.SetActive(ShowBuildVersion);
         Debug.Log(BuildVersionText);
         
         
@@ -198,7 +198,7 @@ public class MainBase : MonoBehaviour
         {
             if (Input.GetKeyDown(KeyCode.V) || Input.GetKeyDown(KeyCode.B))
             {
-                ((TMP_Text)BuildVersion).transform.parent.gameObject.SetActive(!((TMP_Text)BuildVersion).transform.parent.gameObject.activeSelf);
+                BuildVersion.transform.parent.gameObject.SetActive(!BuildVersion.transform.parent.gameObject.activeSelf);
                 ShowBuildVersion = !ShowBuildVersion;
             }
         }
