@@ -37,7 +37,7 @@ public class crosspromotion_avatar : MonoBehaviour
 
 		// The translated term is the TextMesh Pro format string and the discount is its value; the
 		// badge's parent is hidden when the discount is zero or less.
-		OffPorcentage.SetText ( LocalizationManager.GetTermTranslation ("discountporcentage"), (float)Game.DiscountPorcentage);
+		OffPorcentage.SetText ( LocalizationManager.GetTermTranslation ("discountporcentage"), Game.DiscountPorcentage);
 		OffPorcentage.transform.parent.gameObject.SetActive (Game.DiscountPorcentage > 0);
 
 		NewGame.gameObject.SetActive (Game.New);
