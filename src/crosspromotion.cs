@@ -92,11 +92,11 @@ public class crosspromotion : MonoBehaviour
 		Directory.CreateDirectory (Path.Combine (Application.persistentDataPath, "crosspromotion/"));
 		Directory.CreateDirectory (Path.Combine (Application.persistentDataPath, "crosspromotion/iconsbanners"));
 
-		WWW wwwLocalFile = new WWW(UpdateUrl + "games.txt");
+		WWW gamesDownload = new WWW(UpdateUrl + "games.txt");
 		
-		yield return wwwLocalFile;
+		yield return gamesDownload;
 		
-		string Jdata = wwwLocalFile.text;
+		string Jdata = gamesDownload.text;
 
 		// An empty reply or a server "404 Not Found" page counts as a failure and leaves the
 		// earlier cached copy and the flag unchanged.
@@ -106,7 +106,7 @@ public class crosspromotion : MonoBehaviour
 			Debug.Log("Load Data from Games.txt -" + Jdata);
 			JsonUtility.FromJsonOverwrite(Jdata, GamesUpdate);
 
-			File.WriteAllBytes (Path.Combine (Application.persistentDataPath, "crosspromotion/games.txt"), wwwLocalFile.bytes);
+			File.WriteAllBytes (Path.Combine (Application.persistentDataPath, "crosspromotion/games.txt"), gamesDownload.bytes);
 
 			string iconsFolder = Path.Combine (Application.persistentDataPath, "crosspromotion/iconsbanners");
 			bool ImagesFetched = true;
@@ -154,7 +154,7 @@ public class crosspromotion : MonoBehaviour
 		{
 			Debug.Log("CrossPromotion - Update Failed");
 		}
-		wwwLocalFile.Dispose ();
+		gamesDownload.Dispose ();
 	}
 
 	private static bool IsInsideFolder (string path, string folder)
