@@ -96,15 +96,15 @@ public class crosspromotion : MonoBehaviour
 		
 		yield return gamesDownload;
 		
-		string Jdata = gamesDownload.text;
+		string gamesJson = gamesDownload.text;
 
 		// An empty reply or a server "404 Not Found" page counts as a failure and leaves the
 		// earlier cached copy and the flag unchanged.
-		if (Jdata != "" && !Jdata.Contains ("404 Not Found"))
+		if (gamesJson != "" && !gamesJson.Contains ("404 Not Found"))
 		{
 			PlayerPrefs.SetInt("CrossUpdated", 0);
-			Debug.Log("Load Data from Games.txt -" + Jdata);
-			JsonUtility.FromJsonOverwrite(Jdata, GamesUpdate);
+			Debug.Log("Load Data from Games.txt -" + gamesJson);
+			JsonUtility.FromJsonOverwrite(gamesJson, GamesUpdate);
 
 			File.WriteAllBytes (Path.Combine (Application.persistentDataPath, "crosspromotion/games.txt"), gamesDownload.bytes);
 
