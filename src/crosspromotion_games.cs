@@ -114,13 +114,13 @@ public class crosspromotion_games : MonoBehaviour
 		// this game and games without the current store's platform.
 		for (int i = Games.Games.Count - 1; i >= 0; i--)
 		{
-			cross_game GameFromXML = Games.Games[i];
+			cross_game GameFromList = Games.Games[i];
 
-			if (GameFromXML.HavePlatform (Main.main.Config.Publisher) && GameFromXML.Name != CurrentGameName)
+			if (GameFromList.HavePlatform (Main.main.Config.Publisher) && GameFromList.Name != CurrentGameName)
 			{
 				crosspromotion_avatar GameAvatar = (Instantiate (Resources.Load ("Avatar")) as GameObject).GetComponent <crosspromotion_avatar>();
-				GameAvatar.name = GameFromXML.Name;
-				GameAvatar.Game = GameFromXML;
+				GameAvatar.name = GameFromList.Name;
+				GameAvatar.Game = GameFromList;
 
 				GameAvatar.transform.SetParent (GamesArea);
 
