@@ -45,7 +45,7 @@ public class crosspromotion_games : MonoBehaviour
 														
 	void Start ()
 	{
-		string pathFileTemp = Path.Combine (Application.streamingAssetsPath, "crosspromotion/") + "games.txt";
+		string pathFileBundled = Path.Combine (Application.streamingAssetsPath, "crosspromotion/") + "games.txt";
 		string pathFileDisk = Path.Combine (Application.persistentDataPath, "crosspromotion/games.txt");
 		
 		// The downloaded copy is used only after a completed update has set CrossUpdated to 1.
@@ -58,16 +58,16 @@ public class crosspromotion_games : MonoBehaviour
 			StartCoroutine (LoadGames (pathFileDisk));
 
 		}
-		else if (File.Exists(pathFileTemp) || pathFileTemp.Contains("://") || pathFileTemp.Contains("jar:"))
+		else if (File.Exists(pathFileBundled) || pathFileBundled.Contains("://") || pathFileBundled.Contains("jar:"))
 		{
 			// On Android the streaming-assets path is a jar: URL that File.Exists cannot see, so a
 			// URL-like path is accepted and marks the run as mobile.
-			IsRunningOnMobile = pathFileTemp.Contains("://") || pathFileTemp.Contains("jar:");
+			IsRunningOnMobile = pathFileBundled.Contains("://") || pathFileBundled.Contains("jar:");
 			
 			CrossFromGameNotInternet = true;
-			Folder = Path.GetDirectoryName (pathFileTemp);
+			Folder = Path.GetDirectoryName (pathFileBundled);
 			
-			StartCoroutine (LoadGames (pathFileTemp));
+			StartCoroutine (LoadGames (pathFileBundled));
 		}
 		else
 		{
