@@ -124,8 +124,8 @@ public class Main : MainBase
             string toLoad = "";
             try
             {
-                var json = File.ReadAllBytes(path);
-                toLoad = Encoding.UTF8.GetString(json, 0, json.Length);
+                var bytes = File.ReadAllBytes(path);
+                toLoad = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
 
                 // Copies the matching fields onto the existing SaveData; fields that are missing
                 // from the file keep their current values.
