@@ -154,11 +154,11 @@ public class Main : MainBase
             {
                 using (FileStream fs = new FileStream(Path.Combine(main.SaveFolder, "save.dat"), FileMode.Open))
                 {
-                    JsonSerializer sr = new JsonSerializer();
+                    JsonSerializer serializer = new JsonSerializer();
                     var reader = new BsonReader(fs);
                     // Reads the binary BSON form through Newtonsoft and populates the existing
                     // SaveData in place.
-                    sr.Populate(reader, main.SaveData);
+                    serializer.Populate(reader, main.SaveData);
                 }
 
                 // Unlike the JSON branch, this branch applies fullscreen for every publisher.
