@@ -353,10 +353,10 @@ public class MainBase : MonoBehaviour
     /// Only ever lengthens the block: with 0.3 left, a call with 0.2 leaves 0.3 and a call with 1.0
     /// sets 1.0.
     /// </summary>
-    public void SetBlockedUITickCount(float f)
+    public void SetBlockedUITickCount(float seconds)
     {
-        if (f > BlockedUITickCount)
-            BlockedUITickCount = f;
+        if (seconds > BlockedUITickCount)
+            BlockedUITickCount = seconds;
     }
 
 
