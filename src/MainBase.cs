@@ -1042,24 +1042,24 @@ public class BoardInfo
     /// </summary>
     public void CalculateScore()
     {
-        int x = 0;
-        x += Board.board.Objectives.Chain.Qtde > 0 ? 1 : 0;
-        x += Board.board.Objectives.Crystal.Qtde > 0 ? 1 : 0;
-        x += Board.board.Objectives.Ice.Qtde > 0 ? 1 : 0;
-        x += Board.board.Objectives.Lava.Qtde > 0 ? 1 : 0;
-        x += Board.board.Objectives.Stone.Qtde > 0 ? 1 : 0;
-        x += Board.board.Objectives.Thing.Qtde > 0 ? 1 : 0;
-        x += Board.board.Objectives.Metal.Qtde > 0 ? 1 : 0;
-        x += Board.board.Objectives.SpecialToken1.Qtde > 0 ? 1 : 0;
-        x += Board.board.Objectives.Token1.Qtde > 0 ? 1 : 0;
-        x += Board.board.Objectives.Token2.Qtde > 0 ? 1 : 0;
-        x += Board.board.Objectives.Token3.Qtde > 0 ? 1 : 0;
-        x += Board.board.Objectives.Token4.Qtde > 0 ? 1 : 0;
-        x += Board.board.Objectives.Token5.Qtde > 0 ? 1 : 0;
+        int objectiveCount = 0;
+        objectiveCount += Board.board.Objectives.Chain.Qtde > 0 ? 1 : 0;
+        objectiveCount += Board.board.Objectives.Crystal.Qtde > 0 ? 1 : 0;
+        objectiveCount += Board.board.Objectives.Ice.Qtde > 0 ? 1 : 0;
+        objectiveCount += Board.board.Objectives.Lava.Qtde > 0 ? 1 : 0;
+        objectiveCount += Board.board.Objectives.Stone.Qtde > 0 ? 1 : 0;
+        objectiveCount += Board.board.Objectives.Thing.Qtde > 0 ? 1 : 0;
+        objectiveCount += Board.board.Objectives.Metal.Qtde > 0 ? 1 : 0;
+        objectiveCount += Board.board.Objectives.SpecialToken1.Qtde > 0 ? 1 : 0;
+        objectiveCount += Board.board.Objectives.Token1.Qtde > 0 ? 1 : 0;
+        objectiveCount += Board.board.Objectives.Token2.Qtde > 0 ? 1 : 0;
+        objectiveCount += Board.board.Objectives.Token3.Qtde > 0 ? 1 : 0;
+        objectiveCount += Board.board.Objectives.Token4.Qtde > 0 ? 1 : 0;
+        objectiveCount += Board.board.Objectives.Token5.Qtde > 0 ? 1 : 0;
         
         // Example: 2 chests and 3 other objectives give 1 star at 25000, 2 stars at 32500 (1.3×)
         // and 3 stars at 37500 (1.5×), all rounded to whole points.
-        this.Star1Score = (Board.board.Objectives.Chest.Qtde*5000) + (x*5000);
+        this.Star1Score = (Board.board.Objectives.Chest.Qtde*5000) + (objectiveCount*5000);
         this.Star2Score = Mathf.RoundToInt(this.Star1Score * 1.3f);
         this.Star3Score = Mathf.RoundToInt(this.Star1Score * 1.5f);
     }
