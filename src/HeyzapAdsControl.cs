@@ -28,7 +28,7 @@ public class HeyzapAdsControl
 		PauseUnpauseGame(adState, adTag);
 	};
 	
-	private HZInterstitialAd.AdDisplayListener listener = delegate (string adState, string adTag) {
+	private HZInterstitialAd.AdDisplayListener listenerInterstitial = delegate (string adState, string adTag) {
 		PauseUnpauseGame(adState, adTag);
 	};
 	
@@ -42,7 +42,7 @@ public class HeyzapAdsControl
 		HZIncentivizedAd.SetDisplayListener (listenerIncentivized);
 		
 		HZInterstitialAd.Fetch ();
-		HZInterstitialAd.SetDisplayListener (listener);
+		HZInterstitialAd.SetDisplayListener (listenerInterstitial);
 		
 		// Network callbacks pause time and audio on "show" and "audio_starting", and resume both
 		// on "hide" and "audio_finished".
