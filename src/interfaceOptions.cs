@@ -262,11 +262,11 @@ public class interfaceOptions : MonoBehaviour
     /// Searches linearly for a sprite whose asset name matches exactly, case included. It returns
     /// null when nothing matches, which leaves btFlag without a sprite.
     /// </summary>
-    private Sprite getFlagSprite(string sprite)
+    private Sprite getFlagSprite(string spriteName)
     {
         foreach (var spr in SpriteFlags)
         {
-            if (spr.name == sprite)
+            if (spr.name == spriteName)
             {
                 return spr;
             }
