@@ -93,10 +93,10 @@ public class BaseSaveData
         }
     }
 
-    public bool TemPlayer(string text)
+    public bool TemPlayer(string name)
     {
         // Exact, case-sensitive match against each player's SaveData.Name; an empty list gives
         // false.
-        return playerList.Any(p => p.SaveData.Name == text);
+        return playerList.Any(p => p.SaveData.Name == name);
     }
 }
