@@ -65,8 +65,7 @@ public class crosspromotion_avatar : MonoBehaviour
 		
 		if (t != null)
 		{
-			Sprite sprite = Sprite.Create (t as Texture2D, new Rect (0, 0, t.width, t.height), Vector2.zero);	
-			GameImage.sprite = sprite;
+			GameImage.sprite = Sprite.Create (t as Texture2D, new Rect (0, 0, t.width, t.height), Vector2.zero);
 		}
 	}
 
@@ -89,8 +88,7 @@ public class crosspromotion_avatar : MonoBehaviour
 
 		Texture t = localFile.texture;
 		
-		Sprite sprite = Sprite.Create (t as Texture2D, new Rect (0, 0, t.width, t.height), Vector2.zero);
-		BannerSprite = sprite;
+		BannerSprite = Sprite.Create (t as Texture2D, new Rect (0, 0, t.width, t.height), Vector2.zero);
 
 		// By the time this resumes, CreateGameListAvatars has inserted every avatar into Avatars,
 		// so IndexOf in OpenGameLink finds this one.
