@@ -175,18 +175,18 @@ public class SpriteFadeInOut : MonoBehaviour
     }
 
     // make the sprite fades in and the runs an action
-    public void FadeIn(Action exitNow)
+    public void FadeIn(Action onFinished)
     {
         // Set before FadeIn restarts the fade from zero, so a fade already running gets this
         // callback in place of any earlier one.
-        OnFadeIn = exitNow;
+        OnFadeIn = onFinished;
         FadeIn();
     }
 
     // make the sprite fades out and the runs an action
-    public void FadeOut(Action exitNow)
+    public void FadeOut(Action onFinished)
     {
-        OnFadeOut = exitNow;
+        OnFadeOut = onFinished;
         FadeOut();
     }
 }
