@@ -96,19 +96,19 @@ public class LoadingScreen : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         async = SceneManager.LoadSceneAsync(LevelToLoad);
         async.allowSceneActivation = false;
-        float i = 0f;
+        float shownProgress = 0f;
         // Unity holds progress at 0.9 while allowSceneActivation is false, so the loop ends when
-        // loading is done. i rises by at most 0.01 per ~0.01 s step and never passes
-        // async.progress, which keeps the bar smooth. The width is 40 + 435·i: i = 0.5 gives
+        // loading is done. shownProgress rises by at most 0.01 per ~0.01 s step and never passes
+        // async.progress, which keeps the bar smooth. The width is 40 + 435·shownProgress: 0.5 gives
         // 257.5, and 0.9 gives 431.5 before the bar is snapped to the full 475.
-        while (i < 0.9f)
+        while (shownProgress < 0.9f)
         {
-            if (i < async.progress)
+            if (shownProgress < async.progress)
             {
-                i += 0.01f;
+                shownProgress += 0.01f;
             }
             yield return new WaitForSeconds(0.01f);
-            Progress.GetComponent<RectTransform>().sizeDelta = new Vector2(40f + 435f * i, 48f);
+            Progress.GetComponent<RectTransform>().sizeDelta = new Vector2(40f + 435f * shownProgress, 48f);
         }
         Progress.GetComponent<RectTransform>().sizeDelta = new Vector2(475f, 48f);
         CanvasGroup.DOFade(0f, 0.5f);
