@@ -427,7 +427,7 @@ public class LevelInterface : MonoBehaviour
                     //Fim da explicação
                     for (int I = 0; I < Board.board.ChestList.Count; I++)
                     {
-                        Token Chest = (Token)Board.board.ChestList[I];
+                        Token Chest = Board.board.ChestList[I];
                         Chest.gameObject.layer = LayerMask.NameToLayer("Board");
                         foreach (Transform T in Chest.transform.GetComponentsInChildren<Transform>())
                             T.gameObject.layer = LayerMask.NameToLayer("Board");
@@ -438,7 +438,7 @@ public class LevelInterface : MonoBehaviour
                     // open. The onComplete above moves every one back to Board.
                     for (int I = 0; I < Board.board.ChestList.Count; I++)
                     {
-                        Token Chest = (Token)Board.board.ChestList[I];
+                        Token Chest = Board.board.ChestList[I];
                         Chest.gameObject.layer = LayerMask.NameToLayer("UIGlobal");
                         foreach (Transform T in Chest.transform.GetComponentsInChildren<Transform>())
                             T.gameObject.layer = LayerMask.NameToLayer("UIGlobal");
@@ -485,7 +485,7 @@ public class LevelInterface : MonoBehaviour
                         //Fim da explicação
                         for (int I = 0; I < Board.board.TokenList.Count; I++)
                         {
-                            Token Token = (Token)Board.board.TokenList[I];
+                            Token Token = Board.board.TokenList[I];
                             if (Token.Info.TipoToken == TipoToken.Box)
                             {
                                 Token.gameObject.layer = LayerMask.NameToLayer("Board");
@@ -497,7 +497,7 @@ public class LevelInterface : MonoBehaviour
                 {
                     for (int I = 0; I < Board.board.TokenList.Count; I++)
                     {
-                        Token Token = (Token)Board.board.TokenList[I];
+                        Token Token = Board.board.TokenList[I];
                         if (Token.Info.TipoToken == TipoToken.Box)
                         {
                             Token.gameObject.layer = LayerMask.NameToLayer("UIGlobal");
@@ -634,7 +634,7 @@ public class LevelInterface : MonoBehaviour
                     //Fim da explicação
                     for (int I = 0; I < Board.board.TokenList.Count; I++)
                     {
-                        Token Token = (Token)Board.board.TokenList[I];
+                        Token Token = Board.board.TokenList[I];
                         if (Token.PresoPattern == "chain")
                         {
                             Token.gameObject.layer = LayerMask.NameToLayer("Board");
@@ -646,7 +646,7 @@ public class LevelInterface : MonoBehaviour
                 {
                     for (int I = 0; I < Board.board.TokenList.Count; I++)
                     {
-                        Token Token = (Token)Board.board.TokenList[I];
+                        Token Token = Board.board.TokenList[I];
                         if (Token.PresoPattern == "chain")
                         {
                             Token.gameObject.layer = LayerMask.NameToLayer("UIGlobal");
@@ -665,7 +665,7 @@ public class LevelInterface : MonoBehaviour
                     //Fim da explicação
                     for (int I = 0; I < Board.board.TokenList.Count; I++)
                     {
-                        Token Token = (Token)Board.board.TokenList[I];
+                        Token Token = Board.board.TokenList[I];
                         if (Token.Info.TipoToken == TipoToken.Stone)
                         {
                             Token.gameObject.layer = LayerMask.NameToLayer("Board");
@@ -677,7 +677,7 @@ public class LevelInterface : MonoBehaviour
                 {
                     for (int I = 0; I < Board.board.TokenList.Count; I++)
                     {
-                        Token Token = (Token)Board.board.TokenList[I];
+                        Token Token = Board.board.TokenList[I];
                         if (Token.Info.TipoToken == TipoToken.Stone)
                         {
                             Token.gameObject.layer = LayerMask.NameToLayer("UIGlobal");
@@ -696,7 +696,7 @@ public class LevelInterface : MonoBehaviour
                     //Fim da explicação
                     for (int I = 0; I < Board.board.TokenList.Count; I++)
                     {
-                        Token Token = (Token)Board.board.TokenList[I];
+                        Token Token = Board.board.TokenList[I];
                         if (Token.Info.TipoToken == TipoToken.Thing)
                         {
                             Token.gameObject.layer = LayerMask.NameToLayer("Board");
@@ -708,7 +708,7 @@ public class LevelInterface : MonoBehaviour
                 {
                     for (int I = 0; I < Board.board.TokenList.Count; I++)
                     {
-                        Token Token = (Token)Board.board.TokenList[I];
+                        Token Token = Board.board.TokenList[I];
                         if (Token.Info.TipoToken == TipoToken.Thing)
                         {
                             Token.gameObject.layer = LayerMask.NameToLayer("UIGlobal");
@@ -727,7 +727,7 @@ public class LevelInterface : MonoBehaviour
                     //Fim da explicação
                     for (int I = 0; I < Board.board.TokenList.Count; I++)
                     {
-                        Token Token = (Token)Board.board.TokenList[I];
+                        Token Token = Board.board.TokenList[I];
                         if (Token.Info.TipoToken == TipoToken.Lava)
                         {
                             Token.gameObject.layer = LayerMask.NameToLayer("Board");
@@ -739,7 +739,7 @@ public class LevelInterface : MonoBehaviour
                 {
                     for (int I = 0; I < Board.board.TokenList.Count; I++)
                     {
-                        Token Token = (Token)Board.board.TokenList[I];
+                        Token Token = Board.board.TokenList[I];
                         if (Token.Info.TipoToken == TipoToken.Lava)
                         {
                             Token.gameObject.layer = LayerMask.NameToLayer("UIGlobal");
@@ -762,7 +762,7 @@ public class LevelInterface : MonoBehaviour
                     //Fim da explicação
                     for (int I = 0; I < Board.board.TokenList.Count; I++)
                     {
-                        Token Token = (Token)Board.board.TokenList[I];
+                        Token Token = Board.board.TokenList[I];
                         if (Token.Info.TipoToken == TipoToken.Ice)
                         {
                             Token.gameObject.layer = LayerMask.NameToLayer("Board");
@@ -774,7 +774,7 @@ public class LevelInterface : MonoBehaviour
                 {
                     for (int I = 0; I < Board.board.TokenList.Count; I++)
                     {
-                        Token Token = (Token)Board.board.TokenList[I];
+                        Token Token = Board.board.TokenList[I];
                         if (Token.Info.TipoToken == TipoToken.Ice)
                         {
                             Token.gameObject.layer = LayerMask.NameToLayer("UIGlobal");
