@@ -137,15 +137,15 @@ public class LevelScore : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
 
 
 
-    private void ShowStar(Image star, Image star2)
+    private void ShowStar(Image star, Image starHelp)
     {
         // All four tweens loop forever (-1, Yoyo), and nothing here stops them. They move the
         // parent transforms, and SetRelative makes the 3-unit bob start from the current local Y.
         star.transform.parent.DOScale(new Vector3(1.0f, 0.9f, 1.0f),0.5f).SetEase(Ease.InBack).SetLoops(-1, LoopType.Yoyo);
         star.transform.parent.DOLocalMoveY(3,0.5f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetRelative();
 
-        star2.transform.parent.DOScale(new Vector3(1.0f, 0.9f, 1.0f), 0.5f).SetEase(Ease.InBack).SetLoops(-1, LoopType.Yoyo);
-        star2.transform.parent.DOLocalMoveY(3, 0.5f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetRelative();
+        starHelp.transform.parent.DOScale(new Vector3(1.0f, 0.9f, 1.0f), 0.5f).SetEase(Ease.InBack).SetLoops(-1, LoopType.Yoyo);
+        starHelp.transform.parent.DOLocalMoveY(3, 0.5f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetRelative();
     }
 
     public void OnPointerEnter(PointerEventData eventData)
