@@ -163,7 +163,7 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler , IEn
             ItemSpriteRect.transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.InBack);
         
         // Example: 60 tokens with TokensToUnlock 50 gives 1.2. A locked slot reads as full.
-        fillValue = PowerUpSave.Unlocked ? (float)PowerUpSave.Tokens / (float)TokensToUnlock : 1f;
+        fillValue = PowerUpSave.Unlocked ? PowerUpSave.Tokens / TokensToUnlock : 1f;
 
 		// Clamped only for display: 1.2 shows "100%" and 0.333 shows "33%".
 		labelFillValue.text = Mathf.FloorToInt(Mathf.Clamp(fillValue * 100, 0f, 100f)) + "%";
