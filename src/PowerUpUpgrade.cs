@@ -115,22 +115,22 @@ public class PowerUpUpgrade : MonoBehaviour
         {
             case LevelPowerUps.Staff:
                 labelTitle.text = LocalizationManager.GetTermTranslation("staff_upgrade");
-                labelTitle2.SetText(LocalizationManager.GetTermTranslation("staff_upgrade_level"), (int)PowerUp.PowerUpSave.Level + 1);
+                labelTitle2.SetText(LocalizationManager.GetTermTranslation("staff_upgrade_level"), PowerUp.PowerUpSave.Level + 1);
                 labelDescription.text = LocalizationManager.GetTermTranslation("help_staff_upgrade" + PowerUp.PowerUpSave.Level);
                 break;
             case LevelPowerUps.Mace:
                 labelTitle.text = LocalizationManager.GetTermTranslation("mace_upgrade");
-                labelTitle2.SetText(LocalizationManager.GetTermTranslation("mace_upgrade_level"), (int)PowerUp.PowerUpSave.Level + 1);
+                labelTitle2.SetText(LocalizationManager.GetTermTranslation("mace_upgrade_level"), PowerUp.PowerUpSave.Level + 1);
                 labelDescription.text = LocalizationManager.GetTermTranslation("help_mace_upgrade" + PowerUp.PowerUpSave.Level);
                 break;
             case LevelPowerUps.Sword:
                 labelTitle.text = LocalizationManager.GetTermTranslation("sword_upgrade");
-                labelTitle2.SetText(LocalizationManager.GetTermTranslation("sword_upgrade_level"), (int)PowerUp.PowerUpSave.Level + 1);
+                labelTitle2.SetText(LocalizationManager.GetTermTranslation("sword_upgrade_level"), PowerUp.PowerUpSave.Level + 1);
                 labelDescription.text = LocalizationManager.GetTermTranslation("help_sword_upgrade" + PowerUp.PowerUpSave.Level);
                 break;
             case LevelPowerUps.Hammer:
                 labelTitle.text = LocalizationManager.GetTermTranslation("hammer_upgrade");
-                labelTitle2.SetText(LocalizationManager.GetTermTranslation("hammer_upgrade_level"), (int)PowerUp.PowerUpSave.Level + 1);
+                labelTitle2.SetText(LocalizationManager.GetTermTranslation("hammer_upgrade_level"), PowerUp.PowerUpSave.Level + 1);
                 labelDescription.text = LocalizationManager.GetTermTranslation("help_hammer_upgrade" + PowerUp.PowerUpSave.Level);
                 break;
             default:
