@@ -58,14 +58,14 @@ public class LevelPowerUpBar : MonoBehaviour
         // becomes 4 and is reset to 1 on the next line. ControlLevelUnlock runs after the change
         // so it sees the new Level.
         if (Main.main.IsCheatEnabled() && Input.GetKeyDown(KeyCode.U))
-            foreach (LevelPowerUp tmp in LevelPowerUpList)
+            foreach (LevelPowerUp levelPowerUp in LevelPowerUpList)
             {
-                tmp.PowerUpSave.Unlocked = true;
-                tmp.PowerUpSave.Level++;
-                if (tmp.PowerUpSave.Level > 3) tmp.PowerUpSave.Level = 1;
-                tmp.gameObject.SetActive(true);
+                levelPowerUp.PowerUpSave.Unlocked = true;
+                levelPowerUp.PowerUpSave.Level++;
+                if (levelPowerUp.PowerUpSave.Level > 3) levelPowerUp.PowerUpSave.Level = 1;
+                levelPowerUp.gameObject.SetActive(true);
 
-                tmp.ControlLevelUnlock();
+                levelPowerUp.ControlLevelUnlock();
             }
 
 
@@ -160,9 +160,9 @@ public class LevelPowerUpBar : MonoBehaviour
                                     // Collects every token in Board.board.TokenList that has the
                                     // focused token's TokenID and passes the same filter; the
                                     // focused token is among them.
-                                    foreach (Token tmp in Board.board.TokenList)
-                                        if (tmp != null && tmp.TokenID == TokenEmFoco.TokenID && tmp.Info.TipoToken == TipoToken.Token && tmp.PresoPattern == "")
-                                            TokensAfetados.Add(tmp);
+                                    foreach (Token token in Board.board.TokenList)
+                                        if (token != null && token.TokenID == TokenEmFoco.TokenID && token.Info.TipoToken == TipoToken.Token && token.PresoPattern == "")
+                                            TokensAfetados.Add(token);
 
                                     // Trimming then removes from the front of the shuffled list,
                                     // so which matches survive is random.
@@ -245,9 +245,9 @@ public class LevelPowerUpBar : MonoBehaviour
     /// </summary>
     public LevelPowerUp GetPowerUp(LevelPowerUps powerup)
     {
-        foreach (LevelPowerUp tmp in LevelPowerUpList)
-            if (tmp.PowerUp == powerup)
-                return tmp;
+        foreach (LevelPowerUp levelPowerUp in LevelPowerUpList)
+            if (levelPowerUp.PowerUp == powerup)
+                return levelPowerUp;
 
         return null;
     }
