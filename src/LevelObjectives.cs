@@ -103,13 +103,13 @@ public class LevelObjectives : MonoBehaviour
     {
         // Loads the prefab from Resources on every call; the cast requires that resource to be a
         // GameObject.
-        var obj = (GameObject)Instantiate(Resources.Load("Prefabs/LevelObjective"));
-        obj.transform.SetParent(transform);
+        var entry = (GameObject)Instantiate(Resources.Load("Prefabs/LevelObjective"));
+        entry.transform.SetParent(transform);
         // Set links the objective to this entry before it is stored in the list.
-        obj.GetComponent<LevelObjective>().Set(spriteId, _objective);
+        entry.GetComponent<LevelObjective>().Set(spriteId, _objective);
 
 
-        Objectives.Add(obj.GetComponent<LevelObjective>());
+        Objectives.Add(entry.GetComponent<LevelObjective>());
     }
 
     /// <summary>
