@@ -33,10 +33,10 @@ public class ExtraTokenBonus : MonoBehaviour {
 
     public static void Spawn(int _qtde, Vector3 _position, string Sprite)
     {
-        ExtraTokenBonus obj = PoolManager.Pools["BoardItems"].Spawn("prefab_tokenbonus", _position, Quaternion.identity).GetComponent<ExtraTokenBonus>();
-        obj.Animate(_qtde);
-        obj.label.gameObject.GetComponent<Renderer>().sortingOrder = 10;
-        obj.Sprite.sprite = Board.board.getTokenSprite(Sprite);
+        ExtraTokenBonus bonus = PoolManager.Pools["BoardItems"].Spawn("prefab_tokenbonus", _position, Quaternion.identity).GetComponent<ExtraTokenBonus>();
+        bonus.Animate(_qtde);
+        bonus.label.gameObject.GetComponent<Renderer>().sortingOrder = 10;
+        bonus.Sprite.sprite = Board.board.getTokenSprite(Sprite);
     }
 
     void Animate(int qtde)
