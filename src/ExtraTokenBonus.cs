@@ -31,12 +31,12 @@ public class ExtraTokenBonus : MonoBehaviour {
         label.color = new Color(label.color.r, label.color.g, label.color.b, 1);
     }
 
-    public static void Spawn(int _qtde, Vector3 _position, string Sprite)
+    public static void Spawn(int _qtde, Vector3 _position, string spriteName)
     {
         ExtraTokenBonus bonus = PoolManager.Pools["BoardItems"].Spawn("prefab_tokenbonus", _position, Quaternion.identity).GetComponent<ExtraTokenBonus>();
         bonus.Animate(_qtde);
         bonus.label.gameObject.GetComponent<Renderer>().sortingOrder = 10;
-        bonus.Sprite.sprite = Board.board.getTokenSprite(Sprite);
+        bonus.Sprite.sprite = Board.board.getTokenSprite(spriteName);
     }
 
     void Animate(int qtde)
