@@ -542,13 +542,13 @@ public class LevelInterface : MonoBehaviour
             {
                 //Fim da explicação
                 BoardTab[,] Tabs = Board.board.Tabs;
-                int upperBound = Tabs.GetUpperBound(0);
-                int upperBound2 = Tabs.GetUpperBound(1);
+                int lastColumn = Tabs.GetUpperBound(0);
+                int lastRow = Tabs.GetUpperBound(1);
                 // GetLowerBound and GetUpperBound are inclusive, hence the <= comparisons, and
                 // this covers the whole two-dimensional grid.
-                for (int I = Tabs.GetLowerBound(0); I <= upperBound; I++)
+                for (int I = Tabs.GetLowerBound(0); I <= lastColumn; I++)
                 {
-                    for (int J = Tabs.GetLowerBound(1); J <= upperBound2; J++)
+                    for (int J = Tabs.GetLowerBound(1); J <= lastRow; J++)
                     {
                         BoardTab _BoardTab = Tabs[I, J];
                         if (_BoardTab.TokenSpecial >= 0)
@@ -560,11 +560,11 @@ public class LevelInterface : MonoBehaviour
             }))
             {
                 BoardTab[,] Tabs = Board.board.Tabs;
-                int upperBound = Tabs.GetUpperBound(0);
-                int upperBound2 = Tabs.GetUpperBound(1);
-                for (int I = Tabs.GetLowerBound(0); I <= upperBound; I++)
+                int lastColumn = Tabs.GetUpperBound(0);
+                int lastRow = Tabs.GetUpperBound(1);
+                for (int I = Tabs.GetLowerBound(0); I <= lastColumn; I++)
                 {
-                    for (int J = Tabs.GetLowerBound(1); J <= upperBound2; J++)
+                    for (int J = Tabs.GetLowerBound(1); J <= lastRow; J++)
                     {
                         BoardTab _BoardTab = Tabs[I, J];
                         if (_BoardTab.TokenSpecial >= 0)
