@@ -462,9 +462,7 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler , IEn
         MasterAudio.PlaySound("sfx_staff");
         for (int i = ToKill.Count - 1; i >= 0; i--)
         {
-            Token tokenToKill = ToKill[i];
-
-            PoolManager.Pools["BoardItems"].Spawn("StaffMagic", GameUtils.Translate(ItemSprite.transform.position, 15, 40, 0), Quaternion.identity).GetComponent<StaffMagic>().Play(tokenToKill);
+            PoolManager.Pools["BoardItems"].Spawn("StaffMagic", GameUtils.Translate(ItemSprite.transform.position, 15, 40, 0), Quaternion.identity).GetComponent<StaffMagic>().Play(ToKill[i]);
             
         }
         BackToStartPosition();
