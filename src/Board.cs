@@ -1312,8 +1312,8 @@ public class Board : MonoBehaviour
             // beyond it, at column+2 and column+3, must match tk. Example: tk at (2,4) with
             // matches at (4,4) and (5,4) points right.
             if (
-                TemAlgoLivraParaMover(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha))
-                && tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 2, tk.Anexasdoem.Linha), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 3, tk.Anexasdoem.Linha)))
+                TemAlgoLivraParaMover(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha))
+                && tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 2, tk.AnexadoEm.Linha), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 3, tk.AnexadoEm.Linha)))
             {
                 if (!OnlyCheck)
                 {
@@ -1322,8 +1322,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha + 2)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha + 2)))
             {
                 if (!OnlyCheck)
                 {
@@ -1332,8 +1332,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha + 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha + 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1342,8 +1342,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha - 2)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha - 2)))
             {
                 if (!OnlyCheck)
                 {
@@ -1353,8 +1353,8 @@ public class Board : MonoBehaviour
                 return true;
             }
             else if (
-                TemAlgoLivraParaMover(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha))
-                && tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 2, tk.Anexasdoem.Linha), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 3, tk.Anexasdoem.Linha)))
+                TemAlgoLivraParaMover(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha))
+                && tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 2, tk.AnexadoEm.Linha), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 3, tk.AnexadoEm.Linha)))
             {
                 if (!OnlyCheck)
                 {
@@ -1363,8 +1363,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha + 2)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha + 2)))
             {
                 if (!OnlyCheck)
                 {
@@ -1373,8 +1373,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha - 2)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha - 2)))
             {
                 if (!OnlyCheck)
                 {
@@ -1383,8 +1383,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha + 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha + 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1393,8 +1393,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha - 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha - 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 2, tk.Anexasdoem.Linha - 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha - 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha - 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 2, tk.AnexadoEm.Linha - 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1403,8 +1403,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha - 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha - 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha - 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha - 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha - 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha - 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1413,8 +1413,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha - 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha - 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 2, tk.Anexasdoem.Linha - 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha - 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha - 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 2, tk.AnexadoEm.Linha - 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1423,8 +1423,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 2, tk.Anexasdoem.Linha + 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 2, tk.AnexadoEm.Linha + 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1433,8 +1433,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha + 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha + 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1443,8 +1443,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 2, tk.Anexasdoem.Linha + 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 2, tk.AnexadoEm.Linha + 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1453,8 +1453,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 2), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 3)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 2), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 3)))
             {
                 if (!OnlyCheck)
                 {
@@ -1826,47 +1826,47 @@ public class Board : MonoBehaviour
         {
             var toka = board.ChainList[i-1].TokenArrow;
             toka.gameObject.SetActive(true);
-            if(board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna + 1 && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha)
+            if(board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna + 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha)
             {  
                 toka.gameObject.transform.localPosition = new Vector3(35, 0, -1);
                 toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 0);
             }
 
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna - 1 && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha)
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna - 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha)
             {
                 toka.gameObject.transform.localPosition = new Vector3(-35, 0, -1);
                 toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 180);
             }
 
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha - 1)
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha - 1)
             {
                 toka.gameObject.transform.localPosition = new Vector3(0, 35, -1);
                 toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 90);
             }
 
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna - 1 && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha - 1)
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna - 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha - 1)
             {
                 toka.gameObject.transform.localPosition = new Vector3(-30, 30, -1);
                 toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 135);
             }
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna + 1 && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha - 1)
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna + 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha - 1)
             {
                 toka.gameObject.transform.localPosition = new Vector3(30, 30, -1);
                 toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 45);
             }
 
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha + 1)
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha + 1)
             {
                 toka.gameObject.transform.localPosition = new Vector3(0, -35, -1);
                 toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 270);
             }
 
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna - 1 && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha + 1)
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna - 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha + 1)
             {
                 toka.gameObject.transform.localPosition = new Vector3(-30, -30, -1);
                 toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 225);
             }
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna + 1 && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha + 1)
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna + 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha + 1)
             {
                 toka.gameObject.transform.localPosition = new Vector3(30, -30, -1);
                 toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 315);

@@ -1,7 +1,7 @@
 /*
  * Flies to a token and hits it. Play tweens the particle to the token over 0.5 s after a delay,
  * and then Explode runs. A plain token with an empty PresoPattern is scored for 30 and removed
- * through KillMatch. For other tokens it first tries to break what is on Anexasdoem; if nothing
+ * through KillMatch. For other tokens it first tries to break what is on AnexadoEm; if nothing
  * breaks, it calls Mata(1) on the token. Update returns the particle to the pool once it has
  * exploded and all its particles are gone.
  */
@@ -53,7 +53,7 @@ public class BombParticle : MonoBehaviour
                 Token.Blocked = false;
                 Token.KillMatch();
             }
-            else if (Token.Anexasdoem != null && !Token.Anexasdoem.QuebraSeTiverAlgo(Token, false, false, true))
+            else if (Token.AnexadoEm != null && !Token.AnexadoEm.QuebraSeTiverAlgo(Token, false, false, true))
             {
                 Token.Blocked = false;
                 Token.Mata(1);

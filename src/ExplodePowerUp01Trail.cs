@@ -1,6 +1,6 @@
 /*
  * A power-up trail flies from one token to another and blasts it. Spawn places the trail 20 units
- * above the origin; Kill blocks the target and curves toward its Anexasdoem; KillToken spawns the
+ * above the origin; Kill blocks the target and curves toward its AnexadoEm; KillToken spawns the
  * explosion, despawns the trail at once and, 0.6 s later, unblocks the target and clears it.
  */
 using DG.Tweening;
@@ -37,7 +37,7 @@ public class ExplodePowerUp01Trail : MonoBehaviour {
 
         // The first two points lift the trail 20 units and bring it back before the Catmull-Rom
         // curve heads to the target.
-        transform.DOPath(new Vector3[] { GameUtils.Translate(transform.position, 0, 20, 0), GameUtils.Translate(transform.position, 0, 0, 0), TokenDestino.Anexasdoem.transform.position }, 0.4f, PathType.CatmullRom, PathMode.Full3D,10).SetEase(Ease.InSine).OnComplete(KillToken);
+        transform.DOPath(new Vector3[] { GameUtils.Translate(transform.position, 0, 20, 0), GameUtils.Translate(transform.position, 0, 0, 0), TokenDestino.AnexadoEm.transform.position }, 0.4f, PathType.CatmullRom, PathMode.Full3D,10).SetEase(Ease.InSine).OnComplete(KillToken);
     }
 
     public void KillToken()
@@ -57,7 +57,7 @@ public class ExplodePowerUp01Trail : MonoBehaviour {
             {
                 return;
             }
-            if ((TokenDestino.Anexasdoem == null))
+            if ((TokenDestino.AnexadoEm == null))
             {
                 TokenDestino.Mata(1, true);
                 return;
@@ -69,7 +69,7 @@ public class ExplodePowerUp01Trail : MonoBehaviour {
                 ScoreEffect.Spawn(30, TokenDestino.transform.position, 1f, 1f);
                 TokenDestino.KillMatch();
                 return;
-            } else if(!TokenDestino.Anexasdoem.QuebraSeTiverAlgo(TokenDestino, false, false, true))
+            } else if(!TokenDestino.AnexadoEm.QuebraSeTiverAlgo(TokenDestino, false, false, true))
             {
                 TokenDestino.Mata(1, true);
             }

@@ -68,7 +68,7 @@ public class ExplodePowerUp2 : MonoBehaviour {
         {
             LastToken = t;
             // Plain tokens with an empty PresoPattern score 30 and clear as a match; others with
-            // an Anexasdoem clear via Mata only if QuebraSeTiverAlgo returns false; the rest are
+            // an AnexadoEm clear via Mata only if QuebraSeTiverAlgo returns false; the rest are
             // left as they are.
             if (t.Info.TipoToken == TipoToken.Token && t.PresoPattern == "")
             {
@@ -77,7 +77,7 @@ public class ExplodePowerUp2 : MonoBehaviour {
                 t.KillMatch();
                 return;
             }
-            else if (t.Anexasdoem != null && !t.Anexasdoem.QuebraSeTiverAlgo(t, false, false, true))
+            else if (t.AnexadoEm != null && !t.AnexadoEm.QuebraSeTiverAlgo(t, false, false, true))
             {
                 t.Blocked = false;
                 t.Mata(1, true);

@@ -242,16 +242,16 @@ public class HeroBar : MonoBehaviour
         {
             if (Board.board.TokenMouseOver != null)
             {
-                BoardTab slot = Board.board.Tabs[0, LevelPowerUpBar.instance.TokenEmFoco.Anexasdoem.Linha];
+                BoardTab slot = Board.board.Tabs[0, LevelPowerUpBar.instance.TokenEmFoco.AnexadoEm.Linha];
                 if (slot)
                 {
                     Board.board.Arrow1.gameObject.SetActive(true);
                     Board.board.Arrow1.transform.position = slot.transform.position;
                 }
                 // Row 0 has no row above it, so Arrow2 is hidden there.
-                if (LevelPowerUpBar.instance.TokenEmFoco.Anexasdoem.Linha > 0)
+                if (LevelPowerUpBar.instance.TokenEmFoco.AnexadoEm.Linha > 0)
                 {
-                    BoardTab Slot2 = Board.board.Tabs[0, LevelPowerUpBar.instance.TokenEmFoco.Anexasdoem.Linha - 1];
+                    BoardTab Slot2 = Board.board.Tabs[0, LevelPowerUpBar.instance.TokenEmFoco.AnexadoEm.Linha - 1];
                     if (Slot2)
                     {
                         Board.board.Arrow2.gameObject.SetActive(true);

@@ -525,7 +525,7 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler , IEn
 
     /// <summary>
     /// Mace: like Sword, but each target takes one or more 0.6 s swings. Each swing ends by calling
-    /// Mata if Anexasdoem.QuebraSeTiverAlgo returns false.
+    /// Mata if AnexadoEm.QuebraSeTiverAlgo returns false.
     /// </summary>
     IEnumerator UseMace()
     {
@@ -570,7 +570,7 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler , IEn
                 waitTime = 0.6f;
                 ItemSpriteRect.transform.DOMove(GameUtils.Translate(tokenToKill.CameraInterfacePosition(), 20, 0, 0), 0.3f).OnComplete(() =>
                 {
-                    if (!tokenToKill.Anexasdoem.QuebraSeTiverAlgo(tokenToKill, false, false, true)) //se nao tiver uma camada em cima, mata o bixo
+                    if (!tokenToKill.AnexadoEm.QuebraSeTiverAlgo(tokenToKill, false, false, true)) //se nao tiver uma camada em cima, mata o bixo
                     {
                         tokenToKill.Blocked = false;
                         tokenToKill.Mata(1f, true);

@@ -97,13 +97,13 @@ public class LevelPowerUpBar : MonoBehaviour
                         // focused token's row Linha, then in row Linha-1, and skips null cells and
                         // cells with no Token.
                         for (int x = 1; x <= Board.board.Info.TotalColunas; x++)
-                            if (Board.board.BoardTabinColunaLinha(x, TokenEmFoco.Anexasdoem.Linha) != null && Board.board.BoardTabinColunaLinha(x, TokenEmFoco.Anexasdoem.Linha).Token != null)
-                                TokensAfetados.Add(Board.board.BoardTabinColunaLinha(x, TokenEmFoco.Anexasdoem.Linha).Token);
+                            if (Board.board.BoardTabinColunaLinha(x, TokenEmFoco.AnexadoEm.Linha) != null && Board.board.BoardTabinColunaLinha(x, TokenEmFoco.AnexadoEm.Linha).Token != null)
+                                TokensAfetados.Add(Board.board.BoardTabinColunaLinha(x, TokenEmFoco.AnexadoEm.Linha).Token);
 
 
                         for (int x = 1; x <= Board.board.Info.TotalColunas; x++)
-                            if (Board.board.BoardTabinColunaLinha(x, TokenEmFoco.Anexasdoem.Linha - 1) != null && Board.board.BoardTabinColunaLinha(x, TokenEmFoco.Anexasdoem.Linha - 1).Token != null)
-                                TokensAfetados.Add(Board.board.BoardTabinColunaLinha(x, TokenEmFoco.Anexasdoem.Linha - 1).Token);
+                            if (Board.board.BoardTabinColunaLinha(x, TokenEmFoco.AnexadoEm.Linha - 1) != null && Board.board.BoardTabinColunaLinha(x, TokenEmFoco.AnexadoEm.Linha - 1).Token != null)
+                                TokensAfetados.Add(Board.board.BoardTabinColunaLinha(x, TokenEmFoco.AnexadoEm.Linha - 1).Token);
 
                     }
                     else
@@ -125,13 +125,13 @@ public class LevelPowerUpBar : MonoBehaviour
                                     // the same test.
                                     if (ActivePowerUp.PowerUpSave.Level >= 2)
                                     {
-                                        var Outro = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna - 1, TokenEmFoco.Anexasdoem.Linha, false);
+                                        var Outro = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna - 1, TokenEmFoco.AnexadoEm.Linha, false);
                                         if (Outro != null)
                                             if (Outro.Info.TipoToken == TipoToken.Token && Outro.PresoPattern == "")
                                                 TokensAfetados.Add(Outro);
 
 
-                                        var Outro2 = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna + 1, TokenEmFoco.Anexasdoem.Linha, false);
+                                        var Outro2 = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna + 1, TokenEmFoco.AnexadoEm.Linha, false);
                                         if (Outro2 != null)
                                             if (Outro2.Info.TipoToken == TipoToken.Token && Outro2.PresoPattern == "")
                                                 TokensAfetados.Add(Outro2);
@@ -142,12 +142,12 @@ public class LevelPowerUpBar : MonoBehaviour
                                     // Linha+1.
                                     if (ActivePowerUp.PowerUpSave.Level >= 3)
                                     {
-                                        var Outro = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna, TokenEmFoco.Anexasdoem.Linha - 1, false);
+                                        var Outro = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna, TokenEmFoco.AnexadoEm.Linha - 1, false);
                                         if (Outro != null)
                                             if (Outro.Info.TipoToken == TipoToken.Token && Outro.PresoPattern == "")
                                                 TokensAfetados.Insert(0, Outro);
 
-                                        var Outro2 = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna, TokenEmFoco.Anexasdoem.Linha + 1, false);
+                                        var Outro2 = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna, TokenEmFoco.AnexadoEm.Linha + 1, false);
                                         if (Outro2 != null)
                                             if (Outro2.Info.TipoToken == TipoToken.Token && Outro2.PresoPattern == "")
                                                 TokensAfetados.Add(Outro2);
@@ -198,14 +198,14 @@ public class LevelPowerUpBar : MonoBehaviour
 
                                         if (ActivePowerUp.PowerUpSave.Level >= 2)
                                         {
-                                            var Outro = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna - 1, TokenEmFoco.Anexasdoem.Linha, false);
+                                            var Outro = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna - 1, TokenEmFoco.AnexadoEm.Linha, false);
                                             if (Outro != null)
                                                 if (Outro.Info.TipoToken != TipoToken.Chest)
                                                     if (Outro.Info.TipoToken != TipoToken.Token || Outro.PresoPattern != "")
                                                         TokensAfetados.Add(Outro);
 
 
-                                            var Outro2 = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna + 1, TokenEmFoco.Anexasdoem.Linha, false);
+                                            var Outro2 = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna + 1, TokenEmFoco.AnexadoEm.Linha, false);
                                             if (Outro2 != null)
                                                 if (Outro2.Info.TipoToken != TipoToken.Chest)
                                                     if (Outro2.Info.TipoToken != TipoToken.Token || Outro2.PresoPattern != "")
@@ -214,14 +214,14 @@ public class LevelPowerUpBar : MonoBehaviour
 
                                         if (ActivePowerUp.PowerUpSave.Level >= 3)
                                         {
-                                            var Outro = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna, TokenEmFoco.Anexasdoem.Linha - 1, false);
+                                            var Outro = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna, TokenEmFoco.AnexadoEm.Linha - 1, false);
                                             if (Outro != null)
                                                 if (Outro.Info.TipoToken != TipoToken.Chest)
                                                     if (Outro.Info.TipoToken != TipoToken.Token || Outro.PresoPattern != "")
                                                         TokensAfetados.Insert(0, Outro);
 
 
-                                            var Outro2 = Board.board.BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna, TokenEmFoco.Anexasdoem.Linha + 1, false);
+                                            var Outro2 = Board.board.BoardTokenInColunaLinha(TokenEmFoco.AnexadoEm.Coluna, TokenEmFoco.AnexadoEm.Linha + 1, false);
                                             if (Outro2 != null)
                                                 if (Outro2.Info.TipoToken != TipoToken.Chest)
                                                     if (Outro2.Info.TipoToken != TipoToken.Token || Outro2.PresoPattern != "")

@@ -3,7 +3,7 @@
  * (OnSpawned, Init), and each frame it slides toward the BoardTab it is attached to. It reacts to
  * mouse input by swapping or by building a chain, and it finds matches with CheckCombinandoCom. It
  * is removed through FazCombinacao, KillMatch or Mata, then an alpha fade in Update, then
- * BeforeDespawn, Despawn and OnDespawned. Anexasdoem is the two-way link to the board cell that
+ * BeforeDespawn, Despawn and OnDespawned. AnexadoEm is the two-way link to the board cell that
  * every movement and neighbour lookup reads. Flags and timers (Blocked, Morrendo, Aparecendo,
  * EmMovimento, AnimandoTweenTickCount) decide whether the piece may be focused, matched, dropped
  * or killed, and SpawnAoMorrer decides what replaces it in the same cell once it is gone.
@@ -209,7 +209,7 @@ public class Token : MonoBehaviour
     [SerializeField]
     private BoardTab _anexasdoem;
     /// <summary>
-    /// Tab held before the last assignment to Anexasdoem. Despawn clears Anexasdoem before the pool
+    /// Tab held before the last assignment to AnexadoEm. Despawn clears AnexadoEm before the pool
     /// calls OnDespawned, so this is where OnDespawned finds the cell to refill.
     /// </summary>
     [SerializeField]
@@ -218,7 +218,7 @@ public class Token : MonoBehaviour
     /// Two-way link to the board cell. Assigning clears the old tab's Token, unless it is the same
     /// tab, and points the new tab's Token at this piece.
     /// </summary>
-    public BoardTab Anexasdoem
+    public BoardTab AnexadoEm
     {
         get
         {
@@ -302,32 +302,32 @@ public class Token : MonoBehaviour
         {
             // Each target is filtered in the loop below, which skips tabs that come back empty,
             // hidden, blocked, unkillable or null.
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 2, Anexasdoem.Linha - 2));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 2, Anexasdoem.Linha - 2));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 1, Anexasdoem.Linha - 1));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 1, Anexasdoem.Linha - 1));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 1, Anexasdoem.Linha + 1));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 1, Anexasdoem.Linha + 1));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 2, Anexasdoem.Linha + 2));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 2, Anexasdoem.Linha + 2));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna - 2, AnexadoEm.Linha - 2));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna + 2, AnexadoEm.Linha - 2));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna - 1, AnexadoEm.Linha - 1));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna + 1, AnexadoEm.Linha - 1));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna - 1, AnexadoEm.Linha + 1));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna + 1, AnexadoEm.Linha + 1));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna - 2, AnexadoEm.Linha + 2));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna + 2, AnexadoEm.Linha + 2));
         }
         else if (Info.TipoToken == TipoToken.OnboardPowerUp03)
         {
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 1, Anexasdoem.Linha));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 2, Anexasdoem.Linha));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna - 3, Anexasdoem.Linha));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna - 1, AnexadoEm.Linha));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna - 2, AnexadoEm.Linha));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna - 3, AnexadoEm.Linha));
 
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 1, Anexasdoem.Linha));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 2, Anexasdoem.Linha));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna + 3, Anexasdoem.Linha));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna + 1, AnexadoEm.Linha));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna + 2, AnexadoEm.Linha));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna + 3, AnexadoEm.Linha));
 
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna, Anexasdoem.Linha - 1));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna, Anexasdoem.Linha - 2));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna, Anexasdoem.Linha - 3));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna, AnexadoEm.Linha - 1));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna, AnexadoEm.Linha - 2));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna, AnexadoEm.Linha - 3));
 
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna, Anexasdoem.Linha + 1));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna, Anexasdoem.Linha + 2));
-            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(Anexasdoem.Coluna, Anexasdoem.Linha + 3));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna, AnexadoEm.Linha + 1));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna, AnexadoEm.Linha + 2));
+            TokenToBreakList.Add(Board.board.BoardTabinColunaLinha(AnexadoEm.Coluna, AnexadoEm.Linha + 3));
         }
         else if (Info.TipoToken == TipoToken.OnboardPowerUp02a)
         {
@@ -392,22 +392,22 @@ public class Token : MonoBehaviour
                 {
                     // The cell's position relative to this piece picks which arm's delay counter
                     // it uses.
-                    if (Anexasdoem.Coluna < Tab.Coluna)
+                    if (AnexadoEm.Coluna < Tab.Coluna)
                     {
                         FazendoFind = FazendoClockAngleX;
                         FazendoClockAngleX += 0.02f;
                     }
-                    else if (Anexasdoem.Coluna > Tab.Coluna)
+                    else if (AnexadoEm.Coluna > Tab.Coluna)
                     {
                         FazendoFind = FazendoClockAngleY;
                         FazendoClockAngleY += 0.01f;
                     }
-                    else if (Anexasdoem.Linha > Tab.Linha)
+                    else if (AnexadoEm.Linha > Tab.Linha)
                     {
                         FazendoFind = FazendoClockAngleXTrail;
                         FazendoClockAngleXTrail += 0.01f;
                     }
-                    else if (Anexasdoem.Linha < Tab.Linha)
+                    else if (AnexadoEm.Linha < Tab.Linha)
                     {
                         FazendoFind = FazendoClockAngleYTrail;
                         FazendoClockAngleYTrail += 0.01f;
@@ -556,12 +556,12 @@ public class Token : MonoBehaviour
             HintArrow.instance.Hide();
         }
 
-        // Despawn sets Anexasdoem to null before the pool calls this method, which leaves the cell
+        // Despawn sets AnexadoEm to null before the pool calls this method, which leaves the cell
         // in _lastanexasdoem. The current link is only used when nothing was recorded.
         BoardTab Tab = _lastanexasdoem;
         if (!Tab)
         {
-            Tab = Anexasdoem;
+            Tab = AnexadoEm;
         }
 
         if (SpawnAoMorrer == "OnboardPowerUp01")
@@ -594,14 +594,14 @@ public class Token : MonoBehaviour
             SpawnedNewToken.transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBounce);
         }
 
-        if (Anexasdoem)
+        if (AnexadoEm)
         {
             // If the cell still points here, the property clears both sides. If another piece
             // already took the cell, only this side's reference is dropped, so the newcomer stays
             // attached.
-            if (Anexasdoem.Token == this)
+            if (AnexadoEm.Token == this)
             {
-                Anexasdoem = null;
+                AnexadoEm = null;
 
             }
             else
@@ -688,7 +688,7 @@ public class Token : MonoBehaviour
                 }
                 else if (T && T.Info.TipoToken == TipoToken.Token)
                 {
-                    if (T.PresoPattern != "" || T.Anexasdoem.TokenSpecial > 0)
+                    if (T.PresoPattern != "" || T.AnexadoEm.TokenSpecial > 0)
                     {
                         TokensPossiveisAEditarFallback.Add(T);
 
@@ -726,8 +726,8 @@ public class Token : MonoBehaviour
 
         HeroBar.instance.UseCompleted();
 
-        BoardTab TabEmFoco = Board.board.Tabs[0, LevelPowerUpBar.instance.TokenEmFoco.Anexasdoem.Linha];
-        BoardTab TabEmFocoCima = Board.board.Tabs[0, LevelPowerUpBar.instance.TokenEmFoco.Anexasdoem.Linha - 1];
+        BoardTab TabEmFoco = Board.board.Tabs[0, LevelPowerUpBar.instance.TokenEmFoco.AnexadoEm.Linha];
+        BoardTab TabEmFocoCima = Board.board.Tabs[0, LevelPowerUpBar.instance.TokenEmFoco.AnexadoEm.Linha - 1];
 
         Board.board.TokenEmFoco = null;
         Board.board.TokenMouseOver = null;
@@ -915,14 +915,14 @@ public class Token : MonoBehaviour
                         Token TokenOMeioBugava = Board.board.ChainList[Board.board.ChainList.Count - 1];
                         if (TokenOMeioBugava != this)
                         {
-                            if (TokenOMeioBugava.Anexasdoem.Coluna == Anexasdoem.Coluna && TokenOMeioBugava.Anexasdoem.Linha == Anexasdoem.Linha + 1 ||
-                            TokenOMeioBugava.Anexasdoem.Coluna == Anexasdoem.Coluna && TokenOMeioBugava.Anexasdoem.Linha == Anexasdoem.Linha - 1 ||
-                            TokenOMeioBugava.Anexasdoem.Coluna - 1 == Anexasdoem.Coluna && TokenOMeioBugava.Anexasdoem.Linha == Anexasdoem.Linha + 1 ||
-                            TokenOMeioBugava.Anexasdoem.Coluna - 1 == Anexasdoem.Coluna && TokenOMeioBugava.Anexasdoem.Linha == Anexasdoem.Linha ||
-                            TokenOMeioBugava.Anexasdoem.Coluna - 1 == Anexasdoem.Coluna && TokenOMeioBugava.Anexasdoem.Linha == Anexasdoem.Linha - 1 ||
-                            TokenOMeioBugava.Anexasdoem.Coluna + 1 == Anexasdoem.Coluna && TokenOMeioBugava.Anexasdoem.Linha == Anexasdoem.Linha + 1 ||
-                            TokenOMeioBugava.Anexasdoem.Coluna + 1 == Anexasdoem.Coluna && TokenOMeioBugava.Anexasdoem.Linha == Anexasdoem.Linha ||
-                            TokenOMeioBugava.Anexasdoem.Coluna + 1 == Anexasdoem.Coluna && TokenOMeioBugava.Anexasdoem.Linha == Anexasdoem.Linha - 1)
+                            if (TokenOMeioBugava.AnexadoEm.Coluna == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
+                            TokenOMeioBugava.AnexadoEm.Coluna == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha - 1 ||
+                            TokenOMeioBugava.AnexadoEm.Coluna - 1 == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
+                            TokenOMeioBugava.AnexadoEm.Coluna - 1 == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha ||
+                            TokenOMeioBugava.AnexadoEm.Coluna - 1 == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha - 1 ||
+                            TokenOMeioBugava.AnexadoEm.Coluna + 1 == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
+                            TokenOMeioBugava.AnexadoEm.Coluna + 1 == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha ||
+                            TokenOMeioBugava.AnexadoEm.Coluna + 1 == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha - 1)
                             {
                                 Board.board.ChainList.Add(this);
                             }
@@ -990,7 +990,7 @@ public class Token : MonoBehaviour
             Board.board.TokensSelecionados.Add(this);
             Token TokenNoLado;
 
-            TokenNoLado = Board.board.BoardTokenInColunaLinha(Anexasdoem.Coluna - 1, Anexasdoem.Linha);
+            TokenNoLado = Board.board.BoardTokenInColunaLinha(AnexadoEm.Coluna - 1, AnexadoEm.Linha);
             if (TokenNoLado)
             {
                 if (TokenNoLado.TokenID == this.TokenID)
@@ -999,7 +999,7 @@ public class Token : MonoBehaviour
                 }
             }
 
-            TokenNoLado = Board.board.BoardTokenInColunaLinha(Anexasdoem.Coluna + 1, Anexasdoem.Linha);
+            TokenNoLado = Board.board.BoardTokenInColunaLinha(AnexadoEm.Coluna + 1, AnexadoEm.Linha);
             if (TokenNoLado)
             {
                 if (TokenNoLado.TokenID == this.TokenID)
@@ -1008,7 +1008,7 @@ public class Token : MonoBehaviour
                 }
             }
 
-            TokenNoLado = Board.board.BoardTokenInColunaLinha(Anexasdoem.Coluna, Anexasdoem.Linha - 1);
+            TokenNoLado = Board.board.BoardTokenInColunaLinha(AnexadoEm.Coluna, AnexadoEm.Linha - 1);
             if (TokenNoLado)
             {
                 if (TokenNoLado.TokenID == this.TokenID)
@@ -1017,7 +1017,7 @@ public class Token : MonoBehaviour
                 }
             }
 
-            TokenNoLado = Board.board.BoardTokenInColunaLinha(Anexasdoem.Coluna, Anexasdoem.Linha + 1);
+            TokenNoLado = Board.board.BoardTokenInColunaLinha(AnexadoEm.Coluna, AnexadoEm.Linha + 1);
             if (TokenNoLado)
             {
                 if (TokenNoLado.TokenID == this.TokenID)
@@ -1042,14 +1042,14 @@ public class Token : MonoBehaviour
         this.FazendoSwapCom = trocaCom;
         trocaCom.FazendoSwapCom = this;
 
-        BoardTab Temp1 = trocaCom.Anexasdoem;
-        BoardTab Temp2 = this.Anexasdoem;
+        BoardTab Temp1 = trocaCom.AnexadoEm;
+        BoardTab Temp2 = this.AnexadoEm;
         // Both links are cleared before reassigning. Otherwise giving trocaCom its new cell would
         // clear the cell this piece had just taken, because the setter nulls the old tab's Token.
-        trocaCom.Anexasdoem = null;
-        this.Anexasdoem = null;
-        this.Anexasdoem = Temp1;
-        trocaCom.Anexasdoem = Temp2;
+        trocaCom.AnexadoEm = null;
+        this.AnexadoEm = null;
+        this.AnexadoEm = Temp1;
+        trocaCom.AnexadoEm = Temp2;
 
         SetAnimandoTween(0.2f);
         trocaCom.SetAnimandoTween(0.2f);
@@ -1150,31 +1150,31 @@ public class Token : MonoBehaviour
     /// </summary>
     private bool EstaDoLadinho(Token tokenSelecionado)
     {
-        if (tokenSelecionado == null || !tokenSelecionado.Anexasdoem) return false;
+        if (tokenSelecionado == null || !tokenSelecionado.AnexadoEm) return false;
 
         if (Board.board.CanMoveAnyToken == true)
             return true;
 
         if (Board.board.CanMoveDiagonal == true)
         {
-            if (tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha - 1 ||
-                tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna - 1 && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha ||
-                tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha + 1 ||
-                tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna + 1 && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha || 
-                 tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna + 1 && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha + 1 ||
-                 tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna + 1 && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha - 1 ||
-                 tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna - 1 && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha + 1 ||
-                 tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna - 1 && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha - 1)
+            if (tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha - 1 ||
+                tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna - 1 && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha ||
+                tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
+                tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna + 1 && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha || 
+                 tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna + 1 && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
+                 tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna + 1 && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha - 1 ||
+                 tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna - 1 && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
+                 tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna - 1 && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha - 1)
                 return true;
             else
                 return false;
         }
         else
         {
-            if (tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha - 1 ||
-                tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna - 1 && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha ||
-                tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha + 1 ||
-                tokenSelecionado.Anexasdoem.Coluna == Anexasdoem.Coluna + 1 && tokenSelecionado.Anexasdoem.Linha == Anexasdoem.Linha)
+            if (tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha - 1 ||
+                tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna - 1 && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha ||
+                tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
+                tokenSelecionado.AnexadoEm.Coluna == AnexadoEm.Coluna + 1 && tokenSelecionado.AnexadoEm.Linha == AnexadoEm.Linha)
                 return true;
             else
                 return false;
@@ -1195,7 +1195,7 @@ public class Token : MonoBehaviour
     /// </summary>
     public bool PodeFocar(bool _ChecagemCompleta = true)
     {
-        bool Result = (EmMovimento == 0 && Morrendo == false) && Anexasdoem != null &&
+        bool Result = (EmMovimento == 0 && Morrendo == false) && AnexadoEm != null &&
             Blocked == false && Aparecendo == false && AnimandoTween == false && AnimandoTweenTickCount <= 0;
 
         if (_ChecagemCompleta == true)
@@ -1267,7 +1267,7 @@ public class Token : MonoBehaviour
             }
         }
 
-        _TokenSelecionadoEffect.enabled = ((Anexasdoem != null) && (Board.board.TokenSelecionado == this || Board.board.TokensSelecionados.Contains(this)));
+        _TokenSelecionadoEffect.enabled = ((AnexadoEm != null) && (Board.board.TokenSelecionado == this || Board.board.TokensSelecionados.Contains(this)));
 
         // Local rotation is the negated board rotation plus Rotation, so board tilts do not rotate
         // the piece's sprite on screen.
@@ -1311,9 +1311,9 @@ public class Token : MonoBehaviour
             }
         }
 
-        if (this.Info.TipoToken == TipoToken.Chest && this.Anexasdoem != null)
+        if (this.Info.TipoToken == TipoToken.Chest && this.AnexadoEm != null)
         {
-            this.ChestSprite.transform.localPosition = new Vector3(0, 0, -Anexasdoem.Coluna);
+            this.ChestSprite.transform.localPosition = new Vector3(0, 0, -AnexadoEm.Coluna);
         }
 
 
@@ -1326,16 +1326,16 @@ public class Token : MonoBehaviour
     /// </summary>
     private bool ChegouNoFinalDaTela()
     {
-        if (!Anexasdoem)
+        if (!AnexadoEm)
         {
             return false;
         }
 
         bool HaVaziosEmbaixo = true;
 
-        for (int i = Anexasdoem.Linha + 1; i <= Board.board.Info.TotalLinhas - 1; i++)
+        for (int i = AnexadoEm.Linha + 1; i <= Board.board.Info.TotalLinhas - 1; i++)
         {
-            if (Board.board.Tabs[Anexasdoem.Coluna, i].Visible == true)
+            if (Board.board.Tabs[AnexadoEm.Coluna, i].Visible == true)
             {
                 HaVaziosEmbaixo = false;
             }
@@ -1360,11 +1360,11 @@ public class Token : MonoBehaviour
 
         TokenArrow.gameObject.SetActive(FocoChain.gameObject.activeSelf == true && Board.board.ChainList.Count > 1 && this != Board.board.ChainList[Board.board.ChainList.Count - 1]);
 
-        if (Anexasdoem != null)
+        if (AnexadoEm != null)
         {
             // Lock, chest and fake overlays copy the main colour, so they fade together with the
             // piece.
-            tokenSprite.color = new Color(tokenSprite.color.r, tokenSprite.color.g, tokenSprite.color.b, Anexasdoem.TabSprite.color.a * Alpha);
+            tokenSprite.color = new Color(tokenSprite.color.r, tokenSprite.color.g, tokenSprite.color.b, AnexadoEm.TabSprite.color.a * Alpha);
             PresoSprite.color = tokenSprite.color;
             ChestSprite.color = tokenSprite.color;
             FakeToken.color = tokenSprite.color;
@@ -1463,18 +1463,18 @@ public class Token : MonoBehaviour
         // the transform during those times.
         if (_anexasdoem != null && Blocked == false && !FazendoShuffleCom && AnimandoTweenTickCount <= 0)
         {
-            if ((_transform.position.y != Anexasdoem.cachedTrasnform.position.y))
+            if ((_transform.position.y != AnexadoEm.cachedTrasnform.position.y))
             {
                 // Above the cell it falls at QuedaSpeed and snaps exactly onto the cell when it
                 // overshoots; the exact snap is what lets the position comparisons here and in
                 // NaPosicaoAnexado become equal.
-                if (_transform.position.y > Anexasdoem.cachedTrasnform.position.y)
+                if (_transform.position.y > AnexadoEm.cachedTrasnform.position.y)
                 {
                     this._transform.Translate(0, -Time.deltaTime * Board.board.Configuration.QuedaSpeed, 0);
                     Board.board.ParadoTickCount = 0;
-                    if (_transform.position.y < Anexasdoem.cachedTrasnform.position.y)//Aparar!
+                    if (_transform.position.y < AnexadoEm.cachedTrasnform.position.y)//Aparar!
                     {
-                        this._transform.position = new Vector3(_transform.position.x, Anexasdoem.cachedTrasnform.position.y, _transform.position.z);
+                        this._transform.position = new Vector3(_transform.position.x, AnexadoEm.cachedTrasnform.position.y, _transform.position.z);
 
                         if (Caindo == true)
                         {
@@ -1492,9 +1492,9 @@ public class Token : MonoBehaviour
                     // 30 above the cell. From there the falling branch brings it down, so rising
                     // pieces settle from above.
                     this._transform.Translate(0, Time.deltaTime * 300, 0);
-                    if (_transform.position.y > Anexasdoem.cachedTrasnform.position.y + 30)
+                    if (_transform.position.y > AnexadoEm.cachedTrasnform.position.y + 30)
                     {
-                        this._transform.position = new Vector3(_transform.position.x, Anexasdoem.cachedTrasnform.position.y + 30, _transform.position.z);
+                        this._transform.position = new Vector3(_transform.position.x, AnexadoEm.cachedTrasnform.position.y + 30, _transform.position.z);
                     }
                 }
                 // Any vertical slide keeps the piece marked as moving and not standing still,
@@ -1506,24 +1506,24 @@ public class Token : MonoBehaviour
 
 
             //balança na horizontal
-            if (_transform.position.x != Anexasdoem.cachedTrasnform.position.x)
+            if (_transform.position.x != AnexadoEm.cachedTrasnform.position.x)
             {
-                if (_transform.position.x < Anexasdoem.cachedTrasnform.position.x)
+                if (_transform.position.x < AnexadoEm.cachedTrasnform.position.x)
                 {
                     this._transform.Translate(Time.deltaTime * Board.board.Configuration.QuedaSpeed, 0, 0);
                     Board.board.ParadoTickCount = 0;
-                    if (_transform.position.x > Anexasdoem.cachedTrasnform.position.x)//Aparar!
+                    if (_transform.position.x > AnexadoEm.cachedTrasnform.position.x)//Aparar!
                     {
-                        this._transform.position = new Vector3(Anexasdoem.cachedTrasnform.position.x, _transform.position.y, _transform.position.z);
+                        this._transform.position = new Vector3(AnexadoEm.cachedTrasnform.position.x, _transform.position.y, _transform.position.z);
                     }
                 }
                 else
                 {
                     Board.board.ParadoTickCount = 0;
                     this._transform.Translate(-Time.deltaTime * Board.board.Configuration.QuedaSpeed, 0, 0);//Aparar!
-                    if (_transform.position.x < Anexasdoem.cachedTrasnform.position.x)
+                    if (_transform.position.x < AnexadoEm.cachedTrasnform.position.x)
                     {
-                        this._transform.position = new Vector3(Anexasdoem.cachedTrasnform.position.x, _transform.position.y, _transform.position.z);
+                        this._transform.position = new Vector3(AnexadoEm.cachedTrasnform.position.x, _transform.position.y, _transform.position.z);
                     }
                 }
                 EmMovimento = 1;
@@ -1547,11 +1547,11 @@ public class Token : MonoBehaviour
         Board.board.HintTickCount = 0f;
 
 
-        if (this.Info.TipoToken == TipoToken.Token && Anexasdoem && CheckQuebraCoisasEmBaixo == true)
+        if (this.Info.TipoToken == TipoToken.Token && AnexadoEm && CheckQuebraCoisasEmBaixo == true)
         {
-            if (Anexasdoem.TokenSpecial > 0 || Anexasdoem.TokenSpecial2 > 0)
+            if (AnexadoEm.TokenSpecial > 0 || AnexadoEm.TokenSpecial2 > 0)
             {
-                Anexasdoem.KillSpecialTokenIfPossible(this);
+                AnexadoEm.KillSpecialTokenIfPossible(this);
             }
 
             CheckObjectiveParticle();
@@ -1601,7 +1601,7 @@ public class Token : MonoBehaviour
 
     /// <summary>
     /// Returns the piece to the pool. Chests need MataChest. The IsSpawned test makes a second call
-    /// harmless. Clearing Anexasdoem first frees the cell and leaves it in _lastanexasdoem for
+    /// harmless. Clearing AnexadoEm first frees the cell and leaves it in _lastanexasdoem for
     /// OnDespawned.
     /// </summary>
     public void Despawn(bool MataChest = false)
@@ -1611,7 +1611,7 @@ public class Token : MonoBehaviour
 
         if (PoolManager.Pools["BoardItems"].IsSpawned(transform))
         {
-            Anexasdoem = null;
+            AnexadoEm = null;
             PoolManager.Pools["BoardItems"].Despawn(transform);
         }
     }
@@ -1627,8 +1627,8 @@ public class Token : MonoBehaviour
         Info.Configure(_tipo);
         this.gameObject.transform.localScale = Vector3.one;
 
-        Anexasdoem = _startat;
-        this.transform.position = new Vector3(Anexasdoem.transform.position.x, Anexasdoem.transform.position.y, Anexasdoem.transform.position.z - 10f);
+        AnexadoEm = _startat;
+        this.transform.position = new Vector3(AnexadoEm.transform.position.x, AnexadoEm.transform.position.y, AnexadoEm.transform.position.z - 10f);
 
         TrocaTipo(Info.TokenSprite, _tokenID);
 
@@ -1721,8 +1721,8 @@ public class Token : MonoBehaviour
     /// </summary>
     public void Desanexa()
     {
-        this.Anexasdoem.Token = null;
-        this.Anexasdoem = null;
+        this.AnexadoEm.Token = null;
+        this.AnexadoEm = null;
     }
     /// <summary>
     /// Clears a match around this piece. The kill list is this piece plus every token in the
@@ -1821,7 +1821,7 @@ public class Token : MonoBehaviour
                     for (int j = 0; j < tokensAMatar.Count; j++)
                     {
                         Token t2 = tokensAMatar[j];
-                        if (t2.Anexasdoem.Linha != t.Anexasdoem.Linha && t2.Anexasdoem.Coluna != t.Anexasdoem.Coluna)
+                        if (t2.AnexadoEm.Linha != t.AnexadoEm.Linha && t2.AnexadoEm.Coluna != t.AnexadoEm.Coluna)
                         {
                             SpawnaCruz = true;
                             break;
@@ -1844,7 +1844,7 @@ public class Token : MonoBehaviour
                     {
                         //se precisar trocar as linhas.. porque o primeiro token é o ultimo que mexeu e eu tenho q spawnar aonde o ultimo mexeu ta..
 
-                        if (tokensAMatar[0].Anexasdoem.Linha == tokensAMatar[1].Anexasdoem.Linha)
+                        if (tokensAMatar[0].AnexadoEm.Linha == tokensAMatar[1].AnexadoEm.Linha)
                         {
                             DoFogaoNaoMorre.SpawnAoMorrer = "OnboardPowerUp02a";
                         }
@@ -1867,7 +1867,7 @@ public class Token : MonoBehaviour
 
             // Score is 30 + 30 × ((n - 3) + n when ExtraTokenReward, else 0). A 4-piece merge
             // scores 60; a 5-piece one with the extra reward scores 30 + 30 × (2 + 5) = 240.
-            ScoreEffect.Spawn(30 + 30 * ((tokensAMatar.Count - 3) + ((Board.board.ExtraTokenReward == true ? tokensAMatar.Count : 0))), TempoDaVida.Anexasdoem.transform.position, Board.board.Statistics.BonusMultiplier);
+            ScoreEffect.Spawn(30 + 30 * ((tokensAMatar.Count - 3) + ((Board.board.ExtraTokenReward == true ? tokensAMatar.Count : 0))), TempoDaVida.AnexadoEm.transform.position, Board.board.Statistics.BonusMultiplier);
             Board.board.Statistics.AddBonusMultiplier();
 
 
@@ -1893,7 +1893,7 @@ public class Token : MonoBehaviour
         else
         {
             //Toca score effect mesmo quando não spawna bomba
-            ScoreEffect.Spawn(30 + 30 * ((tokensAMatar.Count - 3) + ((Board.board.ExtraTokenReward == true ? tokensAMatar.Count : 0))), TempoDaVida.Anexasdoem.transform.position, Board.board.Statistics.BonusMultiplier);
+            ScoreEffect.Spawn(30 + 30 * ((tokensAMatar.Count - 3) + ((Board.board.ExtraTokenReward == true ? tokensAMatar.Count : 0))), TempoDaVida.AnexadoEm.transform.position, Board.board.Statistics.BonusMultiplier);
             Board.board.Statistics.AddBonusMultiplier();
 
             if (Board.board.ExtraTokenReward == true)
@@ -2001,26 +2001,26 @@ public class Token : MonoBehaviour
     {
         JaChecouLaterais = true;
         //Quebra dos lados
-        if (Anexasdoem)
+        if (AnexadoEm)
         {
-            if (Anexasdoem.Left)
+            if (AnexadoEm.Left)
             {
-                Anexasdoem.Left.QuebraSeTiverAlgo(this, (Info.TokenSprite == "token02"), (Info.TokenSprite == "token01"));
+                AnexadoEm.Left.QuebraSeTiverAlgo(this, (Info.TokenSprite == "token02"), (Info.TokenSprite == "token01"));
             }
 
-            if (Anexasdoem.Right)
+            if (AnexadoEm.Right)
             {
-                Anexasdoem.Right.QuebraSeTiverAlgo(this, (Info.TokenSprite == "token02"), (Info.TokenSprite == "token01"));
+                AnexadoEm.Right.QuebraSeTiverAlgo(this, (Info.TokenSprite == "token02"), (Info.TokenSprite == "token01"));
             }
 
-            if (Anexasdoem.Top)
+            if (AnexadoEm.Top)
             {
-                Anexasdoem.Top.QuebraSeTiverAlgo(this, (Info.TokenSprite == "token02"), (Info.TokenSprite == "token01"));
+                AnexadoEm.Top.QuebraSeTiverAlgo(this, (Info.TokenSprite == "token02"), (Info.TokenSprite == "token01"));
             }
 
-            if (Anexasdoem.Down)
+            if (AnexadoEm.Down)
             {
-                Anexasdoem.Down.QuebraSeTiverAlgo(this, (Info.TokenSprite == "token02"), (Info.TokenSprite == "token01"));
+                AnexadoEm.Down.QuebraSeTiverAlgo(this, (Info.TokenSprite == "token02"), (Info.TokenSprite == "token01"));
             }
         }
     }
@@ -2087,7 +2087,7 @@ public class Token : MonoBehaviour
     /// </summary>
     public void KillMatch()
     {
-        if (!Anexasdoem)
+        if (!AnexadoEm)
         {
             return;
         }
@@ -2116,7 +2116,7 @@ public class Token : MonoBehaviour
 
         this.QuebraAnexadoLaterais();
 
-        PoolManager.Pools["BoardItems"].Spawn(tokenSprite.sprite.name, this.Anexasdoem.transform.position, Quaternion.identity);
+        PoolManager.Pools["BoardItems"].Spawn(tokenSprite.sprite.name, this.AnexadoEm.transform.position, Quaternion.identity);
     }
 
     /// <summary>
@@ -2126,7 +2126,7 @@ public class Token : MonoBehaviour
     /// </summary>
     public bool CheckPreso()
     {
-        if (!Anexasdoem)
+        if (!AnexadoEm)
         {
             return false;
         }
@@ -2136,7 +2136,7 @@ public class Token : MonoBehaviour
             if (PresoPattern == "chain")
             {
                 MasterAudio.PlaySound("sfx-breaking-chain-tile");
-                PoolManager.Pools["BoardItems"].Spawn("prefab_chainbreak", Anexasdoem.PositionCameraInterface(), Quaternion.identity);
+                PoolManager.Pools["BoardItems"].Spawn("prefab_chainbreak", AnexadoEm.PositionCameraInterface(), Quaternion.identity);
                 PresoPattern = "";
 
 
@@ -2242,9 +2242,9 @@ public class Token : MonoBehaviour
     /// </summary>
     public void MovePara(int coluna, int linha)
     {
-        this.Anexasdoem = Board.board.Tabs[coluna, linha];
+        this.AnexadoEm = Board.board.Tabs[coluna, linha];
         Board.board.Tabs[coluna, linha].Token = this;
-        this.transform.position = new Vector3(Anexasdoem.transform.position.x, Anexasdoem.transform.position.y, Anexasdoem.transform.position.z);
+        this.transform.position = new Vector3(AnexadoEm.transform.position.x, AnexadoEm.transform.position.y, AnexadoEm.transform.position.z);
     }
 
     /// <summary>
@@ -2253,7 +2253,7 @@ public class Token : MonoBehaviour
     /// </summary>
     public void Derruba(int Col, int Row)
     {
-        this.Anexasdoem = Board.board.Tabs[Col, Row];
+        this.AnexadoEm = Board.board.Tabs[Col, Row];
         Board.board.Tabs[Col, Row].Token = this;
         NeedCheckPrecisaQuicar = 0;
         Caindo = true;
@@ -2300,14 +2300,14 @@ public class Token : MonoBehaviour
     /// </summary>
     public void TrocaPosicaoCom(Token _token)
     {
-        var a1 = Anexasdoem;
-        var b1 = _token.Anexasdoem;
+        var a1 = AnexadoEm;
+        var b1 = _token.AnexadoEm;
 
         this.Desanexa();
         FazendoShuffleCom.Desanexa();
 
-        this.Anexasdoem = b1;
-        _token.Anexasdoem = a1;
+        this.AnexadoEm = b1;
+        _token.AnexadoEm = a1;
     }
 
     /// <summary>
@@ -2374,7 +2374,7 @@ public class Token : MonoBehaviour
     /// </summary>
     public bool NaPosicaoAnexado()
     {
-        return _transform.position.x == Anexasdoem.cachedTrasnform.position.x && _transform.position.y == Anexasdoem.cachedTrasnform.position.y;
+        return _transform.position.x == AnexadoEm.cachedTrasnform.position.x && _transform.position.y == AnexadoEm.cachedTrasnform.position.y;
     }
 
     /// <summary>
@@ -2389,16 +2389,16 @@ public class Token : MonoBehaviour
         this.CombinandoComColuna.Clear();
         this.CombinandoComLinha.Clear();
 
-        if (!Anexasdoem)
+        if (!AnexadoEm)
         {
             return;
         }
         BoardTab Ator;
         //Coluna
 
-        for (int i = Anexasdoem.Coluna - 1; i > 0; i--)
+        for (int i = AnexadoEm.Coluna - 1; i > 0; i--)
         {
-            Ator = Board.board.Tabs[i, this.Anexasdoem.Linha];
+            Ator = Board.board.Tabs[i, this.AnexadoEm.Linha];
             if (Ator.TemAlgo(false) && Ator.Token.PodeCombinar() == true && Ator.Token.TokenID == this.TokenID)
             {
                 CombinandoComColuna.Add(Ator.Token);
@@ -2413,9 +2413,9 @@ public class Token : MonoBehaviour
             }
         }
 
-        for (int i = Anexasdoem.Coluna + 1; i < Board.board.Info.TotalColunas - 1; i++)
+        for (int i = AnexadoEm.Coluna + 1; i < Board.board.Info.TotalColunas - 1; i++)
         {
-            Ator = Board.board.Tabs[i, this.Anexasdoem.Linha];
+            Ator = Board.board.Tabs[i, this.AnexadoEm.Linha];
             if (Ator.TemAlgo(false) && Ator.Token.PodeCombinar() == true && Ator.Token.TokenID == this.TokenID)
             {
                 CombinandoComColuna.Add(Ator.Token);
@@ -2438,9 +2438,9 @@ public class Token : MonoBehaviour
 
         //Linha
 
-        for (int i = Anexasdoem.Linha - 1; i > 0; i--)
+        for (int i = AnexadoEm.Linha - 1; i > 0; i--)
         {
-            Ator = Board.board.Tabs[Anexasdoem.Coluna, i];
+            Ator = Board.board.Tabs[AnexadoEm.Coluna, i];
             if (Ator.TemAlgo(false) && Ator.Token.PodeCombinar() == true && Ator.Token.TokenID == this.TokenID)
             {
                 CombinandoComLinha.Add(Ator.Token);
@@ -2455,9 +2455,9 @@ public class Token : MonoBehaviour
             }
         }
 
-        for (int i = Anexasdoem.Linha + 1; i < Board.board.Info.TotalLinhas - 1; i++)
+        for (int i = AnexadoEm.Linha + 1; i < Board.board.Info.TotalLinhas - 1; i++)
         {
-            Ator = Board.board.Tabs[Anexasdoem.Coluna, i];
+            Ator = Board.board.Tabs[AnexadoEm.Coluna, i];
             if (Ator.TemAlgo(false) && Ator.Token.PodeCombinar() == true && Ator.Token.TokenID == this.TokenID)
             {
                 CombinandoComLinha.Add(Ator.Token);
@@ -2578,7 +2578,7 @@ public class Token : MonoBehaviour
     /// </summary>
     private bool CheckThing(int offX = 0, int offY = 0)
     {
-        Token tt = Board.board.BoardTokenInColunaLinha(this.Anexasdoem.Coluna + offX, this.Anexasdoem.Linha + offY);
+        Token tt = Board.board.BoardTokenInColunaLinha(this.AnexadoEm.Coluna + offX, this.AnexadoEm.Linha + offY);
         if (tt && tt.Info.TipoToken == TipoToken.Token && tt.PodeFocar() == true)
         {
             tt.KillWithBlackThing(this);
@@ -2644,7 +2644,7 @@ public class Token : MonoBehaviour
     public IEnumerator KillToken(float _Delay, float Speed = 1f)
     {
         yield return new WaitForSeconds(_Delay);
-        if (this.Anexasdoem.QuebraSeTiverAlgo(this, false, false) == false)
+        if (this.AnexadoEm.QuebraSeTiverAlgo(this, false, false) == false)
         {
             if (Mata(1f))
             {

@@ -106,13 +106,13 @@ namespace Tests
             Assert.True(HintArrow.instance.gameObject.activeSelf);
 
             Paint(Base);
-            var before = Board.board.TokenList.ToDictionary(t => t, t => t.Anexasdoem);
+            var before = Board.board.TokenList.ToDictionary(t => t, t => t.AnexadoEm);
             for (int i = 0; i < 100 && !LevelInterface.instance.labelNoValidMoves.gameObject.activeSelf; i++) g.Run("wait 0.5");
             Assert.True(LevelInterface.instance.labelNoValidMoves.gameObject.activeSelf);
             Assert.Equal(0, Board.board.Statistics.Shuffle);
             g.Run("wait 4");
             Assert.Equal(1, Board.board.Statistics.Shuffle);
-            Assert.True(before.Count(p => p.Key.Anexasdoem != p.Value) >= 20);
+            Assert.True(before.Count(p => p.Key.AnexadoEm != p.Value) >= 20);
         }
 
         [Fact]
