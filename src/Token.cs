@@ -358,11 +358,11 @@ public class Token : MonoBehaviour
         // Separate delay counters per arm of the plus, so cells further out along an arm start
         // their particle later. The right arm steps by 0.02 and the others by 0.01: right-arm
         // cells get 0, 0.02 and 0.04, left-arm cells 0, 0.01 and 0.02.
-        float FazendoFind = 0f;
-        float FazendoClockAngleX = 0f;
-        float FazendoClockAngleY = 0f;
-        float FazendoClockAngleXTrail = 0f;
-        float FazendoClockAngleYTrail = 0f;
+        float Delay = 0f;
+        float DelayRight = 0f;
+        float DelayLeft = 0f;
+        float DelayUp = 0f;
+        float DelayDown = 0f;
         int RandomIndex = Random.Range(1, 2000);
 
 
@@ -394,33 +394,33 @@ public class Token : MonoBehaviour
                     // it uses.
                     if (AnexadoEm.Coluna < Tab.Coluna)
                     {
-                        FazendoFind = FazendoClockAngleX;
-                        FazendoClockAngleX += 0.02f;
+                        Delay = DelayRight;
+                        DelayRight += 0.02f;
                     }
                     else if (AnexadoEm.Coluna > Tab.Coluna)
                     {
-                        FazendoFind = FazendoClockAngleY;
-                        FazendoClockAngleY += 0.01f;
+                        Delay = DelayLeft;
+                        DelayLeft += 0.01f;
                     }
                     else if (AnexadoEm.Linha > Tab.Linha)
                     {
-                        FazendoFind = FazendoClockAngleXTrail;
-                        FazendoClockAngleXTrail += 0.01f;
+                        Delay = DelayUp;
+                        DelayUp += 0.01f;
                     }
                     else if (AnexadoEm.Linha < Tab.Linha)
                     {
-                        FazendoFind = FazendoClockAngleYTrail;
-                        FazendoClockAngleYTrail += 0.01f;
+                        Delay = DelayDown;
+                        DelayDown += 0.01f;
                     }
 
                     BombParticle bp = PoolManager.Pools["BoardItems"].Spawn("BombParticle", transform.position, Quaternion.identity).GetComponent<BombParticle>();
                     // The BombParticle receives the target and its delay; the target is blocked
                     // right after so it cannot be matched or moved while the particle travels.
-                    bp.Play(Tab.Token, FazendoFind);
+                    bp.Play(Tab.Token, Delay);
 
                     Tab.Token.SetBlocked("ExplodePowerUp - PowerUp");
 
-                    FazendoFind += 0.01f;
+                    Delay += 0.01f;
                 }
 
             }
