@@ -780,7 +780,7 @@ public class Token : MonoBehaviour
         }
 
         //se ja tem um selecionado e clicou neste de novo
-        if (Board.board.TokenSelecionado == this && (int)this.Info.TipoToken >= 9)
+        if (Board.board.TokenSelecionado == this && this.Info.TipoToken >= TipoToken.OnboardPowerUp01)
         {
             ExplodePowerUp();
         }
@@ -793,9 +793,9 @@ public class Token : MonoBehaviour
         //se pode focar
         if (Board.board.ChainMode)
         {
-            if (!(Board.board.TokenSelecionado && (int)Board.board.TokenSelecionado.Info.TipoToken >= 9))
+            if (!(Board.board.TokenSelecionado && Board.board.TokenSelecionado.Info.TipoToken >= TipoToken.OnboardPowerUp01))
             {
-                if ((int)this.Info.TipoToken >= 9)
+                if (this.Info.TipoToken >= TipoToken.OnboardPowerUp01)
                 {
                     Board.board.ChainList.Clear();
                     Board.board.TokenSelecionado = this;
@@ -1089,7 +1089,7 @@ public class Token : MonoBehaviour
 
         if (Board.board.CanMoveWithoutMatch)
         {
-            if (this.CombinandoComTotal >= 2 || (int)this.Info.TipoToken >= 9 || (int)FazendoSwapCom.Info.TipoToken >= 9 || FazendoSwapCom.CombinandoComTotal >= 2)
+            if (this.CombinandoComTotal >= 2 || this.Info.TipoToken >= TipoToken.OnboardPowerUp01 || FazendoSwapCom.Info.TipoToken >= TipoToken.OnboardPowerUp01 || FazendoSwapCom.CombinandoComTotal >= 2)
             {
                 HeroBar.instance.ActiveHero.LastMoveUnlocked += 1;
             }
@@ -1097,16 +1097,16 @@ public class Token : MonoBehaviour
 
         if (Board.board.CanMoveWithoutMatch == false && this.CombinandoComTotal == 0 && FazendoSwapCom.CombinandoComTotal == 0)
         {
-            if ((int)this.Info.TipoToken >= 9)
+            if (this.Info.TipoToken >= TipoToken.OnboardPowerUp01)
             {
                 //explode powerup
                 ExplodePowerUp();
-                if ((int)FazendoSwapCom.Info.TipoToken >= 9)
+                if (FazendoSwapCom.Info.TipoToken >= TipoToken.OnboardPowerUp01)
                 {
                     FazendoSwapCom.ExplodePowerUp();
                 }
             }
-            else if ((int)FazendoSwapCom.Info.TipoToken >= 9)
+            else if (FazendoSwapCom.Info.TipoToken >= TipoToken.OnboardPowerUp01)
             {
                 FazendoSwapCom.ExplodePowerUp();
             }
@@ -1124,11 +1124,11 @@ public class Token : MonoBehaviour
         }
         else
         {
-            if ((int)this.Info.TipoToken >= 9)
+            if (this.Info.TipoToken >= TipoToken.OnboardPowerUp01)
             {
                 ExplodePowerUp();
             }
-            if ((int)FazendoSwapCom.Info.TipoToken >= 9)
+            if (FazendoSwapCom.Info.TipoToken >= TipoToken.OnboardPowerUp01)
             {
                 FazendoSwapCom.ExplodePowerUp();
             }
@@ -1253,7 +1253,7 @@ public class Token : MonoBehaviour
 
 
         //ControlaPoderes
-        if (Info.TipoToken == TipoToken.Token || (int)Info.TipoToken >= 8)
+        if (Info.TipoToken == TipoToken.Token || Info.TipoToken >= TipoToken.Seaweed)
         {
             // Applies to plain tokens and types with enum value 8 or above: after a full second
             // standing still they may fall again and are unblocked.
@@ -1667,7 +1667,7 @@ public class Token : MonoBehaviour
 
         // Power-ups (enum value 9 and above) pop their sprite in over 0.5 s, staying unfocusable
         // through AnimandoTween until it ends.
-        if ((int)_tipo >= 9)
+        if (_tipo >= TipoToken.OnboardPowerUp01)
         {
             AnimandoTween = true;
             this.tokenSprite.transform.localScale = new Vector3(0f, 0f, 1f);
@@ -1985,7 +1985,7 @@ public class Token : MonoBehaviour
     {
         foreach (Token t in tokensAMatar)
         {
-            if ((int)t.Info.TipoToken >= 9)
+            if (t.Info.TipoToken >= TipoToken.OnboardPowerUp01)
             {
                 return true;
             }
@@ -2187,7 +2187,7 @@ public class Token : MonoBehaviour
 
 
 
-        if ((int)Info.TipoToken >= 9)
+        if (Info.TipoToken >= TipoToken.OnboardPowerUp01)
         {
             ExplodePowerUp();
             return false;
