@@ -912,17 +912,17 @@ public class Token : MonoBehaviour
                     // can also set up the help overlay as a side effect.
                     if (CombinaCom(new Token[] { Board.board.ChainList[0] }))
                     {
-                        Token TokenOMeioBugava = Board.board.ChainList[Board.board.ChainList.Count - 1];
-                        if (TokenOMeioBugava != this)
+                        Token UltimoDaChain = Board.board.ChainList[Board.board.ChainList.Count - 1];
+                        if (UltimoDaChain != this)
                         {
-                            if (TokenOMeioBugava.AnexadoEm.Coluna == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
-                            TokenOMeioBugava.AnexadoEm.Coluna == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha - 1 ||
-                            TokenOMeioBugava.AnexadoEm.Coluna - 1 == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
-                            TokenOMeioBugava.AnexadoEm.Coluna - 1 == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha ||
-                            TokenOMeioBugava.AnexadoEm.Coluna - 1 == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha - 1 ||
-                            TokenOMeioBugava.AnexadoEm.Coluna + 1 == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
-                            TokenOMeioBugava.AnexadoEm.Coluna + 1 == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha ||
-                            TokenOMeioBugava.AnexadoEm.Coluna + 1 == AnexadoEm.Coluna && TokenOMeioBugava.AnexadoEm.Linha == AnexadoEm.Linha - 1)
+                            if (UltimoDaChain.AnexadoEm.Coluna == AnexadoEm.Coluna && UltimoDaChain.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
+                            UltimoDaChain.AnexadoEm.Coluna == AnexadoEm.Coluna && UltimoDaChain.AnexadoEm.Linha == AnexadoEm.Linha - 1 ||
+                            UltimoDaChain.AnexadoEm.Coluna - 1 == AnexadoEm.Coluna && UltimoDaChain.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
+                            UltimoDaChain.AnexadoEm.Coluna - 1 == AnexadoEm.Coluna && UltimoDaChain.AnexadoEm.Linha == AnexadoEm.Linha ||
+                            UltimoDaChain.AnexadoEm.Coluna - 1 == AnexadoEm.Coluna && UltimoDaChain.AnexadoEm.Linha == AnexadoEm.Linha - 1 ||
+                            UltimoDaChain.AnexadoEm.Coluna + 1 == AnexadoEm.Coluna && UltimoDaChain.AnexadoEm.Linha == AnexadoEm.Linha + 1 ||
+                            UltimoDaChain.AnexadoEm.Coluna + 1 == AnexadoEm.Coluna && UltimoDaChain.AnexadoEm.Linha == AnexadoEm.Linha ||
+                            UltimoDaChain.AnexadoEm.Coluna + 1 == AnexadoEm.Coluna && UltimoDaChain.AnexadoEm.Linha == AnexadoEm.Linha - 1)
                             {
                                 Board.board.ChainList.Add(this);
                             }
