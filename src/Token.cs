@@ -1042,14 +1042,14 @@ public class Token : MonoBehaviour
         this.FazendoSwapCom = trocaCom;
         trocaCom.FazendoSwapCom = this;
 
-        BoardTab Temp1 = trocaCom.AnexadoEm;
-        BoardTab Temp2 = this.AnexadoEm;
+        BoardTab TabDoOutro = trocaCom.AnexadoEm;
+        BoardTab MinhaTab = this.AnexadoEm;
         // Both links are cleared before reassigning. Otherwise giving trocaCom its new cell would
         // clear the cell this piece had just taken, because the setter nulls the old tab's Token.
         trocaCom.AnexadoEm = null;
         this.AnexadoEm = null;
-        this.AnexadoEm = Temp1;
-        trocaCom.AnexadoEm = Temp2;
+        this.AnexadoEm = TabDoOutro;
+        trocaCom.AnexadoEm = MinhaTab;
 
         SetAnimandoTween(0.2f);
         trocaCom.SetAnimandoTween(0.2f);
