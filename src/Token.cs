@@ -1737,21 +1737,21 @@ public class Token : MonoBehaviour
         List<Token> tokensAMatar = new List<Token>();
         tokensAMatar.Add(this);
 
-        // TempoDaVida ends as the unlocked member that stood still the shortest time (ties go to
+        // TokenDoScore ends as the unlocked member that stood still the shortest time (ties go to
         // later entries); the score popup appears on its cell.
-        Token TempoDaVida = this;
+        Token TokenDoScore = this;
 
         foreach (Token comTama in CombinandoCom)
         {
-            if (comTama.TempoParado <= TempoDaVida.TempoParado && comTama.PresoPattern == "")
+            if (comTama.TempoParado <= TokenDoScore.TempoParado && comTama.PresoPattern == "")
             {
-                TempoDaVida = comTama;
+                TokenDoScore = comTama;
             }
             foreach (Token t in comTama.CombinandoCom)
             {
-                if (t.TempoParado <= TempoDaVida.TempoParado && t.PresoPattern == "")
+                if (t.TempoParado <= TokenDoScore.TempoParado && t.PresoPattern == "")
                 {
-                    TempoDaVida = t;
+                    TokenDoScore = t;
                 }
 
                 if (!tokensAMatar.Contains(t))
@@ -1771,7 +1771,7 @@ public class Token : MonoBehaviour
 
         if (Board.board.ChainMode == true && Board.board.UltimoTokenChain)
         {
-            TempoDaVida = Board.board.UltimoTokenChain;
+            TokenDoScore = Board.board.UltimoTokenChain;
         }
         // Merge threshold is 4 pieces, or 5 in chain mode.
         if (tokensAMatar.Count >= (Board.board.ChainMode == true ? 5 : 4) && TemPowerUp(tokensAMatar) == false && TemPreso(tokensAMatar) == false)
@@ -1867,7 +1867,7 @@ public class Token : MonoBehaviour
 
             // Score is 30 + 30 × ((n - 3) + n when ExtraTokenReward, else 0). A 4-piece merge
             // scores 60; a 5-piece one with the extra reward scores 30 + 30 × (2 + 5) = 240.
-            ScoreEffect.Spawn(30 + 30 * ((tokensAMatar.Count - 3) + ((Board.board.ExtraTokenReward == true ? tokensAMatar.Count : 0))), TempoDaVida.AnexadoEm.transform.position, Board.board.Statistics.BonusMultiplier);
+            ScoreEffect.Spawn(30 + 30 * ((tokensAMatar.Count - 3) + ((Board.board.ExtraTokenReward == true ? tokensAMatar.Count : 0))), TokenDoScore.AnexadoEm.transform.position, Board.board.Statistics.BonusMultiplier);
             Board.board.Statistics.AddBonusMultiplier();
 
 
@@ -1893,7 +1893,7 @@ public class Token : MonoBehaviour
         else
         {
             //Toca score effect mesmo quando não spawna bomba
-            ScoreEffect.Spawn(30 + 30 * ((tokensAMatar.Count - 3) + ((Board.board.ExtraTokenReward == true ? tokensAMatar.Count : 0))), TempoDaVida.AnexadoEm.transform.position, Board.board.Statistics.BonusMultiplier);
+            ScoreEffect.Spawn(30 + 30 * ((tokensAMatar.Count - 3) + ((Board.board.ExtraTokenReward == true ? tokensAMatar.Count : 0))), TokenDoScore.AnexadoEm.transform.position, Board.board.Statistics.BonusMultiplier);
             Board.board.Statistics.AddBonusMultiplier();
 
             if (Board.board.ExtraTokenReward == true)
