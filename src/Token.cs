@@ -1741,13 +1741,13 @@ public class Token : MonoBehaviour
         // later entries); the score popup appears on its cell.
         Token TokenDoScore = this;
 
-        foreach (Token comTama in CombinandoCom)
+        foreach (Token parceiro in CombinandoCom)
         {
-            if (comTama.TempoParado <= TokenDoScore.TempoParado && comTama.PresoPattern == "")
+            if (parceiro.TempoParado <= TokenDoScore.TempoParado && parceiro.PresoPattern == "")
             {
-                TokenDoScore = comTama;
+                TokenDoScore = parceiro;
             }
-            foreach (Token t in comTama.CombinandoCom)
+            foreach (Token t in parceiro.CombinandoCom)
             {
                 if (t.TempoParado <= TokenDoScore.TempoParado && t.PresoPattern == "")
                 {
