@@ -1777,10 +1777,10 @@ public class Token : MonoBehaviour
         if (tokensAMatar.Count >= (Board.board.ChainMode == true ? 5 : 4) && TemPowerUp(tokensAMatar) == false && TemPreso(tokensAMatar) == false)
         {
             //CriaBomba!
-            Token DoFogaoNaoMorre = this.TokenAcabouMover(tokensAMatar);
+            Token TokenDoPowerUp = this.TokenAcabouMover(tokensAMatar);
             if (Board.board.ChainMode == true && Board.board.UltimoTokenChain)
             {
-                DoFogaoNaoMorre = Board.board.UltimoTokenChain;
+                TokenDoPowerUp = Board.board.UltimoTokenChain;
             }
 
             //Matando os outros e trocando posições :D Dando um drag and drop pro token que combinaram!
@@ -1796,7 +1796,7 @@ public class Token : MonoBehaviour
                 // Every member, the chosen one included, is pulled to the chosen piece over 0.4 s
                 // after 0.2 s and shrinks away. Only the chosen piece has SpawnAoMorrer set, so
                 // the new power-up appears in its last cell when it despawns.
-                t.transform.DOMove(DoFogaoNaoMorre.transform.position, 0.4f).SetDelay(0.2f).SetEase(Ease.InQuad);
+                t.transform.DOMove(TokenDoPowerUp.transform.position, 0.4f).SetDelay(0.2f).SetEase(Ease.InQuad);
                 t.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.3f).SetEase(Ease.InOutSine);
 
                 //depois da delay de 0.3 destroi o token
@@ -1807,7 +1807,7 @@ public class Token : MonoBehaviour
 
             if (Board.board.ChainMode == true)
             {
-                DoFogaoNaoMorre.SpawnAoMorrer = "OnboardPowerUp01";
+                TokenDoPowerUp.SpawnAoMorrer = "OnboardPowerUp01";
             }
             else
             {
@@ -1830,7 +1830,7 @@ public class Token : MonoBehaviour
                 }
                 if (SpawnaCruz == true)
                 {
-                    DoFogaoNaoMorre.SpawnAoMorrer = "OnboardPowerUp03";
+                    TokenDoPowerUp.SpawnAoMorrer = "OnboardPowerUp03";
                 }
                 else
                 {
@@ -1838,7 +1838,7 @@ public class Token : MonoBehaviour
                     // first two members share a row and 02b otherwise.
                     if (tokensAMatar.Count == 4)
                     {
-                        DoFogaoNaoMorre.SpawnAoMorrer = "OnboardPowerUp01";
+                        TokenDoPowerUp.SpawnAoMorrer = "OnboardPowerUp01";
                     }
                     else if (tokensAMatar.Count >= 5)
                     {
@@ -1846,16 +1846,16 @@ public class Token : MonoBehaviour
 
                         if (tokensAMatar[0].AnexadoEm.Linha == tokensAMatar[1].AnexadoEm.Linha)
                         {
-                            DoFogaoNaoMorre.SpawnAoMorrer = "OnboardPowerUp02a";
+                            TokenDoPowerUp.SpawnAoMorrer = "OnboardPowerUp02a";
                         }
                         else
                         {
-                            DoFogaoNaoMorre.SpawnAoMorrer = "OnboardPowerUp02b";
+                            TokenDoPowerUp.SpawnAoMorrer = "OnboardPowerUp02b";
                         }
                     }
                     else
                     {
-                        DoFogaoNaoMorre.SpawnAoMorrer = (tokenSprite.sprite).name;
+                        TokenDoPowerUp.SpawnAoMorrer = (tokenSprite.sprite).name;
                     }
                 }
             }
