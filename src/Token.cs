@@ -2066,17 +2066,17 @@ public class Token : MonoBehaviour
     /// </summary>
     private Token TokenAcabouMover(List<Token> tokensAMatar)
     {
-        Token TokenAntigo;
-        TokenAntigo = tokensAMatar[0];
+        Token UltimoQueMexeu;
+        UltimoQueMexeu = tokensAMatar[0];
         foreach (Token t in tokensAMatar)
         {
-            if (t.TempoParado <= TokenAntigo.TempoParado)
+            if (t.TempoParado <= UltimoQueMexeu.TempoParado)
             {
-                TokenAntigo = t;
+                UltimoQueMexeu = t;
             }
         }
 
-        return TokenAntigo;
+        return UltimoQueMexeu;
     }
 
     /// <summary>
