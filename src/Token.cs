@@ -2300,14 +2300,14 @@ public class Token : MonoBehaviour
     /// </summary>
     public void TrocaPosicaoCom(Token _token)
     {
-        var a1 = AnexadoEm;
-        var b1 = _token.AnexadoEm;
+        var MinhaTab = AnexadoEm;
+        var TabDoOutro = _token.AnexadoEm;
 
         this.Desanexa();
         FazendoShuffleCom.Desanexa();
 
-        this.AnexadoEm = b1;
-        _token.AnexadoEm = a1;
+        this.AnexadoEm = TabDoOutro;
+        _token.AnexadoEm = MinhaTab;
     }
 
     /// <summary>
