@@ -2578,10 +2578,10 @@ public class Token : MonoBehaviour
     /// </summary>
     private bool CheckThing(int offX = 0, int offY = 0)
     {
-        Token tt = Board.board.BoardTokenInColunaLinha(this.AnexadoEm.Coluna + offX, this.AnexadoEm.Linha + offY);
-        if (tt && tt.Info.TipoToken == TipoToken.Token && tt.PodeFocar() == true)
+        Token vizinho = Board.board.BoardTokenInColunaLinha(this.AnexadoEm.Coluna + offX, this.AnexadoEm.Linha + offY);
+        if (vizinho && vizinho.Info.TipoToken == TipoToken.Token && vizinho.PodeFocar() == true)
         {
-            tt.KillWithBlackThing(this);
+            vizinho.KillWithBlackThing(this);
             return true;
         }
         else
