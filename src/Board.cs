@@ -1824,52 +1824,52 @@ public class Board : MonoBehaviour
     {
         for (int i = 1; i < board.ChainList.Count; i++)
         {
-            var toka = board.ChainList[i-1].TokenArrow;
-            toka.gameObject.SetActive(true);
+            var arrow = board.ChainList[i-1].TokenArrow;
+            arrow.gameObject.SetActive(true);
             if(board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna + 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha)
             {  
-                toka.gameObject.transform.localPosition = new Vector3(35, 0, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 0);
+                arrow.gameObject.transform.localPosition = new Vector3(35, 0, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 0);
             }
 
             if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna - 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha)
             {
-                toka.gameObject.transform.localPosition = new Vector3(-35, 0, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 180);
+                arrow.gameObject.transform.localPosition = new Vector3(-35, 0, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 180);
             }
 
             if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha - 1)
             {
-                toka.gameObject.transform.localPosition = new Vector3(0, 35, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 90);
+                arrow.gameObject.transform.localPosition = new Vector3(0, 35, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 90);
             }
 
             if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna - 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha - 1)
             {
-                toka.gameObject.transform.localPosition = new Vector3(-30, 30, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 135);
+                arrow.gameObject.transform.localPosition = new Vector3(-30, 30, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 135);
             }
             if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna + 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha - 1)
             {
-                toka.gameObject.transform.localPosition = new Vector3(30, 30, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 45);
+                arrow.gameObject.transform.localPosition = new Vector3(30, 30, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 45);
             }
 
             if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha + 1)
             {
-                toka.gameObject.transform.localPosition = new Vector3(0, -35, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 270);
+                arrow.gameObject.transform.localPosition = new Vector3(0, -35, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 270);
             }
 
             if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna - 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha + 1)
             {
-                toka.gameObject.transform.localPosition = new Vector3(-30, -30, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 225);
+                arrow.gameObject.transform.localPosition = new Vector3(-30, -30, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 225);
             }
             if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna + 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha + 1)
             {
-                toka.gameObject.transform.localPosition = new Vector3(30, -30, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 315);
+                arrow.gameObject.transform.localPosition = new Vector3(30, -30, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 315);
             }
 
         }
