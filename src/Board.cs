@@ -1472,12 +1472,12 @@ public class Board : MonoBehaviour
     /// The token must exist, have Info.PodeCair set and an empty PresoPattern. While
     /// MostrandoHintVeioLoading is set, it must also have NasceuViaLoading.
     /// </summary>
-    private bool TemAlgoLivraParaMover(Token boardTokenInColunaLinha)
+    private bool TemAlgoLivraParaMover(Token token)
     {
-        return boardTokenInColunaLinha
-               && boardTokenInColunaLinha.Info.PodeCair
-               && boardTokenInColunaLinha.PresoPattern == ""
-               && (!MostrandoHintVeioLoading || boardTokenInColunaLinha.NasceuViaLoading);
+        return token
+               && token.Info.PodeCair
+               && token.PresoPattern == ""
+               && (!MostrandoHintVeioLoading || token.NasceuViaLoading);
     }
 
     /// <summary>
