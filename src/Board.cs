@@ -1687,9 +1687,9 @@ public class Board : MonoBehaviour
                 t.SetBlocked("Bonus PowerUp");
                 // Range gives 0 to 4, and both 0 and 1 choose OnboardPowerUp01. That power-up has
                 // 2 chances in 5 and the other three have 1 each.
-                int aux = UnityEngine.Random.Range(0, 5);
+                int sorteio = UnityEngine.Random.Range(0, 5);
                 TipoToken tipo = TipoToken.OnboardPowerUp01;
-                switch (aux)
+                switch (sorteio)
                 {
                     case 0:
                     case 1:
