@@ -529,12 +529,12 @@ public class BoardTab : MonoBehaviour
     /// </summary>
     public bool TemTokenNaoPodeCair()
     {
-        bool a = false;
+        bool result = false;
         if (Token != null && !Token.PodeCair())
         {
-            a = true;
+            result = true;
         }
-        return a;
+        return result;
     }
 
     /// <summary>
