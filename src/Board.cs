@@ -1312,8 +1312,8 @@ public class Board : MonoBehaviour
             // beyond it, at column+2 and column+3, must match tk. Example: tk at (2,4) with
             // matches at (4,4) and (5,4) points right.
             if (
-                TemAlgoLivraParaMover(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha))
-                && tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 2, tk.Anexasdoem.Linha), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 3, tk.Anexasdoem.Linha)))
+                TemAlgoLivraParaMover(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha))
+                && tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 2, tk.AnexadoEm.Linha), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 3, tk.AnexadoEm.Linha)))
             {
                 if (!OnlyCheck)
                 {
@@ -1322,8 +1322,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha + 2)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha + 2)))
             {
                 if (!OnlyCheck)
                 {
@@ -1332,8 +1332,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha + 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha + 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1342,8 +1342,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha - 2)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha - 2)))
             {
                 if (!OnlyCheck)
                 {
@@ -1353,8 +1353,8 @@ public class Board : MonoBehaviour
                 return true;
             }
             else if (
-                TemAlgoLivraParaMover(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha))
-                && tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 2, tk.Anexasdoem.Linha), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 3, tk.Anexasdoem.Linha)))
+                TemAlgoLivraParaMover(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha))
+                && tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 2, tk.AnexadoEm.Linha), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 3, tk.AnexadoEm.Linha)))
             {
                 if (!OnlyCheck)
                 {
@@ -1363,8 +1363,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha + 2)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha + 2)))
             {
                 if (!OnlyCheck)
                 {
@@ -1373,8 +1373,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha - 2)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha - 2)))
             {
                 if (!OnlyCheck)
                 {
@@ -1383,8 +1383,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha + 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha + 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1393,8 +1393,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha - 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha - 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 2, tk.Anexasdoem.Linha - 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha - 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha - 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 2, tk.AnexadoEm.Linha - 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1403,8 +1403,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha - 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha - 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha - 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha - 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha - 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha - 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1413,8 +1413,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha - 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha - 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha - 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 2, tk.Anexasdoem.Linha - 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha - 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha - 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha - 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 2, tk.AnexadoEm.Linha - 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1423,8 +1423,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 2, tk.Anexasdoem.Linha + 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 2, tk.AnexadoEm.Linha + 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1433,8 +1433,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna + 1, tk.Anexasdoem.Linha + 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna + 1, tk.AnexadoEm.Linha + 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1443,8 +1443,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 1, tk.Anexasdoem.Linha + 1), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna - 2, tk.Anexasdoem.Linha + 1)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 1, tk.AnexadoEm.Linha + 1), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna - 2, tk.AnexadoEm.Linha + 1)))
             {
                 if (!OnlyCheck)
                 {
@@ -1453,8 +1453,8 @@ public class Board : MonoBehaviour
 
                 return true;
             }
-            else if (BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1) && BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 1).PodeFocar() &&
-                     tk.CombinaCom(BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 2), BoardTokenInColunaLinha(tk.Anexasdoem.Coluna, tk.Anexasdoem.Linha + 3)))
+            else if (BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1) && BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 1).PodeFocar() &&
+                     tk.CombinaCom(BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 2), BoardTokenInColunaLinha(tk.AnexadoEm.Coluna, tk.AnexadoEm.Linha + 3)))
             {
                 if (!OnlyCheck)
                 {
@@ -1472,12 +1472,12 @@ public class Board : MonoBehaviour
     /// The token must exist, have Info.PodeCair set and an empty PresoPattern. While
     /// MostrandoHintVeioLoading is set, it must also have NasceuViaLoading.
     /// </summary>
-    private bool TemAlgoLivraParaMover(Token boardTokenInColunaLinha)
+    private bool TemAlgoLivraParaMover(Token token)
     {
-        return boardTokenInColunaLinha
-               && boardTokenInColunaLinha.Info.PodeCair
-               && boardTokenInColunaLinha.PresoPattern == ""
-               && (!MostrandoHintVeioLoading || boardTokenInColunaLinha.NasceuViaLoading);
+        return token
+               && token.Info.PodeCair
+               && token.PresoPattern == ""
+               && (!MostrandoHintVeioLoading || token.NasceuViaLoading);
     }
 
     /// <summary>
@@ -1687,9 +1687,9 @@ public class Board : MonoBehaviour
                 t.SetBlocked("Bonus PowerUp");
                 // Range gives 0 to 4, and both 0 and 1 choose OnboardPowerUp01. That power-up has
                 // 2 chances in 5 and the other three have 1 each.
-                int aux = UnityEngine.Random.Range(0, 5);
+                int sorteio = UnityEngine.Random.Range(0, 5);
                 TipoToken tipo = TipoToken.OnboardPowerUp01;
-                switch (aux)
+                switch (sorteio)
                 {
                     case 0:
                     case 1:
@@ -1824,52 +1824,52 @@ public class Board : MonoBehaviour
     {
         for (int i = 1; i < board.ChainList.Count; i++)
         {
-            var toka = board.ChainList[i-1].TokenArrow;
-            toka.gameObject.SetActive(true);
-            if(board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna + 1 && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha)
+            var arrow = board.ChainList[i-1].TokenArrow;
+            arrow.gameObject.SetActive(true);
+            if(board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna + 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha)
             {  
-                toka.gameObject.transform.localPosition = new Vector3(35, 0, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 0);
+                arrow.gameObject.transform.localPosition = new Vector3(35, 0, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 0);
             }
 
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna - 1 && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha)
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna - 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha)
             {
-                toka.gameObject.transform.localPosition = new Vector3(-35, 0, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 180);
+                arrow.gameObject.transform.localPosition = new Vector3(-35, 0, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 180);
             }
 
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha - 1)
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha - 1)
             {
-                toka.gameObject.transform.localPosition = new Vector3(0, 35, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 90);
+                arrow.gameObject.transform.localPosition = new Vector3(0, 35, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 90);
             }
 
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna - 1 && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha - 1)
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna - 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha - 1)
             {
-                toka.gameObject.transform.localPosition = new Vector3(-30, 30, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 135);
+                arrow.gameObject.transform.localPosition = new Vector3(-30, 30, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 135);
             }
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna + 1 && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha - 1)
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna + 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha - 1)
             {
-                toka.gameObject.transform.localPosition = new Vector3(30, 30, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 45);
-            }
-
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha + 1)
-            {
-                toka.gameObject.transform.localPosition = new Vector3(0, -35, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 270);
+                arrow.gameObject.transform.localPosition = new Vector3(30, 30, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 45);
             }
 
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna - 1 && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha + 1)
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha + 1)
             {
-                toka.gameObject.transform.localPosition = new Vector3(-30, -30, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 225);
+                arrow.gameObject.transform.localPosition = new Vector3(0, -35, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 270);
             }
-            if (board.ChainList[i].Anexasdoem.Coluna == board.ChainList[i - 1].Anexasdoem.Coluna + 1 && board.ChainList[i].Anexasdoem.Linha == board.ChainList[i - 1].Anexasdoem.Linha + 1)
+
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna - 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha + 1)
             {
-                toka.gameObject.transform.localPosition = new Vector3(30, -30, -1);
-                toka.gameObject.transform.localEulerAngles = new Vector3(0, 0, 315);
+                arrow.gameObject.transform.localPosition = new Vector3(-30, -30, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 225);
+            }
+            if (board.ChainList[i].AnexadoEm.Coluna == board.ChainList[i - 1].AnexadoEm.Coluna + 1 && board.ChainList[i].AnexadoEm.Linha == board.ChainList[i - 1].AnexadoEm.Linha + 1)
+            {
+                arrow.gameObject.transform.localPosition = new Vector3(30, -30, -1);
+                arrow.gameObject.transform.localEulerAngles = new Vector3(0, 0, 315);
             }
 
         }
