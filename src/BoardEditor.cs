@@ -116,11 +116,11 @@ public class BoardEditor : MonoBehaviour
 		labelChestQtdeLevel.text = Board.board.Statistics.Chest + string.Empty;
 		labelChestQtde.text = Board.board.Info.Chests + string.Empty;
 
-		var num = -1;
-		var num2 = -1;
-		var num3 = -1;
-		var num4 = -1;
-		var num5 = 0;
+		var minColumn = -1;
+		var minRow = -1;
+		var maxColumn = -1;
+		var maxRow = -1;
+		var visibleTabs = 0;
 		for (var i = 0; i < Board.board.Info.TotalColunas - 1; i++)
 		{
 			for (var j = 0; j < Board.board.Info.TotalLinhas - 1; j++)
@@ -130,26 +130,26 @@ public class BoardEditor : MonoBehaviour
 					continue;
 				}
 				// Only visible tabs count toward the "Tiles" size label.
-				num5++;
-				if (num == -1 || i < num)
+				visibleTabs++;
+				if (minColumn == -1 || i < minColumn)
 				{
-					num = i;
+					minColumn = i;
 				}
-				if (num2 == -1 || j < num2)
+				if (minRow == -1 || j < minRow)
 				{
-					num2 = j;
+					minRow = j;
 				}
-				if (num3 == -1 || i > num3)
+				if (maxColumn == -1 || i > maxColumn)
 				{
-					num3 = i;
+					maxColumn = i;
 				}
-				if (num4 == -1 || j > num4)
+				if (maxRow == -1 || j > maxRow)
 				{
-					num4 = j;
+					maxRow = j;
 				}
 			}
 		}
-		labelSize.text = num5 + " Tiles";
+		labelSize.text = visibleTabs + " Tiles";
 		// With auto-calculate on, the star thresholds are recomputed every step, which would
 		// overwrite manual values; the Plus/Minus star methods therefore switch it off.
 		if (Board.board.Info.AutoCalculateScore)
