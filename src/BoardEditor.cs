@@ -191,11 +191,11 @@ public class BoardEditor : MonoBehaviour
 						{
 							// Takes the trailing digit of the enum name, so Special1 yields 1. The
 							// branch then toggles the tab between that special and none.
-							var num = int.Parse(ActiveOperation.ToString().Substring(ActiveOperation.ToString().Length - 1, 1));
+							var special = int.Parse(ActiveOperation.ToString().Substring(ActiveOperation.ToString().Length - 1, 1));
 							if (LastTabEdited.TokenSpecial != 1)
 							{
 								SetLastTabVisible();
-								LastTabEdited.TokenSpecial = num;
+								LastTabEdited.TokenSpecial = special;
 							}
 							else
 							{
