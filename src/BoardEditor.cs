@@ -671,8 +671,7 @@ public class BoardEditor : MonoBehaviour
 		btSave.gameObject.SetActive(true);
 		btNew.gameObject.SetActive(true);
 		Main.main.Player.SaveData.Level = Board.board.Info.Level;
-		var obj = new BoardSaveLoad(Board.board);
-		obj.Save();
+		new BoardSaveLoad(Board.board).Save();
 		if (instance)
 		{
 			instance.UpdateBoardObjectives();
