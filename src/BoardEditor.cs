@@ -428,11 +428,11 @@ public class BoardEditor : MonoBehaviour
 		Board.board.Objectives.Token4.spriteID = Board.board.Info.AvailableTokens.Count >= 4 ? Board.board.Info.AvailableTokens[3] : "";
 		Board.board.Objectives.Token5.spriteID = Board.board.Info.AvailableTokens.Count >= 5 ? Board.board.Info.AvailableTokens[4] : "";
 		var tabs = Board.board.Tabs;
-		var upperBound = tabs.GetUpperBound(0);
-		var upperBound2 = tabs.GetUpperBound(1);
-		for (var i = tabs.GetLowerBound(0); i <= upperBound; i++)
+		var maxColumn = tabs.GetUpperBound(0);
+		var maxRow = tabs.GetUpperBound(1);
+		for (var i = tabs.GetLowerBound(0); i <= maxColumn; i++)
 		{
-			for (var j = tabs.GetLowerBound(1); j <= upperBound2; j++)
+			for (var j = tabs.GetLowerBound(1); j <= maxRow; j++)
 			{
 				var boardTab = tabs[i, j];
 				// Reset to zero for every cell, so this objective always ends at 0.
