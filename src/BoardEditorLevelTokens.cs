@@ -66,11 +66,11 @@ public class BoardEditorLevelTokens
             Token6.gameObject.SetActive(false);
         }
     }
-    void UpdateToken(GameObject token1, string _token)
+    void UpdateToken(GameObject slot, string _token)
     {
         // The slot is activated before its sprite is set. The object must carry a SpriteRenderer,
         // and the sprite comes from Board.board for the given token name.
-        token1.gameObject.SetActive(true);
-        token1.GetComponent<SpriteRenderer>().sprite = Board.board.getTokenSprite(_token);
+        slot.gameObject.SetActive(true);
+        slot.GetComponent<SpriteRenderer>().sprite = Board.board.getTokenSprite(_token);
     }
 }
