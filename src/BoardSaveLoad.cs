@@ -56,8 +56,8 @@ public class BoardSaveLoad
 		// 123.txt. The levels folder must already exist, and an existing file is overwritten.
 		string path = Path.Combine(Main.main.SaveFolder, "levels/") + (Info.Level < 10 ? "00" : (Info.Level < 100 ? "0" : "")) + Info.Level + ".txt";
 
-		string tempString = JsonConvert.SerializeObject(this);
-		byte[] serializedData = Encoding.UTF8.GetBytes(tempString);
+		string json = JsonConvert.SerializeObject(this);
+		byte[] serializedData = Encoding.UTF8.GetBytes(json);
 		File.WriteAllBytes(path, serializedData);
 	}
 
@@ -86,8 +86,8 @@ public class BoardSaveLoad
 
         if (serializedData != null)
         {
-            string tempString = Encoding.UTF8.GetString(serializedData, 0, serializedData.Length);
-            BoardSaveLoad bsl = JsonConvert.DeserializeObject<BoardSaveLoad>(tempString);
+            string json = Encoding.UTF8.GetString(serializedData, 0, serializedData.Length);
+            BoardSaveLoad bsl = JsonConvert.DeserializeObject<BoardSaveLoad>(json);
 
             return bsl.Objetives;
         }
@@ -121,8 +121,8 @@ public class BoardSaveLoad
         if (serializedData != null)
         {
 
-            string tempString = Encoding.UTF8.GetString(serializedData, 0, serializedData.Length);
-            BoardSaveLoad save = JsonUtility.FromJson<BoardSaveLoad>(tempString);
+            string json = Encoding.UTF8.GetString(serializedData, 0, serializedData.Length);
+            BoardSaveLoad save = JsonUtility.FromJson<BoardSaveLoad>(json);
 
             Board.board.Info = save.Info;
             Board.board.Configuration = save.Configuration;
