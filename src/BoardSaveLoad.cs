@@ -87,9 +87,7 @@ public class BoardSaveLoad
         if (serializedData != null)
         {
             string json = Encoding.UTF8.GetString(serializedData, 0, serializedData.Length);
-            BoardSaveLoad bsl = JsonConvert.DeserializeObject<BoardSaveLoad>(json);
-
-            return bsl.Objetives;
+            return JsonConvert.DeserializeObject<BoardSaveLoad>(json).Objetives;
         }
         return null;
     }
