@@ -35,24 +35,24 @@ public class EditorLoadLevel : MonoBehaviour
         Debug.Log(path);
 
         DirectoryInfo dir = new DirectoryInfo(path);      
-        FileInfo[] info = dir.GetFiles("*.txt");
+        FileInfo[] files = dir.GetFiles("*.txt");
 
         int x = -200;
         int y = 235;
-        foreach (FileInfo fi in info)
+        foreach (FileInfo fi in files)
         {
-            GameObject obj = (GameObject)Instantiate(Resources.Load("Prefabs/prefab_LoadLevelButton"));
-            obj.transform.parent = Buttons.transform;
-            obj.transform.localPosition = new Vector3(x, y, 0);
+            GameObject button = (GameObject)Instantiate(Resources.Load("Prefabs/prefab_LoadLevelButton"));
+            button.transform.parent = Buttons.transform;
+            button.transform.localPosition = new Vector3(x, y, 0);
 
-            string tempname = Path.GetFileNameWithoutExtension(fi.Name);
-            obj.GetComponent<Image>().sprite = base_blue;
+            string levelName = Path.GetFileNameWithoutExtension(fi.Name);
+            button.GetComponent<Image>().sprite = base_blue;
             // Compares against the current level padded to three digits, so level 7 matches 007.
-            if (Board.board.Info.Level.ToString("000") == tempname)
-                obj.GetComponent<Image>().sprite = base_yellow;
+            if (Board.board.Info.Level.ToString("000") == levelName)
+                button.GetComponent<Image>().sprite = base_yellow;
 
-            obj.name = tempname;
-            obj.GetComponentInChildren<TextMeshPro>().text = tempname;
+            button.name = levelName;
+            button.GetComponentInChildren<TextMeshPro>().text = levelName;
             x += 38;
             // Buttons sit 38 units apart starting at -200, so each row holds 11 before wrapping 30
             // units down.
