@@ -33,22 +33,22 @@ public class EditorSaveLevel : MonoBehaviour
         int y = 235;
         for (int i = 1; i <= 100; i++)
         {
-            GameObject obj = (GameObject)Instantiate(Resources.Load("Prefabs/prefab_SaveLevelButton"));
-            obj.transform.parent = Buttons.transform;
-            obj.transform.localPosition = new Vector3(x, y, 0);
+            GameObject button = (GameObject)Instantiate(Resources.Load("Prefabs/prefab_SaveLevelButton"));
+            button.transform.parent = Buttons.transform;
+            button.transform.localPosition = new Vector3(x, y, 0);
 
             // Blue marks slots that already have a file. Yellow for the current level overrides
             // it, and other slots keep the prefab's own sprite.
             if (File.Exists(path + (i < 10 ? "00" : (i < 100 ? "0" : "")) + i + ".txt"))
-                obj.GetComponent<Image>().sprite = base_blue;
+                button.GetComponent<Image>().sprite = base_blue;
 
             if (Board.board.Info.Level == i)
-                obj.GetComponent<Image>().sprite = base_yellow;
+                button.GetComponent<Image>().sprite = base_yellow;
 
             // Names stay unpadded, such as 7, which int.Parse in ButtonSaveLoad reads the same as
             // 007.
-            obj.name = i.ToString();
-            obj.GetComponentInChildren<TextMeshPro>().text = i.ToString();
+            button.name = i.ToString();
+            button.GetComponentInChildren<TextMeshPro>().text = i.ToString();
             // With 11 slots per row, the 100 slots fill ten rows, and the last row holds one.
             x += 38;
             if (x > 200)
