@@ -69,25 +69,25 @@ public class HeroBar : MonoBehaviour
         if (Main.main.Player.SaveData.Level == 1)
             return;   
 
-        GameObject obj = null;
+        GameObject heroObject = null;
         // Saved hero ids 1 to 5 map to these prefabs. The resulting clone names, such as
         // Knight(Clone), are the strings that UseSkill, Update and UseCompleted compare against.
         switch (Main.main.Player.SaveData.ActiveHero)
         {
             case 1:
-                obj = (GameObject)Instantiate(Resources.Load("Characters/Knight"));
+                heroObject = (GameObject)Instantiate(Resources.Load("Characters/Knight"));
                 break;
             case 2:
-                obj = (GameObject)Instantiate(Resources.Load("Characters/Archer"));
+                heroObject = (GameObject)Instantiate(Resources.Load("Characters/Archer"));
                 break;
             case 3:
-                obj = (GameObject)Instantiate(Resources.Load("Characters/Dwarf"));
+                heroObject = (GameObject)Instantiate(Resources.Load("Characters/Dwarf"));
                 break;
             case 4:
-                obj = (GameObject)Instantiate(Resources.Load("Characters/Sorceress"));
+                heroObject = (GameObject)Instantiate(Resources.Load("Characters/Sorceress"));
                 break;
             case 5:
-                obj = (GameObject)Instantiate(Resources.Load("Characters/Warrior"));
+                heroObject = (GameObject)Instantiate(Resources.Load("Characters/Warrior"));
                 break;
             default:
                 break;
@@ -99,9 +99,9 @@ public class HeroBar : MonoBehaviour
         // The glow alpha loops between its start value and 0.2 indefinitely; FixedUpdate only
         // switches the glow object on or off.
         btSkillGlow.DOFade(0.2f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutSine);
-        obj.transform.SetParent(this.transform);
-        obj.gameObject.SetActive(true);
-        ActiveHero = obj.GetComponent<Hero>();
+        heroObject.transform.SetParent(this.transform);
+        heroObject.gameObject.SetActive(true);
+        ActiveHero = heroObject.GetComponent<Hero>();
     }
 
     public void Update()
