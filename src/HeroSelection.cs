@@ -215,16 +215,16 @@ public class HeroSelection : MonoBehaviour
 
 			// The prefab must have a child named "Goal" holding an Image and a TextMeshPro label
 			// at child index 2.
-			RectTransform O = ((GameObject) Instantiate(Resources.Load("Prefabs/Map/LevelGoal"))).GetComponent<RectTransform>();
+			RectTransform goal = ((GameObject) Instantiate(Resources.Load("Prefabs/Map/LevelGoal"))).GetComponent<RectTransform>();
 
-			O.transform.SetParent(ObjectiveBar.transform);
+			goal.transform.SetParent(ObjectiveBar.transform);
 
-			O.Find("Goal").GetComponent<Image>().sprite = GetSprite(SpriteID);
+			goal.Find("Goal").GetComponent<Image>().sprite = GetSprite(SpriteID);
 			// The count is padded to two digits, so 7 shows as "07" and 12 as "12".
-			O.transform.GetChild(2).GetComponent<TextMeshProUGUI>().text = Qtde.ToString("00");
+			goal.transform.GetChild(2).GetComponent<TextMeshProUGUI>().text = Qtde.ToString("00");
 			// SetParent keeps the world transform, so the local scale is reset afterwards to stay
 			// at normal size under the bar.
-			O.transform.localScale = Vector3.one;
+			goal.transform.localScale = Vector3.one;
 		}
 
 	} 
