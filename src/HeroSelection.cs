@@ -330,15 +330,15 @@ public class HeroSelection : MonoBehaviour
 		// neighbours.
 		Atual.GetComponent<RectTransform>().SetAsLastSibling();
 
-		foreach (Image i in HeroesList)
+		foreach (Image portrait in HeroesList)
 		{
 			// Portraits that are neither centre nor neighbour shrink, slide behind the centre and
 			// fade out completely.
-			if (i != Atual && i!=Anterior && i!=Proximo)
+			if (portrait != Atual && portrait!=Anterior && portrait!=Proximo)
 			{
-				i.transform.DOScale(Vector3.one * 0.3f, 0.5f);
-				i.GetComponent<RectTransform>().DOAnchorPos(new Vector3(0, 340, 0), 0.5f, false).SetEase(Ease.InOutQuad);
-				i.DOColor(new Color(0, 0, 0, 0), 0.5f);
+				portrait.transform.DOScale(Vector3.one * 0.3f, 0.5f);
+				portrait.GetComponent<RectTransform>().DOAnchorPos(new Vector3(0, 340, 0), 0.5f, false).SetEase(Ease.InOutQuad);
+				portrait.DOColor(new Color(0, 0, 0, 0), 0.5f);
 			}
 		}
 
