@@ -26,24 +26,24 @@ public class formNewHero : MonoBehaviour
 
     /// <summary>
     /// _Hero must be 1 to 5. Each number picks one prefab from Resources, and no other value
-    /// assigns Hero.
+    /// assigns heroObject.
     /// </summary>
     public void Show(int _Hero)
     {
-        GameObject Hero = null;
+        GameObject heroObject = null;
 
         switch (_Hero)
         {
 
-            case 1: Hero = (GameObject)GameObject.Instantiate(Resources.Load("Characters/Map/Knight")); break;
-            case 2: Hero = (GameObject)GameObject.Instantiate(Resources.Load("Characters/Map/Archer")); break;
-            case 3: Hero = (GameObject)GameObject.Instantiate(Resources.Load("Characters/Map/Dwarf")); break;
-            case 4: Hero = (GameObject)GameObject.Instantiate(Resources.Load("Characters/Map/Sorceress")); break;
-            case 5: Hero = (GameObject)GameObject.Instantiate(Resources.Load("Characters/Map/Warrior")); break;
+            case 1: heroObject = (GameObject)GameObject.Instantiate(Resources.Load("Characters/Map/Knight")); break;
+            case 2: heroObject = (GameObject)GameObject.Instantiate(Resources.Load("Characters/Map/Archer")); break;
+            case 3: heroObject = (GameObject)GameObject.Instantiate(Resources.Load("Characters/Map/Dwarf")); break;
+            case 4: heroObject = (GameObject)GameObject.Instantiate(Resources.Load("Characters/Map/Sorceress")); break;
+            case 5: heroObject = (GameObject)GameObject.Instantiate(Resources.Load("Characters/Map/Warrior")); break;
 
         }
-        Hero.transform.SetParent(transform);
-        Hero.gameObject.SetActive(true);
+        heroObject.transform.SetParent(transform);
+        heroObject.gameObject.SetActive(true);
 
         // Builds the term key from the number, so 3 gives hero_03_welcome.
         label.text = LocalizationManager.GetTermTranslation("hero_0" + _Hero + "_welcome");
