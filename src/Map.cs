@@ -110,11 +110,11 @@ public class Map : MonoBehaviour
                 // below zero and the scroll is never tried again.
                 if (NeedFocusButtonTickCount <= 0f && MapLevel.ActiveMapLevelButton != null)
                 {
-                    var _PosY = MapLevel.ActiveMapLevelButton.GetComponent<RectTransform>().anchoredPosition.y;
+                    var buttonY = MapLevel.ActiveMapLevelButton.GetComponent<RectTransform>().anchoredPosition.y;
                     // Moves the content so the button comes into view. For example, a button at y
                     // 500 gives 2064 - 500 = 1564. A button at y -1500 gives 3564, which is
                     // clamped to 3264.
-                    Content.DOAnchorPos(new Vector2(Content.anchoredPosition.x, Mathf.Clamp(2064 - _PosY, 768, 3264)), 2f).SetEase(Ease.InOutSine);
+                    Content.DOAnchorPos(new Vector2(Content.anchoredPosition.x, Mathf.Clamp(2064 - buttonY, 768, 3264)), 2f).SetEase(Ease.InOutSine);
                     NeedFocusButtonTickCount = 0f;
                 }
             }
