@@ -41,7 +41,7 @@ public class MapQuest : MonoBehaviour
         {
             labelQuest.text = I2.Loc.LocalizationManager.GetTermTranslation(_quest);
             // Rounded percentage; for example, 7 found of 12 gives 58.33, shown as 58%.
-            labelCompleted.text = Mathf.RoundToInt((float)Quest.QtdeFound / (float)Quest.Qtde * 100).ToString() + "%";
+            labelCompleted.text = Mathf.RoundToInt((float)Quest.QtdeFound / Quest.Qtde * 100).ToString() + "%";
             QuestImage.sprite = Map.instance.getQuestSprite(Quest.Ingred);
 
             if (!Quest.Completed && Quest.QtdeFound >= Quest.Qtde)
