@@ -48,9 +48,9 @@ public class formQuests : MonoBehaviour
     {
         Delay = 0;
         // Every slot is hidden first, so slots beyond the chapter's quest count stay hidden.
-        foreach(MapQuest mq in MapQuests)
+        foreach(MapQuest mapQuest in MapQuests)
         {
-            mq.gameObject.SetActive(false);
+            mapQuest.gameObject.SetActive(false);
         }
 
         // The thresholds are upper bounds checked in order. For example, UnlockedLevel 30 fails 11
