@@ -97,14 +97,14 @@ public class Ysellian : MonoBehaviour
     }
 
     /// <summary>
-    /// Map = true skips restoring the board obstacles, the extra 1-second wait and the level-start
+    /// onMap = true skips restoring the board obstacles, the extra 1-second wait and the level-start
     /// message, none of which exist on the map.
     /// </summary>
-    private IEnumerator HideNow(bool Map = false)
+    private IEnumerator HideNow(bool onMap = false)
     {
         yield return new WaitForSeconds(2f);
         CameraShake.ShakeAll();
-        if (!Map)
+        if (!onMap)
         {
             Board.board.ShowObstacles();
             yield return new WaitForSeconds(1f);
@@ -139,7 +139,7 @@ public class Ysellian : MonoBehaviour
             .OnComplete(delegate
             {
                 Spine2.gameObject.SetActive(value: false);
-                if (!Map)
+                if (!onMap)
                 {
                     LevelInterface.instance.ShowLevelStartMessage();
                 }
