@@ -105,22 +105,22 @@ public class Hero : MonoBehaviour
         {
             Contador++;
             BonusPowerUp powerup = PathologicalGames.PoolManager.Pools["BoardItems"].Spawn("BonusPowerUp", this.transform.position, Quaternion.identity).GetComponent<BonusPowerUp>();
-            Token T = Token.RandomToken();
+            Token token = Token.RandomToken();
             int tentativas = 0;
 
             // It retries up to 10 more times to find a normal token that is not blocked, appearing
             // or falling. If every try fails, the last pick is used anyway, and only a null token
             // skips the spawn.
-            while ((!T || T.Blocked || T.Aparecendo || T.Caindo || T.Info.TipoToken != TipoToken.Token) && tentativas < 10)
+            while ((!token || token.Blocked || token.Aparecendo || token.Caindo || token.Info.TipoToken != TipoToken.Token) && tentativas < 10)
             {
-                T = Token.RandomToken();
+                token = Token.RandomToken();
                 tentativas++;
             }
-            if (T)
+            if (token)
             {
                 // Blocking the chosen token makes later passes of this loop reject it, so no two
                 // power-ups land on the same token.
-                T.SetBlocked("Bonus PowerUp");
+                token.SetBlocked("Bonus PowerUp");
                 TipoToken TipoPowerUp = TipoToken.OnboardPowerUp01;
                 if (Contador <= 2)
                 {
@@ -132,7 +132,7 @@ public class Hero : MonoBehaviour
                     powerup.GetComponent<SpriteRenderer>().sprite = Board.board.getTokenSprite("onboard_powerup_03");
                 }
 
-                powerup.Animate(T, TipoPowerUp);
+                powerup.Animate(token, TipoPowerUp);
             }
             else
             {
@@ -142,7 +142,7 @@ public class Hero : MonoBehaviour
             // The board's LastMovementTickCount is zeroed on every pass, whether or not a power-up
             // was spawned.
             Board.board.LastMovementTickCount = 0;
-            if (T)
+            if (token)
             {
                 // The pause happens only after a real spawn, so a failed pick moves straight on to
                 // the next pass.
