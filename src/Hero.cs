@@ -97,7 +97,7 @@ public class Hero : MonoBehaviour
     /// <summary>
     /// The skill bar starts this as a coroutine on the hero, so the spawns run across frames.
     /// </summary>
-    public IEnumerator Spawn5PowerUps()
+    public IEnumerator SpawnBonusPowerUps()
     {
         int Contador = 0;
         // It spawns three power-ups: passes 1 and 2 use type 01 and pass 3 uses type 03.

@@ -432,7 +432,7 @@ public class HeroBar : MonoBehaviour
         {
             ActiveHero.LastMoveUnlocked = Board.board.Statistics.Movements;
             ActiveHero.LastTokensUnlocked = Board.board.Statistics.Tokens;
-            ActiveHero.StartCoroutine(ActiveHero.Spawn5PowerUps());
+            ActiveHero.StartCoroutine(ActiveHero.SpawnBonusPowerUps());
 
             ActiveHero.SpineSkeleton.state.SetAnimation(0, "Win", false);
             ActiveHero.SpineSkeleton.state.AddAnimation(0, "Basic", true, 0f);            
