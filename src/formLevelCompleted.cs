@@ -68,11 +68,11 @@ public class formLevelCompleted : MonoBehaviour
 
         yield return new WaitForSeconds(2 / Turbo);
 
-        var ScoreAnim = 0.0f;
-        while (ScoreAnim < 1)
+        var scoreProgress = 0.0f;
+        while (scoreProgress < 1)
         {
-            ScoreAnim = Mathf.Clamp(ScoreAnim + Time.deltaTime, 0, 1);
-            labelScore.text = Mathf.RoundToInt(Board.board.Statistics.Score * ScoreAnim).ToString();
+            scoreProgress = Mathf.Clamp(scoreProgress + Time.deltaTime, 0, 1);
+            labelScore.text = Mathf.RoundToInt(Board.board.Statistics.Score * scoreProgress).ToString();
             MasterAudio.PlaySound("sfx-results-number-increase");
 
             if (!Star1.gameObject.activeSelf)
@@ -80,12 +80,12 @@ public class formLevelCompleted : MonoBehaviour
                 ShowStar(Star1);
                 MasterAudio.PlaySound("1Star");
             }
-            if (!Star2.gameObject.activeSelf && Mathf.RoundToInt(Board.board.Statistics.Score * ScoreAnim) >= Board.board.Info.Star2Score)
+            if (!Star2.gameObject.activeSelf && Mathf.RoundToInt(Board.board.Statistics.Score * scoreProgress) >= Board.board.Info.Star2Score)
             {
                 ShowStar(Star2);
                 MasterAudio.PlaySound("2Star");
             }
-            if (!Star3.gameObject.activeSelf && Mathf.RoundToInt(Board.board.Statistics.Score * ScoreAnim) >= Board.board.Info.Star3Score)
+            if (!Star3.gameObject.activeSelf && Mathf.RoundToInt(Board.board.Statistics.Score * scoreProgress) >= Board.board.Info.Star3Score)
             {
                 ShowStar(Star3);
                 MasterAudio.PlaySound("3Star");
