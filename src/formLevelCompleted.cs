@@ -94,11 +94,11 @@ public class formLevelCompleted : MonoBehaviour
         }
 
         yield return new WaitForSeconds(0.3f / Turbo);
-        float LevelTime = 0.0f;
-        while (LevelTime < 1)
+        float timeProgress = 0.0f;
+        while (timeProgress < 1)
         {
-            LevelTime = Mathf.Clamp(LevelTime + (Time.deltaTime * Turbo), 0, 1);
-            var t = System.TimeSpan.FromSeconds(Board.board.Statistics.TimePlaying * LevelTime);
+            timeProgress = Mathf.Clamp(timeProgress + (Time.deltaTime * Turbo), 0, 1);
+            var t = System.TimeSpan.FromSeconds(Board.board.Statistics.TimePlaying * timeProgress);
             lbTime.text = string.Format("{0}:{1:D2}", t.Minutes, t.Seconds);
             MasterAudio.PlaySound("sfx-results-number-increase");
             yield return null;
