@@ -105,13 +105,13 @@ public class formLevelCompleted : MonoBehaviour
         }
 
         yield return new WaitForSeconds(0.3f / Turbo);
-        float Movements = 0.0f;
-        while (Movements < 1)
+        float movesProgress = 0.0f;
+        while (movesProgress < 1)
         {
-            Movements = Mathf.Clamp(Movements + (Time.deltaTime * Turbo), 0, 1);
+            movesProgress = Mathf.Clamp(movesProgress + (Time.deltaTime * Turbo), 0, 1);
 
-            if (Movements < 1)
-                lbMoves.text = Mathf.RoundToInt(Board.board.Statistics.MovementsOnLevelCompleted * Movements).ToString();
+            if (movesProgress < 1)
+                lbMoves.text = Mathf.RoundToInt(Board.board.Statistics.MovementsOnLevelCompleted * movesProgress).ToString();
             else
                 lbMoves.text = Board.board.Statistics.MovementsOnLevelCompleted.ToString();
 
@@ -121,13 +121,13 @@ public class formLevelCompleted : MonoBehaviour
 
         if (Main.main.Player.SaveData.GameMode == GameMode.gmChallenge && !Board.board.Statistics.BoughtExtraMoves)
         {
-            Movements = 0.0f;
-            while (Movements < 1)
+            movesProgress = 0.0f;
+            while (movesProgress < 1)
             {
-                Movements = Mathf.Clamp(Movements + (Time.deltaTime * Turbo), 0, 1);
+                movesProgress = Mathf.Clamp(movesProgress + (Time.deltaTime * Turbo), 0, 1);
 
-                if (Movements < 1)
-                    lbRemainingMoves.text = Mathf.RoundToInt(Board.board.Statistics.MovementsLeftOnLevelCompleted * Movements).ToString();
+                if (movesProgress < 1)
+                    lbRemainingMoves.text = Mathf.RoundToInt(Board.board.Statistics.MovementsLeftOnLevelCompleted * movesProgress).ToString();
                 else
                     lbRemainingMoves.text = Board.board.Statistics.MovementsLeftOnLevelCompleted.ToString();
 
