@@ -68,11 +68,11 @@ public class formLevelCompleted : MonoBehaviour
 
         yield return new WaitForSeconds(2 / Turbo);
 
-        var ScoreAnim = 0.0f;
-        while (ScoreAnim < 1)
+        var scoreProgress = 0.0f;
+        while (scoreProgress < 1)
         {
-            ScoreAnim = Mathf.Clamp(ScoreAnim + Time.deltaTime, 0, 1);
-            labelScore.text = Mathf.RoundToInt(Board.board.Statistics.Score * ScoreAnim).ToString();
+            scoreProgress = Mathf.Clamp(scoreProgress + Time.deltaTime, 0, 1);
+            labelScore.text = Mathf.RoundToInt(Board.board.Statistics.Score * scoreProgress).ToString();
             MasterAudio.PlaySound("sfx-results-number-increase");
 
             if (!Star1.gameObject.activeSelf)
@@ -80,12 +80,12 @@ public class formLevelCompleted : MonoBehaviour
                 ShowStar(Star1);
                 MasterAudio.PlaySound("1Star");
             }
-            if (!Star2.gameObject.activeSelf && Mathf.RoundToInt(Board.board.Statistics.Score * ScoreAnim) >= Board.board.Info.Star2Score)
+            if (!Star2.gameObject.activeSelf && Mathf.RoundToInt(Board.board.Statistics.Score * scoreProgress) >= Board.board.Info.Star2Score)
             {
                 ShowStar(Star2);
                 MasterAudio.PlaySound("2Star");
             }
-            if (!Star3.gameObject.activeSelf && Mathf.RoundToInt(Board.board.Statistics.Score * ScoreAnim) >= Board.board.Info.Star3Score)
+            if (!Star3.gameObject.activeSelf && Mathf.RoundToInt(Board.board.Statistics.Score * scoreProgress) >= Board.board.Info.Star3Score)
             {
                 ShowStar(Star3);
                 MasterAudio.PlaySound("3Star");
@@ -94,24 +94,24 @@ public class formLevelCompleted : MonoBehaviour
         }
 
         yield return new WaitForSeconds(0.3f / Turbo);
-        float LevelTime = 0.0f;
-        while (LevelTime < 1)
+        float timeProgress = 0.0f;
+        while (timeProgress < 1)
         {
-            LevelTime = Mathf.Clamp(LevelTime + (Time.deltaTime * Turbo), 0, 1);
-            var t = System.TimeSpan.FromSeconds(Board.board.Statistics.TimePlaying * LevelTime);
+            timeProgress = Mathf.Clamp(timeProgress + (Time.deltaTime * Turbo), 0, 1);
+            var t = System.TimeSpan.FromSeconds(Board.board.Statistics.TimePlaying * timeProgress);
             lbTime.text = string.Format("{0}:{1:D2}", t.Minutes, t.Seconds);
             MasterAudio.PlaySound("sfx-results-number-increase");
             yield return null;
         }
 
         yield return new WaitForSeconds(0.3f / Turbo);
-        float Movements = 0.0f;
-        while (Movements < 1)
+        float movesProgress = 0.0f;
+        while (movesProgress < 1)
         {
-            Movements = Mathf.Clamp(Movements + (Time.deltaTime * Turbo), 0, 1);
+            movesProgress = Mathf.Clamp(movesProgress + (Time.deltaTime * Turbo), 0, 1);
 
-            if (Movements < 1)
-                lbMoves.text = Mathf.RoundToInt(Board.board.Statistics.MovementsOnLevelCompleted * Movements).ToString();
+            if (movesProgress < 1)
+                lbMoves.text = Mathf.RoundToInt(Board.board.Statistics.MovementsOnLevelCompleted * movesProgress).ToString();
             else
                 lbMoves.text = Board.board.Statistics.MovementsOnLevelCompleted.ToString();
 
@@ -121,13 +121,13 @@ public class formLevelCompleted : MonoBehaviour
 
         if (Main.main.Player.SaveData.GameMode == GameMode.gmChallenge && !Board.board.Statistics.BoughtExtraMoves)
         {
-            Movements = 0.0f;
-            while (Movements < 1)
+            movesProgress = 0.0f;
+            while (movesProgress < 1)
             {
-                Movements = Mathf.Clamp(Movements + (Time.deltaTime * Turbo), 0, 1);
+                movesProgress = Mathf.Clamp(movesProgress + (Time.deltaTime * Turbo), 0, 1);
 
-                if (Movements < 1)
-                    lbRemainingMoves.text = Mathf.RoundToInt(Board.board.Statistics.MovementsLeftOnLevelCompleted * Movements).ToString();
+                if (movesProgress < 1)
+                    lbRemainingMoves.text = Mathf.RoundToInt(Board.board.Statistics.MovementsLeftOnLevelCompleted * movesProgress).ToString();
                 else
                     lbRemainingMoves.text = Board.board.Statistics.MovementsLeftOnLevelCompleted.ToString();
 
